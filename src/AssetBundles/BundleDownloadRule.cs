@@ -1,0 +1,10 @@
+namespace AssetBundles
+{
+    public enum BundleDownloadRule
+    {
+        Local,
+        External,
+        ExternalAutoDownloadWifi,
+        ExternalAutoDownloadAlways
+    }
+}

@@ -1,0 +1,129 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.UI;
+
+public class UIIngameRank : MonoBehaviour {
+
+    public GameObject LeaderboardButton;
+    public GameObject LeaderboardContainer;
+    public GameObject RankItemPrefab;
+    public GameObject TapObject;
+
+    public List<Transform> LeaderboardContainers = new List<Transform>();
+    public Dictionary<uint, UIIngameRankItem> RankItems = new Dictionary<uint, UIIngameRankItem>();
+
+    public Image arrowImage;
+
+    private bool promptOn = true;
+    private bool ToggleLeaderboard;
+    private bool isInitialized;
+
+    public bool IsLeaderboardOpen
+    {
+        get
+        {
+            return ToggleLeaderboard;
+        }
+    }
+
+    List<GolfPlayer> players = new List<GolfPlayer>();
+
+    public void Signal_OnLeaderBoardButtonClick()
+    {
+        UpdateShowTapPrompt();
+
+        ToggleLeaderboard = !ToggleLeaderboard;
+
+        TapObject.SetActive(!ToggleLeaderboard);
+        LeaderboardContainer.SetActive(ToggleLeaderboard);
+        arrowImage.transform.localScale = new Vector3(ToggleLeaderboard ? 1 : -1, -1, 1);
+    }
+
+    public void InitializeLeaderboard()
+    {
+        LeaderboardContainer.SetActive(false);
+        ToggleLeaderboard = false;
+        TapObject.SetActive(!ToggleLeaderboard);
+
+        for (int i = 0; i < LeaderboardContainers.Count; i++)
+        {
+            LeaderboardContainers[i].gameObject.SetActive(false);
+        }
+
+        foreach (var item in RankItems.Values)
+        {
+            Destroy(item);
+        }
+        RankItems.Clear();
+        players.Clear();
+
+        // Setup rank items
+        players.AddRange(GameManager.Instance.GetPlayers());
+        players.Add(GameManager.Instance.ThePlayer);
+
+        for (int i = 0; i < players.Count; i++)
+        {
+            GameObject go = Instantiate(RankItemPrefab, LeaderboardContainers[i], false);
+            go.transform.localScale = Vector3.one;
+            go.SetActive(true);
+            LeaderboardContainers[i].gameObject.SetActive(true);
+
+            UIIngameRankItem item = go.GetComponent<UIIngameRankItem>();
+            if (players[i].IsPlayer())
+            {
+                if(string.IsNullOrEmpty(players[i].Nickname))
+                {
+                    item.Setup(players[i].PlayerDisplayName, true);
+                }
+                else
+                {
+                    item.Setup(players[i].Nickname, true);
+                }
+            }
+            else
+            {
+                item.Setup(players[i].Nickname, false);
+            }
+            item.UpdatePosition(players[i].TotalScore, players[i].GetCurrentRank(), false);
+
+            RankItems.Add(players[i].ID, item);
+        }
+
+        isInitialized = true;
+    }
+
+    public void UpdateLeaderboard()
+    {
+        players = players.OrderByDescending(c => c.LastHoleCompleted).ThenBy(c => c.TotalScore == 0 ? 100 : c.TotalScore).ThenBy(c => c.HoleInTime).ToList();
+
+        for (int i = 0; i < players.Count; i++)
+        {
+            UIIngameRankItem item = RankItems[players[i].ID];
+            item.UpdatePosition(players[i].TotalScore, i + 1, players[i].LastHoleCompleted);
+            item.GetComponent<RectTransform>().SetParent(LeaderboardContainers[i], false);
+        }
+    }
+
+    public void OnPlayerQuit(GolfPlayer playerId)
+    {
+        UIIngameRankItem iItem = RankItems[playerId.ID];
+        iItem.GetComponent<RectTransform>().SetParent(LeaderboardContainers[players.Count - 1], false);
+
+        players.Remove(playerId);
+
+        iItem.SetAsQuitted();
+
+        UpdateLeaderboard();
+    }
+
+    private void UpdateShowTapPrompt()
+    {
+        if (promptOn)
+        {
+            PlayerPrefs.SetInt(PlayerData.Instance.CoreDetails.Id + UIIngame.TAP_PROMPT_PP, 1);
+            UIManager.Instance.Get<UIIngame>().DisableTapPrompt();
+            promptOn = false;
+        }
+    }
+}

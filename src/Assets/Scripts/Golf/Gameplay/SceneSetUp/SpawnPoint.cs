@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SpawnPoint : MonoBehaviour
+{
+    void OnDrawGizmos()
+    {
+        Gizmos.DrawIcon (transform.position, "SpawnPointIcon.png", true);
+    }
+}

@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+
+public class UICardItem : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject VipEffect;
+
+	[SerializeField]
+	private GameObject PremiumEffect;
+
+	[SerializeField]
+	private List<GameObject> particleSystems;
+
+	public void SetAllParticles(bool val)
+	{
+		foreach (GameObject systems in particleSystems)
+		{
+			systems.SetActive(val);
+		}
+	}
+
+	public void SetVipEffect()
+	{
+		if (!VipEffect.activeSelf)
+		{
+			VipEffect.SetActive(true);
+		}
+		if (PremiumEffect.activeSelf)
+		{
+			PremiumEffect.SetActive(false);
+		}
+	}
+
+	public void SetPremiumEffect()
+	{
+		if (VipEffect.activeSelf)
+		{
+			VipEffect.SetActive(false);
+		}
+		if (!PremiumEffect.activeSelf)
+		{
+			PremiumEffect.SetActive(true);
+		}
+	}
+
+	public void SetCommonEffect()
+	{
+		if (VipEffect.activeSelf)
+		{
+			VipEffect.SetActive(false);
+		}
+		if (PremiumEffect.activeSelf)
+		{
+			PremiumEffect.SetActive(false);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CameraPathNode : MonoBehaviour
+{
+    public CameraPathNode Next;
+}

@@ -1,0 +1,6 @@
+using golf;
+using UnityEngine;
+
+public class MonkeyLearningAutomation : MonoBehaviour
+{
+}

@@ -1,0 +1,4 @@
+public interface GolfInAppsPricesRefreshListener
+{
+	void RefreshPrices();
+}

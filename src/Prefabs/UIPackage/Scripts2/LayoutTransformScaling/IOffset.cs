@@ -1,0 +1,4 @@
+public interface IOffset
+{
+    int Offset{ set;get;}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ISortable
+{
+    void Sort();
+}

@@ -1,0 +1,6 @@
+public enum MonkeyMode
+{
+    Learning,
+    Testing,
+    Playing
+}

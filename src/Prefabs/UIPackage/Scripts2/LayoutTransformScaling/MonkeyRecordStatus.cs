@@ -1,0 +1,6 @@
+public enum MonkeyRecordStatus
+{
+    NotTested,
+    Tested,
+    Discarded
+}

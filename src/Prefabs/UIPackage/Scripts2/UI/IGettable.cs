@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IGettable
+{
+    K Get<K>() where K : UIObject;
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ITypeHandler
+{
+	bool HandlesTypeOf<K>() where K : UIObject;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IState
+{
+    void OnStateEnter();
+    void OnStateUpdate();
+    void OnStateExit();
+}

@@ -1,0 +1,4 @@
+public enum CustomizationItemRarity
+{
+    common, premium, vip, legendary
+}

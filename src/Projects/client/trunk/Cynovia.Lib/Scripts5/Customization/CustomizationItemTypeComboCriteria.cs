@@ -1,0 +1,4 @@
+public enum CustomizationItemTypeComboCriteria
+{
+    Additive, Exclusive, Single, Multiple
+}

@@ -1,0 +1,4 @@
+public enum CustomizationSlotId
+{
+    None, BallItems, Clubs
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IClubStatConfig
+{
+    KeyCode KeyBinding { get; }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum PulseEffectEasingTypes
+{
+    Custom,
+    Linear,
+    Quad,
+    Cubic,
+    Quartic,
+    Quintic
+}

@@ -1,0 +1,9 @@
+public enum BuildConfigurationPredefinedSet
+{
+	NONE,
+	EDITOR,
+	DEVELOPMENT,
+	TEST_BUNDLES,
+	LIVE,
+	TEST_CONFIG
+}

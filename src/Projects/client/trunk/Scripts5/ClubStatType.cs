@@ -1,0 +1,7 @@
+public enum ClubStatType
+{
+    Accuracy,
+    Power,
+    Guideline,
+    Control
+}

@@ -1,0 +1,8 @@
+public enum FooterButtonIds
+{
+    Shop,
+    Customize,
+    Home,
+    Friends,
+    Leaderboard
+}

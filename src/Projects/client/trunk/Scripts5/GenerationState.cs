@@ -1,0 +1,8 @@
+public enum GenerationState
+{
+    None,
+    CreatingStart,
+    Creating,
+    Initializing,
+    Idle
+}

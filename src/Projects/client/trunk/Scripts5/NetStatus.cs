@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum NetStatus
+{
+	Initializing,
+	Connecting,
+	Connected,
+	ClosingConnection,
+	NotConnected
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ConfigHandler 
+{
+	public ConfigHandler()
+	{
+		OnConfigFileProcessed();
+	}
+	
+	virtual public void OnConfigFileProcessed()
+	{}
+}

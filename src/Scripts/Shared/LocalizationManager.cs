@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum Rate
+{
+    None,
+    LowRate,
+    MedRate,
+    HighRate,
+    Always
+}

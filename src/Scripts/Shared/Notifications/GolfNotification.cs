@@ -1,0 +1,12 @@
+namespace GolfNotification
+{
+    public enum NotificationType
+    {
+        Achievement,
+        FriendChallange,
+        FriendOnline,
+        ChallangeSent,
+        ChallengeMatchStart,
+        ChallengeHostChanged
+    }
+}

@@ -1,0 +1,7 @@
+public enum SARelativePosition
+{
+    upperHidden,
+    visible,
+    lowerHidden,
+    temp
+}

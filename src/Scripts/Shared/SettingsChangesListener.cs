@@ -1,0 +1,4 @@
+public interface SettingsChangesListener
+{
+    void OnFriendsStatusReceptionDisabled();
+}

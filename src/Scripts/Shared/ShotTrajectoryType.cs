@@ -1,0 +1,5 @@
+public enum ShotTrajectoryType
+{
+    Simple,
+    Parabolic
+}

@@ -1,0 +1,8 @@
+public enum TerrainType
+{
+    Grass,
+    Sand,
+    Ice,
+    HighGrass,
+    Slope
+}

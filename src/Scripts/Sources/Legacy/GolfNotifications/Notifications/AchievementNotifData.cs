@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace GolfNotification
+{
+	public class AchievementNotifData : NotificationData
+	{
+		public AchievementNotifData()
+		{}
+	}
+}

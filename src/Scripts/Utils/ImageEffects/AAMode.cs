@@ -1,0 +1,13 @@
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum AAMode
+    {
+        FXAA2,
+        FXAA3Console,
+        FXAA1PresetA,
+        FXAA1PresetB,
+        NFAA,
+        SSAA,
+        DLAA,
+    }
+}

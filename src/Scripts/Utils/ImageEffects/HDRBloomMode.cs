@@ -1,0 +1,9 @@
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum HDRBloomMode
+    {
+        Auto,
+        On,
+        Off,
+    }
+}

@@ -1,0 +1,9 @@
+namespace UnityStandardAssets.ImageEffects
+{
+    public enum LensflareStyle34
+    {
+        Ghosting,
+        Anamorphic,
+        Combined,
+    }
+}
