@@ -1,0 +1,40 @@
+// Stand-in for the Unity engine: Color32 (maths written from the game's calls).
+using System;
+
+namespace UnityEngine
+{
+    // RGBA in bytes, 0..255 a channel.
+    public struct Color32 : IEquatable<Color32>
+    {
+        public byte r;
+        public byte g;
+        public byte b;
+        public byte a;
+
+        public Color32(byte r, byte g, byte b, byte a)
+        {
+            this.r = r;
+            this.g = g;
+            this.b = b;
+            this.a = a;
+        }
+
+        public static implicit operator Color(Color32 c)
+        {
+            return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+        }
+
+        public static implicit operator Color32(Color c)
+        {
+            return new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));
+        }
+
+        static byte ToByte(float channel) { return (byte)MathF.Round(Mathf.Clamp01(channel) * 255f); }
+
+        public bool Equals(Color32 other) { return r == other.r && g == other.g && b == other.b && a == other.a; }
+        public override bool Equals(object other) { return other is Color32 c && Equals(c); }
+        public override int GetHashCode() { return r | (g << 8) | (b << 16) | (a << 24); }
+
+        public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
+    }
+}
