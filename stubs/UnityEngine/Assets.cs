@@ -10,6 +10,7 @@ namespace UnityEngine
         public virtual int height { get; set; } = 1;
         public TextureWrapMode wrapMode { get; set; }
         public FilterMode filterMode { get; set; }
+        public float mipMapBias { get; set; }
     }
     public enum TextureWrapMode { Repeat, Clamp }
     public enum FilterMode { Point, Bilinear, Trilinear }

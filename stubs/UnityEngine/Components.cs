@@ -96,6 +96,7 @@ namespace UnityEngine
 
         Vector3 ToView(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
 
+        public void SetReplacementShader(Shader shader, string replacementTag) { }
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var v = ToView(position);
@@ -161,6 +162,7 @@ namespace UnityEngine
         public bool mute { get; set; }
         public bool playOnAwake { get; set; }
         public float spatialBlend { get; set; }
+        public float panStereo { get; set; }
         public float minDistance { get; set; } = 1f;
         public float maxDistance { get; set; } = 500f;
         public AudioRolloffMode rolloffMode { get; set; }
@@ -257,6 +259,7 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { Playing = stateName; }
         public void Rebind() { }
         public string Playing { get; private set; }
+        public static int StringToHash(string name) { return name.GetHashCode(); }
     }
 
     public class ParticleSystem : Component

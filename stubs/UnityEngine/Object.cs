@@ -96,6 +96,7 @@ namespace UnityEngine
         public bool activeSelf { get { return activeSelfFlag; } }
         public bool activeInHierarchy { get { return activeSelfFlag && (tr.parent == null || tr.parent.gameObject.activeInHierarchy); } }
         public bool isStatic { get; set; }
+        public SceneManagement.Scene scene { get { return new SceneManagement.Scene(); } }
         public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)

@@ -15,4 +15,9 @@ public static class TransformExtension
 				Object.Destroy(pTransform.GetChild(i).gameObject);
 		}
 	}
+
+	public static T[] GetAllComponents<T>(this Transform pTransform)
+	{
+		return pTransform.GetComponentsInChildren<T>(true);
+	}
 }

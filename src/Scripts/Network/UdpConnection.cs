@@ -70,7 +70,7 @@ public class UdpConnection : Connection {
 		
 	private void Connect(int port, string ipAddress) {
 		AddressFamily addressFamiliy = CheckIpAddressFamily(ipAddress);
-		clientUdp = new UdpClient(addressFamiliy);
+		clientUdp = new UdpClient(0, addressFamiliy);
 		remoteEndPoint = new IPEndPoint(System.Net.IPAddress.Parse(ipAddress), port);
 
 		NetStats.address = remoteEndPoint.Address.ToString();
@@ -140,7 +140,7 @@ public class UdpConnection : Connection {
 	private void OnUdpData(IAsyncResult result) {
 		// get the received data
 		UdpClient udpListener = result.AsyncState as UdpClient;
-		byte[] byteArray = udpListener.EndReceive(result, ref remoteEndPoint);
+		byte[] byteArray; try { byteArray = udpListener.EndReceive(result, ref remoteEndPoint); } catch (Exception) { return; }
 
 		Task t = new Task(delegate { Receive(byteArray); });
 		if(t != null) {

@@ -13,6 +13,7 @@ namespace UnityEngine
         public const float Epsilon = float.Epsilon;
 
         public static float Sin(float f) { return MathF.Sin(f); }
+        public static float Atan2(float y, float x) { return MathF.Atan2(y, x); }
         public static float Cos(float f) { return MathF.Cos(f); }
         public static float Tan(float f) { return MathF.Tan(f); }
         public static float Sqrt(float f) { return MathF.Sqrt(f); }

@@ -182,7 +182,7 @@ public class InputBall : MonoBehaviour, IInputReceiver
 
         if (v1 < currentTouchBallAreaRadius)
         {
-            if (thePlayer.SpeedCheckForStopForGartenor())    //Check necessary for microcorrections
+            if (thePlayer.SpeedCheckForStopForSergio())    //Check necessary for microcorrections
                 thePlayer.StopMoving(false, false);
         }
 

@@ -305,7 +305,7 @@ public class Club
         get
         {
             string currency = Config.ProductData.CurrencyList[Mathf.Clamp(getCurrentLevel() - 1, 0, Config.ProductData.CurrencyList.Length - 1)];
-            CostData.CurrencyTypes type = currency == "cash" ? CostData.CurrencyTypes.CASH : CostData.CurrencyTypes.COINS;
+            CostData.CurrencyTypes type = currency == "cash" ? CostData.CurrencyTypes.HardCurrency : CostData.CurrencyTypes.SoftCurrency;
             return type;
         }
     }

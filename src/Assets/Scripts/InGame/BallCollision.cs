@@ -474,14 +474,14 @@ public class BallCollision : MonoBehaviour
                                 AudioRequestsManager.Instance.Request3DSound(
                                     player.BallRigidbody.transform,
                                     "sand_ball_bounce",
-                                    spatialBlend: 1.0f);
+                                    fSpatialBlend: 1.0f);
                             }
                             else
                             {
                                 AudioRequestsManager.Instance.Request3DSound(
                                     player.BallRigidbody.transform,
                                     "sand_ball",
-                                    spatialBlend: 1.0f);
+                                    fSpatialBlend: 1.0f);
                             }
                         }
                     }

@@ -949,7 +949,7 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
 	{
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data.Add("isGold", !IsFreeShotAvailable);
-		AchievementsManager.Instance.AchievementEvent<lucky_shot>(data);
+		AchievementsManager.Instance.AchievementEvent<golf.lucky_shot>(data);
 	}
 	#endregion
 

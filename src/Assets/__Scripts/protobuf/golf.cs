@@ -159,6 +159,39 @@ namespace golf
         [ProtoMember(50)]
         public users_joined users_joined_data { get; set; }
 
+        [ProtoMember(51)]
+        public create_session create_session_data { get; set; }
+
+        [ProtoMember(52)]
+        public chat_message_notification chat_message_notification_data { get; set; }
+
+        [ProtoMember(53)]
+        public List<setting> update_settings_data { get; } = new List<setting>();
+
+        [ProtoMember(54)]
+        public upgrade_guest upgrade_guest_data { get; set; }
+
+        [ProtoMember(70)]
+        public bag_request bag_request_data { get; set; }
+
+        [ProtoMember(71)]
+        public bag_response bag_response_data { get; set; }
+
+        [ProtoMember(72)]
+        public upgrade_product upgrade_product_request_data { get; set; }
+
+        [ProtoMember(73)]
+        public upgrade_product_result upgrade_product_response_data { get; set; }
+
+        [ProtoMember(74)]
+        public equipped_items equip_items_request_data { get; set; }
+
+        [ProtoMember(75)]
+        public validate_purchase validate_purchase_request_data { get; set; }
+
+        [ProtoMember(76)]
+        public validate_purchase_result validate_purchase_response_data { get; set; }
+
         [ProtoContract]
         public enum type_enum
         {
@@ -219,6 +252,18 @@ namespace golf
             STOP_MOVING = 54,
             TUTORIAL_SHOWN = 55,
             UDP_HANDSHAKE = 56,
+            BAG_REQUEST = 70,
+            BAG_RESPONSE = 71,
+            UPGRADE_PRODUCT = 72,
+            UPGRADE_PRODUCT_RESULT = 73,
+            EQUIP_ITEMS = 74,
+            VALIDATE_PURCHASE = 75,
+            VALIDATE_PURCHASE_RESULT = 76,
+            CREATE_SESSION = 57,
+            INCORRECT_LOGIN = 58,
+            CHAT_MESSAGE = 59,
+            UPDATE_SETTINGS = 60,
+            UPGRADE_GUEST = 61,
         }
     }
 
@@ -248,6 +293,13 @@ namespace golf
     [ProtoContract]
     public partial class create_session
     {
+        [ProtoMember(1)]
+        public realm_enum realm { get; set; }
+
+        [ProtoMember(2)]
+        [System.ComponentModel.DefaultValue("")]
+        public string authentication_token { get; set; } = "";
+
         [ProtoContract]
         public enum realm_enum
         {
@@ -370,6 +422,19 @@ namespace golf
 
         [ProtoMember(33)]
         public List<subsystem_auth_token> subsystem_auth_token_data { get; } = new List<subsystem_auth_token>();
+
+        // The products the player owns (items, club cards and levels, bags, ball powers) and what is equipped.
+        [ProtoMember(70)]
+        public List<user_product> user_products { get; } = new List<user_product>();
+
+        [ProtoMember(71)]
+        public equipped_items equipped_items { get; set; }
+
+        [ProtoMember(34)]
+        public int user_level { get; set; }
+
+        [ProtoMember(35)]
+        public int user_xp { get; set; }
     }
 
     [ProtoContract]
@@ -596,6 +661,8 @@ namespace golf
     [ProtoContract]
     public partial class pang
     {
+        [ProtoMember(1)]
+        public int id { get; set; }
     }
 
     [ProtoContract]
@@ -1006,6 +1073,12 @@ namespace golf
     [ProtoContract]
     public partial class bag_request
     {
+        [ProtoMember(1)]
+        public bag_type type { get; set; }
+
+        [ProtoMember(2)]
+        public page_type page { get; set; }
+
         [ProtoContract]
         public enum bag_type
         {
@@ -1048,6 +1121,79 @@ namespace golf
 
         [ProtoMember(2)]
         public int quantity { get; set; }
+    }
+
+    [ProtoContract]
+    public partial class user_product
+    {
+        [ProtoMember(1)]
+        public int id { get; set; }
+
+        [ProtoMember(2)]
+        public int quantity { get; set; }
+    }
+
+    [ProtoContract]
+    public partial class upgrade_product
+    {
+        [ProtoMember(1)]
+        public int product_id { get; set; }
+
+        [ProtoMember(2)]
+        public int quantity { get; set; }
+    }
+
+    [ProtoContract]
+    public partial class upgrade_product_result
+    {
+        [ProtoMember(1)]
+        public result_enum result { get; set; }
+
+        [ProtoMember(2)]
+        public int product_id { get; set; }
+
+        [ProtoContract]
+        public enum result_enum
+        {
+            SUCCESS = 0,
+            INSUFFICIENT_FUNDS = 1,
+            UNKNOWN_PRODUCT = 2,
+            MAX_LEVEL = 3,
+        }
+    }
+
+    // A store receipt the game server checks before the purchase is granted.
+    [ProtoContract]
+    public partial class validate_purchase
+    {
+        [ProtoMember(1)]
+        [System.ComponentModel.DefaultValue("")]
+        public string product_id { get; set; } = "";
+
+        [ProtoMember(2)]
+        [System.ComponentModel.DefaultValue("")]
+        public string receipt { get; set; } = "";
+    }
+
+    [ProtoContract]
+    public partial class validate_purchase_result
+    {
+        [ProtoMember(1)]
+        public result_enum result { get; set; }
+
+        [ProtoMember(2)]
+        [System.ComponentModel.DefaultValue("")]
+        public string product_id { get; set; } = "";
+
+        [ProtoMember(3)]
+        public List<user_info_update> product_updates { get; } = new List<user_info_update>();
+
+        [ProtoContract]
+        public enum result_enum
+        {
+            SUCCESS = 0,
+            INVALID_RECEIPT = 1,
+        }
     }
 
     [ProtoContract]
@@ -1249,6 +1395,37 @@ namespace golf
     [ProtoContract]
     public partial class friend_info
     {
+        [ProtoMember(1)]
+        [System.ComponentModel.DefaultValue("")]
+        public string user_id { get; set; } = "";
+
+        [ProtoMember(2)]
+        [System.ComponentModel.DefaultValue("")]
+        public string display_name { get; set; } = "";
+
+        [ProtoMember(3)]
+        [System.ComponentModel.DefaultValue("")]
+        public string facebook_id { get; set; } = "";
+
+        [ProtoMember(4)]
+        public bool is_online { get; set; }
+
+        [ProtoMember(5)]
+        public bool is_in_same_data_center { get; set; }
+
+        [ProtoMember(6)]
+        public bool is_challengable { get; set; }
+    }
+
+    [ProtoContract]
+    public partial class upgrade_guest
+    {
+        [ProtoMember(1)]
+        [System.ComponentModel.DefaultValue("")]
+        public string facebook_token { get; set; } = "";
+
+        [ProtoMember(2)]
+        public bool success { get; set; }
     }
 
     [ProtoContract]
@@ -1317,11 +1494,38 @@ namespace golf
 
         [ProtoMember(15)]
         public List<int> equipped_items_level { get; } = new List<int>();
+
+        [ProtoMember(16)]
+        public int loss_streak { get; set; }
     }
 
     [ProtoContract]
     public partial class leaderboard
     {
+        [ProtoMember(1)]
+        [System.ComponentModel.DefaultValue("")]
+        public string name { get; set; } = "";
+
+        [ProtoMember(2)]
+        public List<leaderboard_entry> entries { get; } = new List<leaderboard_entry>();
+    }
+
+    [ProtoContract]
+    public partial class leaderboard_entry
+    {
+        [ProtoMember(1)]
+        public int position { get; set; }
+
+        [ProtoMember(2)]
+        [System.ComponentModel.DefaultValue("")]
+        public string user_id { get; set; } = "";
+
+        [ProtoMember(3)]
+        [System.ComponentModel.DefaultValue("")]
+        public string display_name { get; set; } = "";
+
+        [ProtoMember(4)]
+        public int score { get; set; }
     }
 
     [ProtoContract]
@@ -1420,6 +1624,9 @@ namespace golf
     {
         [ProtoMember(1)]
         public int id { get; set; }
+
+        [ProtoMember(2)]
+        public int population { get; set; }
     }
 
     [ProtoContract]

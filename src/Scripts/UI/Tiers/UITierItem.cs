@@ -190,7 +190,7 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
 		if (EnvAndHolesDownloadsManager.AreBundlesChanged())
 			return;
 
-		if (envConfig.DownloadRule != EnvironmentDownloadRule.AlwaysOnAPK)
+		if (envConfig.DownloadRule != AssetBundles.BundleDownloadRule.Local)
 		{
 			List<int> holesConfig = GetHolesRequired();
 
@@ -252,7 +252,7 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
 
 		EnvironmentConfig envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(InternalTierConfig.Environment);
 
-		if (envConfig.DownloadRule != EnvironmentDownloadRule.AlwaysOnAPK)
+		if (envConfig.DownloadRule != AssetBundles.BundleDownloadRule.Local)
 		{
 			List<int> holesConfigs = GetHolesRequired();
 

@@ -160,7 +160,7 @@ public class CameraManager : Manager<CameraManager>
 
         if (Manager<InputsManager>.Instance != null)
         {
-            if( Manager<InputsManager>.Instance.CurrentInputType == InputsManager.InputType.Touch)
+            if( Manager<InputsManager>.Instance.CurrentInputType == InputsManager.CameraInputType.Sliding)
             {
                 currentCamRotationSettings = RotationSettings[0];
                 gameCamera.CameraRotator.SetDefaultParameter(currentCamRotationSettings);

@@ -1,4 +1,4 @@
 public enum CustomizationItemRarity
 {
-    common, premium, vip, legendary
+    none, common, premium, vip, legendary
 }

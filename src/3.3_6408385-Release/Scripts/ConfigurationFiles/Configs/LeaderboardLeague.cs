@@ -1,0 +1,6 @@
+public class LeaderboardLeague
+{
+    public int ID;
+    public string name;
+    public int bracket;
+}

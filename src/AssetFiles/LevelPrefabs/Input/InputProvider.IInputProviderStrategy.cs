@@ -1,0 +1,6 @@
+public partial class InputProvider
+{
+    private interface IInputProviderStrategy : ICommand
+    {
+    }
+}

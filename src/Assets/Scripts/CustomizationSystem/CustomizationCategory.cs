@@ -1,0 +1,4 @@
+public enum CustomizationCategory
+{
+    Club = 2
+}

@@ -1,0 +1,5 @@
+public enum CustomizationSlotEnum
+{
+    SPECIAL_SKIN = 1,
+    CLUBS = 2
+}

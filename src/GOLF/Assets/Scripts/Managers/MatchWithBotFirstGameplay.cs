@@ -1,0 +1,4 @@
+// Tutorial step: the first match, played against a bot.
+public class MatchWithBotFirstGameplay
+{
+}

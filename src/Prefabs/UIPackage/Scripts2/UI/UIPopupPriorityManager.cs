@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Popups the game opens by itself (not on a tap) wait here and open one at a time,
+/// in the main menu, when no other popup is up.
+/// </summary>
+public class UIPopupPriorityManager : MonoBehaviour
+{
+    private readonly List<Type> pending = new List<Type>();
+
+    /// <summary>A new session: what waited for the previous one no longer applies.</summary>
+    public void OnSessionStateReceived(golf.session_state data)
+    {
+        pending.Clear();
+    }
+
+    public void Request<T>() where T : UIPopup
+    {
+        if (!pending.Contains(typeof(T)))
+        {
+            pending.Add(typeof(T));
+        }
+    }
+
+    private void Update()
+    {
+        if (pending.Count == 0 || GameManager.Instance == null || GameManager.Instance.CurrentGameState != GameState.GameStateTypes.Menu)
+        {
+            return;
+        }
+
+        UIManager ui = UIManager.Instance;
+        if (ui.GetAllActiveObjects().Exists(o => o is UIPopup))
+        {
+            return;
+        }
+
+        Type next = pending[0];
+        pending.RemoveAt(0);
+        ui.Show(ui.Get(next));
+    }
+}

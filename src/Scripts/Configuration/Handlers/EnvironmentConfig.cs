@@ -1,0 +1,8 @@
+using AssetBundles;
+
+public class EnvironmentConfig
+{
+    public int ID;
+    public string SceneName;
+    public BundleDownloadRule DownloadRule;
+}

@@ -1,0 +1,6 @@
+public class PurchaseUpgradesDataConfig
+{
+    public string Type;
+    public int[] PriceList;
+    public string[] CurrencyList;
+}

@@ -1,0 +1,5 @@
+public enum GenericPrizeType
+{
+    CURRENCY,
+    PIG_OIL_ODYSSEY
+}

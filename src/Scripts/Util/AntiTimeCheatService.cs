@@ -1,0 +1,4 @@
+public static class AntiTimeCheatService
+{
+    public static bool IsEnabled { get; set; }
+}

@@ -1,0 +1,57 @@
+// Stand-in for SBS.JSON: parses a JSON text with System.Text.Json into dictionaries, lists and plain values.
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace SBS.JSON
+{
+    public static class Json
+    {
+        public static object Deserialize(string json)
+        {
+            if (string.IsNullOrEmpty(json))
+            {
+                return null;
+            }
+            using (JsonDocument document = JsonDocument.Parse(json))
+            {
+                return Convert(document.RootElement);
+            }
+        }
+
+        private static object Convert(JsonElement element)
+        {
+            switch (element.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    Dictionary<string, object> dict = new Dictionary<string, object>();
+                    foreach (JsonProperty property in element.EnumerateObject())
+                    {
+                        dict[property.Name] = Convert(property.Value);
+                    }
+                    return dict;
+                case JsonValueKind.Array:
+                    List<object> list = new List<object>();
+                    foreach (JsonElement item in element.EnumerateArray())
+                    {
+                        list.Add(Convert(item));
+                    }
+                    return list;
+                case JsonValueKind.String:
+                    return element.GetString();
+                case JsonValueKind.Number:
+                    long integer;
+                    if (element.TryGetInt64(out integer))
+                    {
+                        return integer;
+                    }
+                    return element.GetDouble();
+                case JsonValueKind.True:
+                    return true;
+                case JsonValueKind.False:
+                    return false;
+                default:
+                    return null;
+            }
+        }
+    }
+}
