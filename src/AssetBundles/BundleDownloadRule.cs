@@ -5,6 +5,7 @@ namespace AssetBundles
         Local,
         External,
         ExternalAutoDownloadWifi,
-        ExternalAutoDownloadAlways
+        ExternalAutoDownloadAlways,
+        None
     }
 }

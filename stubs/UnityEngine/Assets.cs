@@ -21,7 +21,16 @@ namespace UnityEngine
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
         public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+        public bool LoadImage(byte[] data)
+        {
+            // a PNG's size is in its header (IHDR: width and height, big-endian, at bytes 16 and 20)
+            if (data != null && data.Length >= 24 && data[0] == 0x89 && data[1] == (byte)'P' && data[2] == (byte)'N' && data[3] == (byte)'G')
+            {
+                width = (data[16] << 24) | (data[17] << 16) | (data[18] << 8) | data[19];
+                height = (data[20] << 24) | (data[21] << 16) | (data[22] << 8) | data[23];
+            }
+            return data != null && data.Length > 0;
+        }
         public void Apply() { }
         public byte[] EncodeToPNG() { return new byte[0]; }
         public static Texture2D whiteTexture { get { return new Texture2D(4, 4) { name = "white" }; } }

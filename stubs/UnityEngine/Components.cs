@@ -290,6 +290,7 @@ namespace UnityEngine
             public float constantMin { get; set; }
             public float constantMax { get; set; }
             public MinMaxCurve(float value) { constant = value; constantMin = value; constantMax = value; }
+            public MinMaxCurve(float min, float max) { constant = max; constantMin = min; constantMax = max; }
             public static implicit operator MinMaxCurve(float value) { return new MinMaxCurve(value); }
         }
         public struct MinMaxGradient

@@ -141,6 +141,7 @@ namespace UnityEngine
             components.Add(c);
             states[c] = new State();
             FillSerialized(c, c.gameObject);
+            WireButtons(c);
             if (c.gameObject.activeInHierarchy) Wake(c);
         }
 
@@ -341,6 +342,35 @@ namespace UnityEngine
             }
         }
 
+        static int fillDepth;
+        static readonly System.Text.RegularExpressions.Regex buttonHandler = new System.Text.RegularExpressions.Regex("^(Signal_|OnBt)|^On.*(Release|Released|Pressed|Click|Clicked)$");
+
+        /// <summary>What the editor would have wired into buttons' onClick: each public handler of a button (Signal_…, OnBt…, On…Release/Click) gets a blank child Button named after it.</summary>
+        static void WireButtons(Component c)
+        {
+            if (c.GetType().Assembly == engineAssembly || fillDepth >= 3) return;
+            foreach (var m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            {
+                if (m.ReturnType != typeof(void) || m.GetParameters().Length != 0 || m.DeclaringType.Assembly == engineAssembly || !buttonHandler.IsMatch(m.Name)) continue;
+                var child = c.transform.Find(m.Name)?.gameObject;
+                if (child == null) { child = new GameObject(m.Name); child.transform.SetParent(c.transform, false); }
+                var button = child.GetComponent<UI.Button>() ?? child.AddComponent<UI.Button>();
+                var method = m;
+                button.onClick.AddListener(() => method.Invoke(c, null));
+            }
+        }
+
+        /// <summary>A scene's one-of-a-kind object (a static member holds its instance): the editor points at it, it is not made again.</summary>
+        static bool IsSingleton(Type type)
+        {
+            for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            {
+                if (t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(f => f.FieldType.IsAssignableFrom(type) && !f.FieldType.IsInterface && f.FieldType != typeof(object))) return true;
+                if (t.GetProperties(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Any(p => p.PropertyType.IsAssignableFrom(type) && p.PropertyType != typeof(object))) return true;
+            }
+            return false;
+        }
+
         static object Blank(Type type, string name, GameObject owner, int depth)
         {
             if (type == typeof(string)) return "";
@@ -355,10 +385,13 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (owner == null || type.Assembly != engineAssembly || type.IsAbstract) return null;
+                if (owner == null || type.IsAbstract || type.IsGenericTypeDefinition) return null;
+                if (type.Assembly != engineAssembly && (fillDepth >= 3 || IsSingleton(type))) return null;
                 var child = new GameObject(name);
                 child.transform.SetParent(owner.transform, false);
-                return typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type);
+                fillDepth++;
+                try { return typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type); }
+                finally { fillDepth--; }
             }
             if (typeof(Object).IsAssignableFrom(type))
             {
@@ -396,6 +429,7 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             var root = Build(source, map);
             foreach (var pair in map.ToArray()) if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)pair.Value, map);
+            foreach (var pair in map.ToArray()) if (pair.Value is Component cc && cc.GetType().Assembly != engineAssembly) WireButtons(cc);
             root.name = source.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, worldPositionStays);
             if (setPose) { root.transform.position = position; root.transform.rotation = rotation; }

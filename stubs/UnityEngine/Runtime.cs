@@ -128,7 +128,7 @@ namespace UnityEngine
             }
         }
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static bool isEditor { get { return false; } }
         public static bool isMobilePlatform { get { return false; } }
         public static string version { get; set; } = "3.3";

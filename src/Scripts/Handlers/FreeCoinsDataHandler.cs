@@ -157,7 +157,7 @@ public class FreeCoinsDataHandler : MonoBehaviour
 
 	private void Update()
 	{
-		if (GameManager.Instance == null || GameManager.Instance.CurrentGameState != GameManager.GameState.MENU)
+		if (GameManager.Instance == null || GameManager.Instance.CurrentGameState != GameState.GameStateTypes.Menu)
 		{
 			return;
 		}

@@ -12,11 +12,6 @@ public static class StringUtils
         return value.ToString("#,0", CultureInfo.InvariantCulture);
     }
 
-    public static string FormatGroupSeparator(this long value)
-    {
-        return value.ToString("#,0", CultureInfo.InvariantCulture);
-    }
-
     /// <summary>"hh:mm:ss" of a time given in milliseconds, or in seconds when inSeconds.</summary>
     public static string MillisecondsToTime(float time, bool inSeconds)
     {

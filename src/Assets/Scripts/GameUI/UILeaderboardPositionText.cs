@@ -8,14 +8,14 @@ public class UILeaderboardPositionText : MonoBehaviour {
 
     public Image Icon;
 
-    public void SetPositionText(int Position, bool enableIcon)
+    public void SetPositionText(int Position, bool enableIcon = true)
     {
         MainText.text = Position.ToString();
 
         AppendixText.text = GetAppendixText(Position);
     }
 
-    public void SetScoreText(int score, bool enableIcon)
+    public void SetScoreText(int score, bool enableIcon = true)
     {
         MainText.text = score.ToString();
 

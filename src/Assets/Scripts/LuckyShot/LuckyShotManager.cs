@@ -377,7 +377,7 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
 		List<int> luckyShotHoles = new List<int>();
 		luckyShotHoles.Add(luckyShotData.holeId);
 
-		if (environmentConfig.DownloadRule != EnvironmentConfig.DownloadRuleType.Offline)
+		if (environmentConfig.DownloadRule != AssetBundles.BundleDownloadRule.Local)
 		{
 			downloadRetryAttempt = 0;
 			EnvAndHolesDownloadsManager.Get().StartDownloadAssetBundles(currentHoleConfig.EnvironemntId, luckyShotHoles);

@@ -9,7 +9,7 @@ public static class BuildConfigurationHandling
         public static string GetCurrentValue()
         {
             string url = Environment.GetEnvironmentVariable("GOLF_CONTENT_URL");
-            return string.IsNullOrEmpty(url) ? "http://localhost" : url.TrimEnd('/');
+            return string.IsNullOrEmpty(url) ? "http://localhost:7780" : url.TrimEnd('/');
         }
     }
 }

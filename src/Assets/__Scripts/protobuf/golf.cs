@@ -192,6 +192,9 @@ namespace golf
         [ProtoMember(76)]
         public validate_purchase_result validate_purchase_response_data { get; set; }
 
+        [ProtoMember(90)]
+        public ownership_info change_ownership_data { get; set; }
+
         [ProtoContract]
         public enum type_enum
         {
@@ -259,6 +262,8 @@ namespace golf
             EQUIP_ITEMS = 74,
             VALIDATE_PURCHASE = 75,
             VALIDATE_PURCHASE_RESULT = 76,
+            FIELD_READY = 90,
+            CHANGE_OWNERSHIP = 91,
             CREATE_SESSION = 57,
             INCORRECT_LOGIN = 58,
             CHAT_MESSAGE = 59,
@@ -585,6 +590,12 @@ namespace golf
         public bool start_sudden_death { get; set; }
     }
 
+    // The achievements' action type for a hole played (OnHoleCompleted).
+    [ProtoContract]
+    public partial class hole_complete
+    {
+    }
+
     [ProtoContract]
     public partial class next_hole
     {
@@ -719,6 +730,12 @@ namespace golf
 
         [ProtoMember(2)]
         public level_type level { get; set; }
+
+        [ProtoMember(3)]
+        public int hole_id { get; set; }
+
+        [ProtoMember(4)]
+        public int record_id { get; set; }
 
         [ProtoContract]
         public enum level_type

@@ -113,7 +113,7 @@ public class LuckyShotTarget : MonoBehaviour
         for(int i = 0; i < targetAreaList.Count; i++)
         {
             LuckyShotTargetArea area = targetAreaList[i];
-            float additionalOuterRadius = ConfigurationManager.Instance.LuckyShotConfigs.GetGoldenShotDiscConfig(i).AdditionalOuterRadius;
+            float additionalOuterRadius = ConfigurationManager.Instance.LuckyShotConfigs.GetGoldenShotDiscConfig(area.Index-1).AdditionalOuterRadius;
             if(i == 0)
             {
                 if(distanceFromHole < area.OuterRadius + additionalOuterRadius)

@@ -86,7 +86,7 @@ public class GolfAnalytics : Manager<GolfAnalytics>
 
     public void OnChestOpened(BoxCategory chestCategory, List<BoxItem> chestItems)
     {
-        bool shouldTrackChestOpening = (chestCategory == BoxCategory.normal)
+        bool shouldTrackChestOpening = (chestCategory == BoxCategory.common)
                                     || (chestCategory == BoxCategory.premium)
                                     || (chestCategory == BoxCategory.vip);
 

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
 /// Shows, hides and finds the game's pages and popups. Each one lives on its own object (named after
@@ -88,9 +90,10 @@ public class UIManager : MonoBehaviour, ISystem, ISortable
     }
 
     /// <summary>
-    /// What the editor wired from the object's prefab: each serialized field of one of the game's component types
+    /// What the editor wired from the object's prefab. Each serialized field of one of the game's component types
     /// gets that component on a child named after the field (a field named as a prefab, on a template kept out
-    /// of the screen). Other pages and popups, and managers (found by their Instance), are not parts.
+    /// of the screen); other pages and popups, and managers (found by their Instance), are not parts. Each public
+    /// button handler (named Signal_..., ...Release or ...Click) gets a button named after it.
     /// </summary>
     private void WireParts(Component owner, int depth)
     {
@@ -112,6 +115,18 @@ public class UIManager : MonoBehaviour, ISystem, ISortable
                 Component component = go.AddComponent(part);
                 field.SetValue(owner, component);
                 WireParts(component, depth + 1);
+            }
+
+            foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+            {
+                string name = method.Name;
+                bool handler = name.StartsWith("Signal_") || name.EndsWith("Release") || name.IndexOf("Click", StringComparison.OrdinalIgnoreCase) >= 0;
+                if (handler && method.ReturnType == typeof(void) && method.GetParameters().Length == 0 && owner.transform.Find(name) == null)
+                {
+                    GameObject go = new GameObject(name);
+                    go.transform.SetParent(owner.transform, false);
+                    go.AddComponent<Button>().onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), owner, method));
+                }
             }
         }
     }

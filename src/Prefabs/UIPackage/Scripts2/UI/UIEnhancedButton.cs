@@ -1,0 +1,8 @@
+using UnityEngine.UI;
+
+/// <summary>
+/// A button of the game's UI.
+/// </summary>
+public class UIEnhancedButton : Button
+{
+}

@@ -1,0 +1,149 @@
+extern alias server;
+
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using GameServer = server::GameServer.Server;
+
+// The game's network layer against the stand-in server on a free loopback port (the run trusts its certificate through SSL_CERT_FILE, see golf.runsettings).
+public class NetTests : IDisposable
+{
+    readonly GameServer server = new GameServer();
+    readonly int port;
+
+    public NetTests()
+    {
+        Engine.Reset();
+        new GameObject("TaskExecutor").AddComponent<TaskExecutorScript>();
+        port = server.Start(0);
+    }
+
+    public void Dispose()
+    {
+        if (GolfNetworkManager.Instance != null)
+        {
+            GolfNetworkManager.Instance.DisconnectFromServer(false, "test end");
+        }
+        server.Stop();
+        Engine.Reset();
+    }
+
+    static bool Wait(Func<bool> condition)
+    {
+        Stopwatch watch = Stopwatch.StartNew();
+        while (watch.Elapsed < TimeSpan.FromSeconds(5))
+        {
+            if (condition())
+            {
+                return true;
+            }
+            Engine.Frame();
+            Thread.Sleep(2);
+        }
+        return condition();
+    }
+
+    // The game's network manager, joined to the server as the game joins it (TLS TCP, then UDP and the handshake)
+    GolfNetworkManager Join()
+    {
+        GolfNetworkManager net = new GolfNetworkManager();
+        net.CurrentServerData.ServerPort = port;
+        bool udpJoined = false;
+        net.RegisterToEvent(NetworkManager.EventType.UdpMessage, (s, e) => udpJoined |= e.byteArray[0] == 0);
+        net.TryToLoginToServer(false);
+        Assert.True(Wait(() => udpJoined), "the server answers the UDP handshake");
+        return net;
+    }
+
+    [Fact]
+    public void PingIsAnsweredWithPangAndSetsTheRoundTrip()
+    {
+        GolfNetworkManager net = Join();
+
+        net.StartTcpPingPangLogic();
+
+        Assert.True(Wait(() => net.GetStats(NetworkManager.ConnectionType.Tcp).currentRtt > 0));
+        Assert.True(net.GetRawRTT() > 0f);
+    }
+
+    [Fact]
+    public void MessageOverThresholdCrossesCompressedAndComesBackWhole()
+    {
+        GolfNetworkManager net = Join();
+        List<golf.session_state> states = new List<golf.session_state>();
+        net.RegisterToEventByType(NetworkManager.EventType.Message, golf.req.type_enum.SESSION_STATE, (s, e) => states.Add(e.response.session_state_data));
+        net.SendRequest(NetworkManager.ConnectionType.Tcp, CreateSession(""));
+        Assert.True(Wait(() => states.Count > 0));
+        golf.session_state guest = states[0];
+
+        golf.req again = CreateSession(guest.authentication_token);
+        Assert.Equal(golf.envelope.compression_type_enum.zlib, new Envelope().AddEnvelope(again, 80).compression_type);
+        net.SendRequest(NetworkManager.ConnectionType.Tcp, again);
+
+        Assert.True(Wait(() => states.Count(s => s.authentication_token == guest.authentication_token) > 1));
+        Assert.All(states.Where(s => s.authentication_token == guest.authentication_token), s => Assert.Equal(guest.user_id, s.user_id));
+    }
+
+    static golf.req CreateSession(string token)
+    {
+        return new golf.req
+        {
+            type = golf.req.type_enum.CREATE_SESSION,
+            create_session_data = new golf.create_session { realm = golf.create_session.realm_enum.FREETOPLAY, authentication_token = token }
+        };
+    }
+
+    [Fact]
+    public void ConnectionFailWhenNothingListensThenTheGameRetries()
+    {
+        server.Stop();
+        GolfNetworkManager net = new GolfNetworkManager();
+        net.CurrentServerData.ServerPort = port;
+        bool failed = false;
+        net.RegisterToEvent(NetworkManager.EventType.ConnectionFail, (s, e) => failed = true);
+
+        net.TryToLoginToServer(true);
+
+        Assert.True(Wait(() => failed));
+        Assert.False(net.IsConnected());
+
+        GameServer restarted = new GameServer();
+        restarted.Start(port);
+        Assert.True(Wait(() => net.IsConnected()));
+        restarted.Stop();
+    }
+
+    [Fact]
+    public void UdpMovePacketReachesTheOtherClient()
+    {
+        GolfNetworkManager game = Join();
+        byte[] received = null;
+        game.RegisterToEvent(NetworkManager.EventType.UdpMessage, (s, e) => { if (e.byteArray[0] == 0x49) received = e.byteArray; });
+
+        NetworkManager other = new NetworkManager();
+        bool otherConnected = false, otherJoined = false;
+        other.RegisterToEvent(NetworkManager.EventType.ConnectionSuccess, (s, e) => otherConnected = true);
+        other.RegisterToEvent(NetworkManager.EventType.UdpMessage, (s, e) => otherJoined |= e.byteArray[0] == 0);
+        other.InitializeConnection(NetworkManager.ConnectionType.Tcp, port, "localhost", true);
+        Assert.True(Wait(() => otherConnected));
+        golf.req handshake = new golf.req { type = golf.req.type_enum.UDP_HANDSHAKE, udp_handshake_field = new golf.udp_handshake { token = "other" } };
+        other.SendRequest(NetworkManager.ConnectionType.Tcp, handshake);
+        other.InitializeConnection(NetworkManager.ConnectionType.Udp, port, "localhost", true);
+        other.SendRequest(NetworkManager.ConnectionType.Udp, handshake);
+        Assert.True(Wait(() => otherJoined));
+
+        byte[] move = new byte[] { 0x49 }
+            .Concat(BitConverter.GetBytes(7)).Concat(BitConverter.GetBytes(2u))
+            .Concat(BitConverter.GetBytes(1.5f)).Concat(BitConverter.GetBytes(0f)).Concat(BitConverter.GetBytes(-2f))
+            .Concat(BitConverter.GetBytes(3f)).Concat(BitConverter.GetBytes(0f)).Concat(BitConverter.GetBytes(4f)).ToArray();
+        other.SendRequest(NetworkManager.ConnectionType.Udp, move);
+
+        Assert.True(Wait(() => received != null));
+        Assert.Equal(move, received);
+        other.CloseConnections();
+    }
+}
