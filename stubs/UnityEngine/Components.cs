@@ -211,7 +211,8 @@ namespace UnityEngine
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         string playing;
         float startedAt;
-        public AnimationClip clip { get; set; }
+        /// <summary>The clip the editor set: a blank placeholder clip.</summary>
+        public AnimationClip clip { get; set; } = new AnimationClip { name = "clip", length = 0.5f };
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public AnimationState this[string name] { get { return State(name); } }

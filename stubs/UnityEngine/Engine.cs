@@ -34,6 +34,7 @@ namespace UnityEngine
         /// <summary>Forgets every object, timer and setting of the run (for tests).</summary>
         public static void Reset()
         {
+            prefabs = null;
             Objects.Clear(); components.Clear(); states.Clear(); coroutines.Clear(); invocations.Clear(); timed.Clear(); toDestroy.Clear();
             fixedAccumulator = 0f;
             Time.Reset();
@@ -343,6 +344,22 @@ namespace UnityEngine
         }
 
         static int fillDepth;
+        static GameObject prefabs;
+
+        /// <summary>A field named as a prefab points at an asset, out of the scene: its blank object waits under an inactive holder.</summary>
+        static Transform PartParent(GameObject owner, string field)
+        {
+            if (field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0) return owner.transform;
+            if (prefabs == null || prefabs.destroyed) { prefabs = new GameObject("Prefabs"); prefabs.SetActive(false); }
+            return prefabs.transform;
+        }
+
+        /// <summary>The game's pages and popups (UIObject) are the screen's own, shown by its UI system: a field points at them, they are not made again.</summary>
+        static bool IsScreen(Type type)
+        {
+            for (var t = type; t != null; t = t.BaseType) if (t.Name == "UIObject") return true;
+            return false;
+        }
         static readonly System.Text.RegularExpressions.Regex buttonHandler = new System.Text.RegularExpressions.Regex("^(Signal_|OnBt)|^On.*(Release|Released|Pressed|Click|Clicked)$");
 
         /// <summary>What the editor would have wired into buttons' onClick: each public handler of a button (Signal_…, OnBt…, On…Release/Click) gets a blank child Button named after it.</summary>
@@ -380,15 +397,15 @@ namespace UnityEngine
             {
                 if (owner == null) return null;
                 var child = new GameObject(name);
-                child.transform.SetParent(owner.transform, false);
+                child.transform.SetParent(PartParent(owner, name), false);
                 return child;
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (owner == null || type.IsAbstract || type.IsGenericTypeDefinition) return null;
-                if (type.Assembly != engineAssembly && (fillDepth >= 3 || IsSingleton(type))) return null;
+                if (type.Assembly != engineAssembly && (fillDepth >= 3 || IsSingleton(type) || IsScreen(type))) return null;
                 var child = new GameObject(name);
-                child.transform.SetParent(owner.transform, false);
+                child.transform.SetParent(PartParent(owner, name), false);
                 fillDepth++;
                 try { return typeof(Transform).IsAssignableFrom(type) ? child.transform : child.AddComponent(type); }
                 finally { fillDepth--; }

@@ -169,8 +169,17 @@ namespace UnityEngine
         static readonly bool[] buttons = new bool[3], down = new bool[3], up = new bool[3];
         static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>(), keysHeld = new HashSet<KeyCode>();
         public static Vector3 mousePosition { get; set; }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static int touchCount { get { return 0; } }
+        /// <summary>The host's finger is the left mouse button: one touch while it is down and in the frame it comes up.</summary>
+        public static Touch[] touches
+        {
+            get
+            {
+                if (!buttons[0] && !up[0]) return new Touch[0];
+                var phase = down[0] ? TouchPhase.Began : up[0] ? TouchPhase.Ended : TouchPhase.Moved;
+                return new[] { new Touch { position = mousePosition, phase = phase, tapCount = 1 } };
+            }
+        }
+        public static int touchCount { get { return touches.Length; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool multiTouchEnabled { get; set; }
         public static bool GetMouseButton(int button) { return buttons[button]; }

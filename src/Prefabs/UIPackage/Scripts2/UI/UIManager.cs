@@ -21,7 +21,6 @@ public class UIManager : MonoBehaviour, ISystem, ISortable
     public Sprite DefaultSprite;
 
     private readonly Dictionary<Type, UIObject> objects = new Dictionary<Type, UIObject>();
-    private Transform templates;
 
     public UIPopupPriorityManager UIPopupPriorityManager { get; private set; }
 
@@ -80,69 +79,12 @@ public class UIManager : MonoBehaviour, ISystem, ISortable
         {
             go.transform.SetParent(CanvasBackground, false);
         }
-        WireParts(obj, 0);
 
         // awake as a prefab made in the scene, then hidden until shown
         go.SetActive(true);
         go.SetActive(false);
         objects[type] = obj;
         return obj;
-    }
-
-    /// <summary>
-    /// What the editor wired from the object's prefab. Each serialized field of one of the game's component types
-    /// gets that component on a child named after the field (a field named as a prefab, on a template kept out
-    /// of the screen); other pages and popups, and managers (found by their Instance), are not parts. Each public
-    /// button handler (named Signal_..., ...Release or ...Click) gets a button named after it.
-    /// </summary>
-    private void WireParts(Component owner, int depth)
-    {
-        for (Type t = owner.GetType(); t != null && t.Assembly == typeof(UIManager).Assembly; t = t.BaseType)
-        {
-            foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                Type part = field.FieldType;
-                bool serialized = (field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsDefined(typeof(HideInInspector), false);
-                if (!serialized || depth > 3 || part.IsAbstract || part.Assembly != t.Assembly || !typeof(Component).IsAssignableFrom(part)
-                    || typeof(UIObject).IsAssignableFrom(part) || part.GetMember("Instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy).Length > 0
-                    || field.GetValue(owner) != null)
-                {
-                    continue;
-                }
-
-                GameObject go = new GameObject(field.Name);
-                go.transform.SetParent(field.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? Templates : owner.transform, false);
-                Component component = go.AddComponent(part);
-                field.SetValue(owner, component);
-                WireParts(component, depth + 1);
-            }
-
-            foreach (MethodInfo method in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
-            {
-                string name = method.Name;
-                bool handler = name.StartsWith("Signal_") || name.EndsWith("Release") || name.IndexOf("Click", StringComparison.OrdinalIgnoreCase) >= 0;
-                if (handler && method.ReturnType == typeof(void) && method.GetParameters().Length == 0 && owner.transform.Find(name) == null)
-                {
-                    GameObject go = new GameObject(name);
-                    go.transform.SetParent(owner.transform, false);
-                    go.AddComponent<Button>().onClick.AddListener((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), owner, method));
-                }
-            }
-        }
-    }
-
-    private Transform Templates
-    {
-        get
-        {
-            if (templates == null)
-            {
-                templates = new GameObject("Templates").transform;
-                templates.gameObject.SetActive(false);
-                templates.SetParent(transform, false);
-            }
-            return templates;
-        }
     }
 
     public T Show<T>() where T : UIObject
