@@ -14,7 +14,7 @@ namespace GameServer
             create_session data = request.create_session_data ?? new create_session();
             User user = string.IsNullOrEmpty(data.authentication_token)
                 ? users.CreateGuest(data.realm.ToString())
-                : users.FindByToken(data.authentication_token);
+                : IsFacebookToken(data.authentication_token) ? FacebookUser(data.authentication_token) : users.FindByToken(data.authentication_token);
 
             if (user == null)
             {
@@ -28,7 +28,7 @@ namespace GameServer
             Send(session, new req
             {
                 type = req.type_enum.SESSION_STATE,
-                session_state_data = new session_state
+                session_state_data = FillSessionState(new session_state
                 {
                     user_id = user.Id,
                     user_display_name = user.DisplayName,
@@ -40,8 +40,9 @@ namespace GameServer
                     user_level = user.Level,
                     latest_configuration = ReadConfiguration(),
                     tutorial_data = new tutorial_shown()
-                }
+                }, session, user)
             });
+            OnUserOnline(session);
         }
 
         // The game's configuration data: the file GOLF_CONFIG_FILE names, else the file in the repository's src/Data

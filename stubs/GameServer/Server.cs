@@ -192,6 +192,8 @@ namespace GameServer
             lock (sync)
             {
                 sessions.Remove(session);
+                SessionClosed(session);
+                MatchSessionClosed(session);
             }
             Close(session);
             Console.WriteLine("session " + session.Id + ": closed");

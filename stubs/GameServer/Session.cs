@@ -12,6 +12,8 @@ namespace GameServer
         public SslStream Stream;
         public User User;
         public string MatchId;
+        // The tier the player queues for or plays on (0: none), for the tiers' population
+        public int TierId;
         public string UdpToken;
         public IPEndPoint UdpEndPoint;
         public readonly object WriteLock = new object();

@@ -57,6 +57,21 @@ namespace GameServer
             return users.Find(u => u.Token == token);
         }
 
+        public User FindById(string id)
+        {
+            return users.Find(u => u.Id == id);
+        }
+
+        public User FindByFacebookId(string facebookId)
+        {
+            return string.IsNullOrEmpty(facebookId) ? null : users.Find(u => u.FacebookId == facebookId);
+        }
+
+        public List<User> All()
+        {
+            return new List<User>(users);
+        }
+
         public void Save()
         {
             if (!string.IsNullOrEmpty(file))

@@ -19,7 +19,10 @@ public class ServerData
 		Lorledor,
 		Renvedex,
 		Dev_db_nv,
-		Gentile
+		Gentile,
+		Romagnoli,
+		Pellegrino,
+		Crivello
     }
 
     public ServerData.ServerCategory Category;

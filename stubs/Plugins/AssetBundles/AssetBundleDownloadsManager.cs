@@ -29,15 +29,15 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
 
     public class AssetBundlePackState
     {
-        public readonly string name;
-        public bool download;
-        public bool loadInRam;
-        public bool downloaded;
-        public bool loaded;
-        public float progress;
-        public string error;
         public LoadedAssetBundle loadingOp;
 
+        internal readonly string name;
+        internal bool download;
+        internal bool loadInRam;
+        internal bool downloaded;
+        internal bool loaded;
+        internal float progress;
+        internal string error;
         internal BundleRequest request;
         internal float retryAt;
         private int errorPoints;
@@ -45,7 +45,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
         private int smallErrorPoints = 1;
         private int bigErrorPoints = 2;
 
-        public AssetBundlePackState(string name)
+        internal AssetBundlePackState(string name)
         {
             this.name = name;
         }

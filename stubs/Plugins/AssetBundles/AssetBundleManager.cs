@@ -79,8 +79,10 @@ namespace AssetBundles
             Unload(manifestName, bundleName, false);
         }
 
+        /// <summary>Keeps a fetched bundle; a copy of it loaded before is forgotten (its assets stay).</summary>
         internal static void Keep(string manifestName, string bundleName, byte[] bytes, string hash)
         {
+            loaded.Remove(Key(manifestName, bundleName));
             string path = GetCachePath(manifestName, bundleName);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllBytes(path, bytes);

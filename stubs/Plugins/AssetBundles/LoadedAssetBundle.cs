@@ -17,9 +17,8 @@ namespace AssetBundles
     /// </summary>
     public class LoadedAssetBundle
     {
-        public LoadedAssetBundle(string name, byte[] data)
+        internal LoadedAssetBundle(string name, byte[] data)
         {
-            Name = name;
             allAssets = new Object[0];
             try
             {
@@ -31,12 +30,10 @@ namespace AssetBundles
             }
         }
 
-        public string Name { get; private set; }
-
         public Object[] allAssets { get; private set; }
 
         /// <summary>Forgets the assets; with unloadAllLoadedObjects, destroys them too.</summary>
-        public void Unload(bool unloadAllLoadedObjects)
+        internal void Unload(bool unloadAllLoadedObjects)
         {
             if (unloadAllLoadedObjects)
             {

@@ -308,14 +308,15 @@ namespace golf
         [ProtoContract]
         public enum realm_enum
         {
+            // one realm under the spellings of two protocol versions: a guest, or a Facebook user
             FREETOPLAY = 0,
             Fb = 1,
-            FB = 2,
-            facebook = 3,
-            Usr = 4,
-            GUEST = 5,
-            CASUAL = 6,
-            CONNECT = 7,
+            FB = 1,
+            facebook = 1,
+            Usr = 0,
+            GUEST = 0,
+            CASUAL = 0,
+            CONNECT = 1,
         }
     }
 
@@ -987,6 +988,7 @@ namespace golf
             INSUFFICIENT_FUNDS = 1,
             UNKNOWN_PRODUCT = 2,
             NO_PRICE = 3,
+            SOLD_OUT = 4,
         }
     }
 
@@ -1127,6 +1129,8 @@ namespace golf
         public enum result_enum
         {
             SUCCESS = 0,
+            INSUFFICIENT_FUNDS = 1,
+            NOT_ALLOWED = 2,
         }
     }
 
@@ -1176,6 +1180,7 @@ namespace golf
             INSUFFICIENT_FUNDS = 1,
             UNKNOWN_PRODUCT = 2,
             MAX_LEVEL = 3,
+            NOT_ENOUGH_CARDS = 4,
         }
     }
 
@@ -1233,6 +1238,7 @@ namespace golf
         public enum result_enum
         {
             SUCCESS = 0,
+            FAIL = 1,
         }
     }
 
@@ -1256,6 +1262,7 @@ namespace golf
         public enum result_enum
         {
             SUCCESS = 0,
+            NOT_READY = 1,
         }
     }
 
@@ -1276,6 +1283,8 @@ namespace golf
         public enum result_enum
         {
             SUCCESS = 0,
+            FAIL = 1,
+            INSUFFICIENT_FUNDS = 2,
         }
     }
 
@@ -1458,6 +1467,7 @@ namespace golf
         public enum result_enum
         {
             ok = 0,
+            not_found = 1,
         }
     }
 

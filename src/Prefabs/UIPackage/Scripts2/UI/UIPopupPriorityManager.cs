@@ -24,6 +24,11 @@ public class UIPopupPriorityManager : MonoBehaviour
         }
     }
 
+    public void ShowFacebookInviteLogin()
+    {
+        Request<UIFacebookInviteLoginPopup>();
+    }
+
     private void Update()
     {
         if (pending.Count == 0 || GameManager.Instance == null || GameManager.Instance.CurrentGameState != GameState.GameStateTypes.Menu)

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Plays Unity's player for the game: runs the start, steps frames in real time, and turns the commands
+/// it reads (one a line, from standard input or the file named on the command line) into input.
+/// </summary>
+public static class Program
+{
+    private static readonly Stopwatch clock = Stopwatch.StartNew();
+    private static double nextFrame;
+
+    public static int Main(string[] args)
+    {
+        // a player keeps its preferences on disk: the saved login survives a restart
+        if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS")))
+        {
+            Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Application.persistentDataPath, "playerprefs.txt"));
+        }
+
+        TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+        new GameObject("GameStart").AddComponent<GameStart>();
+        Step();
+
+        string line;
+        while (!Application.QuitRequested && (line = input.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#"))
+            {
+                continue;
+            }
+            Console.WriteLine("> " + line);
+            nextFrame = clock.Elapsed.TotalSeconds;
+            if (!Run(line))
+            {
+                break;
+            }
+        }
+
+        PlayerPrefs.Save();
+        Environment.Exit(0);
+        return 0;
+    }
+
+    private static bool Run(string line)
+    {
+        string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        string rest = words.Length > 1 ? line.Substring(line.IndexOf(' ') + 1).Trim() : string.Empty;
+        try
+        {
+            switch (words[0])
+            {
+                case "wait":
+                    Wait(Number(words[1]));
+                    break;
+                case "click":
+                    Click(rest);
+                    break;
+                case "type":
+                    Type(words[1], words.Length > 2 ? rest.Substring(words[1].Length).Trim() : string.Empty);
+                    break;
+                case "drag":
+                    Drag(new Vector3(Number(words[1]), Number(words[2])), new Vector3(Number(words[3]), Number(words[4])));
+                    break;
+                case "key":
+                    Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                    Step();
+                    break;
+                case "ui":
+                    PrintUi();
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("unknown command (wait S, click NAME, type NAME TEXT, drag X1 Y1 X2 Y2, key KEYCODE, ui, quit)");
+                    break;
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        {
+            Console.WriteLine("bad command: " + e.Message);
+        }
+        return true;
+    }
+
+    private static float Number(string word)
+    {
+        return float.Parse(word, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>One frame, paced to real time as the player runs.</summary>
+    private static void Step()
+    {
+        Engine.Frame();
+        nextFrame += Engine.FrameTime;
+        double ahead = nextFrame - clock.Elapsed.TotalSeconds;
+        if (ahead > 0)
+        {
+            Thread.Sleep(TimeSpan.FromSeconds(ahead));
+        }
+    }
+
+    private static void Wait(float seconds)
+    {
+        for (float t = 0f; t < seconds && !Application.QuitRequested; t += Engine.FrameTime)
+        {
+            Step();
+        }
+    }
+
+    private static void Click(string name)
+    {
+        Button button = Find<Button>(name);
+        if (button != null)
+        {
+            Console.WriteLine(button.Press() ? "pressed " + PathOf(button.transform) : "not interactable: " + PathOf(button.transform));
+            Step();
+        }
+    }
+
+    private static void Type(string name, string text)
+    {
+        InputField field = Find<InputField>(name);
+        if (field != null)
+        {
+            field.Type(text);
+            Step();
+        }
+    }
+
+    private static void Drag(Vector3 from, Vector3 to)
+    {
+        const int moves = 10;
+        Input.mousePosition = from;
+        Input.SetMouseButton(0, true);
+        Step();
+        for (int i = 1; i <= moves; i++)
+        {
+            Input.mousePosition = Vector3.Lerp(from, to, (float)i / moves);
+            Step();
+        }
+        Input.SetMouseButton(0, false);
+        Step();
+    }
+
+    /// <summary>The active component whose object has that name, or whose path ends with it; the last made wins.</summary>
+    private static T Find<T>(string name) where T : Component
+    {
+        T[] found = Object.FindObjectsOfType<T>().Where(c => c.name == name || ("/" + PathOf(c.transform)).EndsWith("/" + name)).ToArray();
+        if (found.Length == 0)
+        {
+            Console.WriteLine("no active " + typeof(T).Name + " named " + name);
+            return null;
+        }
+        if (found.Length > 1)
+        {
+            Console.WriteLine("several match, using the last: " + string.Join(", ", found.Select(c => PathOf(c.transform))));
+        }
+        return found[found.Length - 1];
+    }
+
+    private static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    /// <summary>What the screen shows: under each canvas, the active pages and popups and the objects with a text, button, input field or image.</summary>
+    private static void PrintUi()
+    {
+        IEnumerable<Canvas> roots = Object.FindObjectsOfType<Canvas>()
+            .Where(c => c.transform.parent == null || c.transform.parent.GetComponentInParent<Canvas>() == null)
+            .OrderBy(c => c.sortingOrder);
+        List<string> lines = new List<string>();
+        foreach (Canvas canvas in roots)
+        {
+            Print(canvas.transform, 0, lines);
+        }
+        Console.WriteLine(lines.Count == 0 ? "(no UI)" : string.Join(Environment.NewLine, lines));
+    }
+
+    private static bool Print(Transform t, int depth, List<string> lines)
+    {
+        int at = lines.Count;
+        lines.Add(null);
+        bool shown = false;
+        foreach (Transform child in t)
+        {
+            if (child.gameObject.activeSelf)
+            {
+                shown |= Print(child, depth + 1, lines);
+            }
+        }
+        string own = Describe(t.gameObject);
+        if (own == null && !shown)
+        {
+            lines.RemoveAt(at);
+            return false;
+        }
+        lines[at] = new string(' ', depth * 2) + t.name + own;
+        return true;
+    }
+
+    private static string Describe(GameObject go)
+    {
+        string text = go.GetComponent<UIObject>() != null ? string.Empty : null;
+        Text label = go.GetComponent<Text>();
+        if (label != null)
+        {
+            text += string.IsNullOrEmpty(label.text) ? string.Empty : " \"" + label.text + "\"";
+        }
+        Button button = go.GetComponent<Button>();
+        if (button != null)
+        {
+            text += button.interactable ? " [button]" : " [button, off]";
+        }
+        InputField field = go.GetComponent<InputField>();
+        if (field != null)
+        {
+            text += " [input \"" + field.text + "\"]";
+        }
+        if (go.GetComponent<Image>() != null)
+        {
+            text += " [image]";
+        }
+        return text;
+    }
+}

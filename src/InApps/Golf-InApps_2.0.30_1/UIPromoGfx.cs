@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The art of a promotion that a promo badge shows.
+public class UIPromoGfx : MonoBehaviour
+{
+}

@@ -1,0 +1,93 @@
+// Stand-in for the GolfPlayer prefab (its art and editor wiring): the ball and the parts GolfPlayer looks up, built in code.
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Builds the GolfPlayer prefab (kept out of the scene under an inactive holder; DatabaseHandler instantiates the
+/// players from it) as it held them: the ball (Rigidbody, SphereCollider, BallCollision, BallPhysics)
+/// in its container, the aiming arrow, the trajectory previews, the shadow, the club stats (the player's and the
+/// bots'), the bot agent, the stuck check and the hole magnet. The parts GolfPlayer's own fields point at (the ball
+/// power, the marker over the ball, the club stats) are the engine's wiring of the prefab.
+/// </summary>
+public static class GolfPlayerPlaceholder
+{
+    public const float BallRadius = 0.05f;
+
+    public static GolfPlayer Build(Transform prefabsHolder)
+    {
+        GameObject root = new GameObject("GolfPlayer");
+        root.SetActive(false);
+        root.transform.SetParent(prefabsHolder, false);
+
+        GolfPlayer player = root.AddComponent<GolfPlayer>();
+        player.GodRayMask = LayerMask.GetMask("Ground");
+        player.GroundLayer = LayerMask.GetMask("Ground");
+        player.AccuracyRayCastLayerMask = LayerMask.GetMask("Ground", "Environment");
+
+        // the parts wired for the prefab's fields, put where the prefab holds them
+        Transform ballContainer = root.transform.Find("ballContainer");
+        Transform ball = root.transform.Find("ballRigidbody");
+        ball.name = "Ball";
+        ball.SetParent(ballContainer, false);
+        Rigidbody body = ball.GetComponent<Rigidbody>();
+        body.isKinematic = true;
+        body.useGravity = false;
+        ball.gameObject.AddComponent<SphereCollider>().radius = BallRadius;
+        ball.gameObject.AddComponent<BallCollision>();
+        ball.gameObject.AddComponent<BallPhysics>();
+        root.transform.Find("BallMesh").SetParent(ball, false);
+        Transform trails = root.transform.Find("trailsContainer");
+        trails.SetParent(ball, false);
+        root.transform.Find("trailRenderer").SetParent(trails, false);
+        Transform cursor = root.transform.Find("shotCursorContainer");
+        cursor.name = "ShotCursorArrow";
+        cursor.gameObject.AddComponent<ShotCursor>();
+        WireClubStats(player.PlayerClubStatHandler);
+
+        Part(root, "ShotTrajectoryHandler").AddComponent<ShotTrajectoryHandler>();
+        Part(root, "ShotTrajectoryPreviewParabolic").AddComponent<ShotTrajectoryPreviewParabolic>();
+        Part(root, "ShadowManager").AddComponent<ShadowManager>();
+        WireClubStats(Part(root, "ClubStatHandlerForMonkeys").AddComponent<ClubStatHandler>());
+        Part(root, "PlayerHoleMagnet").AddComponent<PlayerHoleMagnet>();
+
+        MonkeyAgent agent = root.AddComponent<MonkeyAgent>();
+        agent.enabled = false;
+        root.AddComponent<CheckBallStuck>();
+
+        root.SetActive(true);
+        return player;
+    }
+
+    /// <summary>The club stats' tables as the prefab's assets held them: one level each, the power's extra curve flat.</summary>
+    private static void WireClubStats(ClubStatHandler handler)
+    {
+        ClubStatPowerConfigList power = ScriptableObject.CreateInstance<ClubStatPowerConfigList>();
+        power.GetConfigByIndex(0).AnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f));
+        ClubStatParabolicPowerConfigList parabolicPower = ScriptableObject.CreateInstance<ClubStatParabolicPowerConfigList>();
+        parabolicPower.GetConfigByIndex(0).AnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 10f));
+        ClubStatGuideLineConfigList guideLine = ScriptableObject.CreateInstance<ClubStatGuideLineConfigList>();
+        guideLine.GetConfigByIndex(0).Curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
+
+        Wire(handler, "powerConfigList", power);
+        Wire(handler, "parabolicPowerConfigList", parabolicPower);
+        Wire(handler, "guideLineConfigList", guideLine);
+        Wire(handler, "accuracyConfigList", ScriptableObject.CreateInstance<ClubStatAccuracyConfigList>());
+        Wire(handler, "parabolicAccuracyConfigList", ScriptableObject.CreateInstance<ClubStatParabolicAccuracyConfigList>());
+        Wire(handler, "parabolicGuideLineConfigList", ScriptableObject.CreateInstance<ClubStatParabolicGuideLineConfigList>());
+        Wire(handler, "controlConfigList", ScriptableObject.CreateInstance<ClubStatControlConfigList>());
+        Wire(handler, "newControlConfigList", ScriptableObject.CreateInstance<NewClubStatControlConfigList>());
+    }
+
+    private static GameObject Part(GameObject root, string name)
+    {
+        GameObject part = new GameObject(name);
+        part.transform.SetParent(root.transform, false);
+        return part;
+    }
+
+    /// <summary>Sets a serialized field as the editor wired it in the prefab.</summary>
+    private static void Wire(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+}

@@ -1,0 +1,71 @@
+// Stand-in for the game scene's match objects as the editor placed and wired them (the scene is not written).
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Makes the scene's match objects: the players' prefab (in DatabaseHandler), the game constants, the effects, the
+/// stage, the camera planes, the flyers, the gameplay camera (tagged MainCamera, in its container, with the ambient
+/// camera) and the inputs (ball and camera).
+/// </summary>
+public static class MatchScenePlaceholder
+{
+    public static void Build(Transform parent)
+    {
+        // the prefabs the scene's objects point at, out of the scene
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        prefabs.transform.SetParent(parent, false);
+        DatabaseHandler databases = Add<DatabaseHandler>(parent, "DatabaseHandler");
+        Wire(databases, "golfPlayerPrefab", GolfPlayerPlaceholder.Build(prefabs.transform));
+
+        GameConstants constants = Add<GameConstants>(parent, "GameConstants");
+        constants.GameConstantsSO = ScriptableObject.CreateInstance<GameConstantsSO>();
+        constants.GameConstantsSOForMonkeys = ScriptableObject.CreateInstance<GameConstantsSO>();
+
+        Add<EffectsManager>(parent, "EffectsManager");
+        Add<StageManager>(parent, "StageManager");
+        Add<CameraPlanesManager>(parent, "CameraPlanesManager");
+        Add<UIFlyersRequestsManager>(parent, "UIFlyersRequestsManager");
+
+        GameObject cameraRoot = new GameObject("CameraManager");
+        cameraRoot.SetActive(false);
+        cameraRoot.transform.SetParent(parent, false);
+        CameraManager cameraManager = cameraRoot.AddComponent<CameraManager>();
+        cameraManager.RotationSettings = new List<CameraManager.CameraRotationSettings>
+        {
+            Rotation("Sliding"),
+            Rotation("Circle")
+        };
+        cameraManager.MainCamera.gameObject.tag = "MainCamera";
+        cameraManager.MainCamera.gameObject.AddComponent<CameraGoAway>();
+        cameraManager.AmbientCamera.gameObject.AddComponent<Camera>();
+        cameraRoot.SetActive(true);
+
+        // its ball and camera inputs are the engine's wiring of its fields
+        Add<InputsManager>(parent, "InputsManager");
+    }
+
+    private static CameraManager.CameraRotationSettings Rotation(string name)
+    {
+        CameraManager.CameraRotationSettings settings = new CameraManager.CameraRotationSettings();
+        settings.Name = name;
+        settings.FriciotnMult = 6f;
+        settings.MaxSpeed = 20f;
+        settings.SpeedMult = 498f;
+        return settings;
+    }
+
+    private static T Add<T>(Transform parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>Sets a serialized field as the editor wired it in the scene.</summary>
+    private static void Wire(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>Puts the ball back at the last shot's point when it keeps moving without getting anywhere.</summary>
+public class CheckBallStuck : MonoBehaviour
+{
+    [SerializeField] private float stuckTime = 5f;
+    [SerializeField] private float minDistance = 0.1f;
+
+    private GolfPlayer player;
+    private Vector3 lastPosition;
+    private float timer;
+
+    private void Awake()
+    {
+        player = GetComponent<GolfPlayer>();
+    }
+
+    private void OnEnable()
+    {
+        timer = 0f;
+    }
+
+    private void Update()
+    {
+        if (!player.IsPlayerOrBot())
+        {
+            return;
+        }
+
+        Vector3 position = player.BallRigidbody.transform.position;
+        if (!player.IsMoving() || Vector3.Distance(position, lastPosition) > minDistance)
+        {
+            lastPosition = position;
+            timer = 0f;
+            return;
+        }
+
+        timer += Time.deltaTime;
+        if (timer >= stuckTime)
+        {
+            timer = 0f;
+            player.RespawnToLastShootPointDelayed();
+        }
+    }
+}

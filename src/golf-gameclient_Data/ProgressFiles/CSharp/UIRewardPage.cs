@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+/// <summary>
+/// The match's results: the players by rank with their score (classic) or time (rush), and the tier's prize
+/// and XP for the player's rank, which the server credits; continue goes back to the main menu.
+/// </summary>
+public class UIRewardPage : UIPage
+{
+    public Text RanksText;
+    public Text PrizeText;
+
+    protected override void InvokeShowStart()
+    {
+        base.InvokeShowStart();
+
+        MatchResultsData results = GameManager.Instance.LastMatchResults;
+        List<string> lines = new List<string>();
+        foreach (PlayerInRankData line in results.Ranks)
+        {
+            string value;
+            if (results.GamePlayType == GameManager.GameplayTypes.rush)
+            {
+                value = line.time > 0 ? UIUtils.SecondsToTimeStringOnlySeconds(line.time) : "-";
+            }
+            else
+            {
+                value = line.score.ToString();
+            }
+            lines.Add(line.rank + ". " + line.Player.PlayerDisplayName + "  " + value);
+        }
+        RanksText.text = string.Join("\n", lines.ToArray());
+
+        int coins = 0;
+        int xp = 0;
+        TierConfig tier = ConfigurationManager.Instance.TiersConfigs.GetTierConfig(GameManager.Instance.CurrentSelectedTierId);
+        int index = results.PlayerRank - 1;
+        if (tier != null && index >= 0)
+        {
+            coins = index < tier.Prizes.Length ? tier.Prizes[index] : 0;
+            xp = index < tier.RewardXpWin.Length ? tier.RewardXpWin[index] : 0;
+        }
+        PrizeText.text = LocalizationManager.Instance.GetLocaleString("tier_prize") + " " + coins + "  " + LocalizationManager.Instance.GetLocaleString("tier_xp") + " " + xp;
+
+        OnGetUserInfo.SendPlayerInfoRequest();
+    }
+
+    public override void OnBackButton()
+    {
+        Signal_OnContinueRelease();
+    }
+
+    public void Signal_OnContinueRelease()
+    {
+        GameManager.Instance.QuitGame(true, false);
+    }
+}
