@@ -10,14 +10,77 @@ public class GameStart : MonoBehaviour
     private void Awake()
     {
         Add<TaskExecutorScript>();
-        Add<LocalizationManager>();
+        Add<LocalizationManager>().localizationFile = Resources.Load<TextAsset>("translations");
         Add<ConfigurationManager>();
+        Add<PlayerData>();
+        Add<GameAudioManager>();
+        Add<AudioRequestsManager>();
         MatchScenePlaceholder.Build(transform);
         Add<GameManager>();
         Add<UIManager>();
+        Add<UIParticlesManager>();
+        Add<UICamera3DManager>();
         Add<GolfBackButton>();
+
+        Add<ClubsManager>();
+        Add<BallPowerManager>();
+        Add<BoxesManager>();
+        Add<DealsManager>();
+        Add<SoftPurchasesManager>();
+        Add<CustomizationDataHolder>();
+        Add<PlayerCustomizationDataManager>();
+        Add<CharacterCustomizationManager>();
+        Add<GolfOpponentsCustomizationManager>();
+        Add<AchievementsManager>();
+        Add<FreeCoinsDataHandler>();
+
+        Add<FriendsManager>();
+        Add<GolfFacebook>();
+        Add<GolfGifts>();
+        Add<ChatManager>();
+        Add<LeaderboardsManager>();
+        Add<TutorialManager>();
+        Add<UIStateDetector>();
+        Add<FacebookInviteLogin>();
+
+        Add<GolfGoliath>();
+        Add<GolfAnalytics>();
+        Add<GolfAdjust>();
+        Add<GolfABTests>();
+        Add<GolfGDPR>();
+        Add<GolfVideoAds>();
+        Add<GolfPromotions>();
+        Add<GolfPom>();
+        Add<GolfTierPromotions>();
+        Add<GolfPromoBadgeManager>();
+        Add<GolfNewsfeed>();
+        Add<GolfRateIt>();
+        Add<GolfLocalNotifications>();
+        Add<LorreLio.GolfSocialPlatformManager>();
+        Add<GolfInApps>();
+
+        Add<SpriteCacheManager>();
+        Add<DynamicImageCacher>();
+        Add<EnvAndHolesDownloadsManager>();
+        Add<MonkeyDatabasesDownloadManager>();
+        Add<TierImagesDownloadsManager>();
+        Add<CustomizationDownloadsManager>();
+
+        AddLuckyShotManager();
         new GolfNetworkManager();
         Add<LoginManager>();
+    }
+
+    // its target prefab, as the editor pointed at it (a placeholder of the ring's art)
+    private void AddLuckyShotManager()
+    {
+        GameObject go = new GameObject("LuckyShotManager");
+        go.SetActive(false);
+        go.transform.SetParent(transform, false);
+        LuckyShotManager luckyShot = go.AddComponent<LuckyShotManager>();
+        Destroy(luckyShot.TargetPrefab.gameObject);
+        luckyShot.TargetPrefab = LuckyShotTargetPlaceholder.Build(go.transform);
+        go.SetActive(true);
     }
 
     private IEnumerator Start()

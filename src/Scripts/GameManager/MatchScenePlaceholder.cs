@@ -39,6 +39,7 @@ public static class MatchScenePlaceholder
         };
         cameraManager.MainCamera.gameObject.tag = "MainCamera";
         cameraManager.MainCamera.gameObject.AddComponent<CameraGoAway>();
+        cameraManager.MainCamera.gameObject.AddComponent<LuckyShotCamera>();
         cameraManager.AmbientCamera.gameObject.AddComponent<Camera>();
         cameraRoot.SetActive(true);
 

@@ -1,0 +1,74 @@
+extern alias server;
+
+using System;
+using System.IO;
+using UnityEngine;
+using GameServer = server::GameServer.Server;
+
+// The game as the host runs it: the stand-in server on a free loopback port, the game's start, frames stepped until a condition holds.
+public sealed class GameRun : IDisposable
+{
+    public readonly GameServer Server;
+    readonly bool ownsServer;
+
+    public GameRun() : this(null, Path.Combine(Path.GetTempPath(), "golf-test-" + Guid.NewGuid().ToString("N") + ".prefs"))
+    {
+    }
+
+    public GameRun(GameRun sameServer, string playerPrefsFile)
+    {
+        Engine.Reset();
+        Debug.Quiet = true;
+        Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", playerPrefsFile);
+        PlayerPrefs.Reload();
+        ownsServer = sameServer == null;
+        Server = sameServer == null ? new GameServer() : sameServer.Server;
+        int port = ownsServer ? Server.Start(0) : sameServer.Port;
+        Port = port;
+        Environment.SetEnvironmentVariable("GOLF_SERVER_PORT", port.ToString());
+        new GameObject("GameStart").AddComponent<GameStart>();
+    }
+
+    public int Port { get; private set; }
+
+    public bool InMenu
+    {
+        get { return GameManager.Instance != null && GameManager.Instance.CurrentGameState == GameState.GameStateTypes.Menu; }
+    }
+
+    /// <summary>Steps frames until the condition holds or the seconds of real time (the server answers in real time) run out.</summary>
+    public bool Until(Func<bool> condition, float seconds = 10f)
+    {
+        System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+        while (watch.Elapsed.TotalSeconds < seconds)
+        {
+            if (condition())
+            {
+                return true;
+            }
+            Engine.Frame();
+            System.Threading.Thread.Sleep(1);
+        }
+        return condition();
+    }
+
+    /// <summary>Stops this game (its connection closed, its objects gone); the server goes on for another.</summary>
+    public void StopGame()
+    {
+        if (GolfNetworkManager.Instance != null)
+        {
+            GolfNetworkManager.Instance.DisconnectFromServer(false, "test end");
+        }
+        PlayerPrefs.Save();
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        StopGame();
+        if (ownsServer)
+        {
+            Server.Stop();
+        }
+    }
+}

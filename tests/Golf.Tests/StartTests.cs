@@ -1,0 +1,38 @@
+using UnityEngine.UI;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void NewGuestReachesTheMainMenuAndReturnsWithTheSavedToken()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.Until(() => run.InMenu && UIManager.Instance.IsActiveInScene<UIMain>()));
+            string id = PlayerData.Instance.Id;
+            Assert.False(string.IsNullOrEmpty(id));
+            Assert.Equal(1000, (int)PlayerData.Instance.CurrenciesData.SoftCurrency);
+            Assert.Contains("Guest", UIManager.Instance.Get<UIMain>().GetComponentInChildren<UIUserElement>().GetComponentsInChildren<Text>()[0].text);
+
+            string prefs = System.Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
+            run.StopGame();
+            using (GameRun again = new GameRun(run, prefs))
+            {
+                Assert.True(again.Until(() => again.InMenu));
+                Assert.Equal(id, PlayerData.Instance.Id);
+            }
+        }
+    }
+
+    [Fact]
+    public void RefusedTokenLogsInAsANewGuest()
+    {
+        string prefs = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllText(prefs, "realm_id=FREETOPLAY\ntoken_guest_id=not-a-token\n");
+        using (GameRun run = new GameRun(null, prefs))
+        {
+            Assert.True(run.Until(() => run.InMenu));
+            Assert.NotEqual("not-a-token", UnityEngine.PlayerPrefs.GetString("token_guest_id"));
+        }
+    }
+}
