@@ -46,6 +46,11 @@ public static class Program
             }
         }
 
+        // the app closes: as Unity's player does, every object hears of it
+        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+        {
+            go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
+        }
         PlayerPrefs.Save();
         Environment.Exit(0);
         return 0;
@@ -155,15 +160,26 @@ public static class Program
     /// <summary>The active component whose object has that name, or whose path ends with it; the last made wins.</summary>
     private static T Find<T>(string name) where T : Component
     {
+        // NAME#N: the N-th of several that match (in the order they were made)
+        int pick = 0;
+        int mark = name.LastIndexOf('#');
+        if (mark > 0 && int.TryParse(name.Substring(mark + 1), out pick))
+        {
+            name = name.Substring(0, mark);
+        }
         T[] found = Object.FindObjectsOfType<T>().Where(c => c.name == name || ("/" + PathOf(c.transform)).EndsWith("/" + name)).ToArray();
         if (found.Length == 0)
         {
             Console.WriteLine("no active " + typeof(T).Name + " named " + name);
             return null;
         }
+        if (pick > 0)
+        {
+            return pick <= found.Length ? found[pick - 1] : null;
+        }
         if (found.Length > 1)
         {
-            Console.WriteLine("several match, using the last: " + string.Join(", ", found.Select(c => PathOf(c.transform))));
+            Console.WriteLine("several match, using the last (NAME#N picks the N-th): " + string.Join(", ", found.Select(c => PathOf(c.transform))));
         }
         return found[found.Length - 1];
     }
@@ -185,6 +201,20 @@ public static class Program
             Print(canvas.transform, 0, lines);
         }
         Console.WriteLine(lines.Count == 0 ? "(no UI)" : string.Join(Environment.NewLine, lines));
+
+        // the course as the main camera shows it: where each ball on the screen is (a drag aims from it)
+        Camera view = Camera.main;
+        if (view != null && view.enabled && view.gameObject.activeInHierarchy)
+        {
+            foreach (GolfPlayer player in Object.FindObjectsOfType<GolfPlayer>())
+            {
+                Vector3 p = view.WorldToScreenPoint(player.BallRigidbody.position);
+                if (player.BallRigidbody.gameObject.activeInHierarchy && p.z > 0f)
+                {
+                    Console.WriteLine("ball of " + player.PlayerDisplayName + " at (" + Mathf.RoundToInt(p.x) + ", " + Mathf.RoundToInt(p.y) + ")");
+                }
+            }
+        }
     }
 
     private static bool Print(Transform t, int depth, List<string> lines)
@@ -227,9 +257,11 @@ public static class Program
         {
             text += " [input \"" + field.text + "\"]";
         }
-        if (go.GetComponent<Image>() != null)
+        Image image = go.GetComponent<Image>();
+        if (image != null)
         {
-            text += " [image]";
+            // a bar (stats, xp) shows how full it is
+            text += image.fillAmount < 1f ? " [image, fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]" : " [image]";
         }
         return text;
     }

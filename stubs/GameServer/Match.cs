@@ -19,7 +19,7 @@ namespace GameServer
             // The client that runs a bot, the bot's level and the record it replays (reported by its client)
             public Session Owner;
             public ownership_info.level_type BotLevel;
-            public int RecordId;
+            public int RecordId = -1;
             public bool FieldReady;
             public bool Paused;
             public bool Quit;

@@ -409,6 +409,11 @@ namespace GameServer
                 starting.holes_sequence.AddRange(match.Holes);
                 Send(player.Session, new req { type = req.type_enum.game_starting, game_starting_data = starting });
             }
+            // the bots' client gets them while it loads the holes (their agents pick a record once the holes are there)
+            foreach (Match.Player bot in match.Players.FindAll(p => p.IsBot))
+            {
+                GiveBot(match, bot, bot.Owner);
+            }
             After(CallWait, () => BeginPlay(match, true));
         }
 
@@ -462,7 +467,10 @@ namespace GameServer
             foreach (Match.Player bot in match.Active.FindAll(p => p.IsBot))
             {
                 Match.Player owner = bot.Owner != null ? match.Of(bot.Owner) : null;
-                GiveBot(match, bot, owner != null && owner.FieldReady && !owner.Quit && !owner.Finished ? bot.Owner : BotOwner(match, null));
+                if (owner == null || !owner.FieldReady || owner.Quit || owner.Finished)
+                {
+                    GiveBot(match, bot, BotOwner(match, null));
+                }
             }
         }
 
@@ -478,7 +486,7 @@ namespace GameServer
         void GiveBot(Match match, Match.Player bot, Session owner)
         {
             bot.Owner = owner;
-            if (owner == null || !match.Started)
+            if (owner == null)
             {
                 return;
             }

@@ -23,6 +23,15 @@ namespace GameServer
             }
         }
 
+        // A user of the store, as it stands now (for a look from outside: tests, tools)
+        public User FindUser(string id)
+        {
+            lock (sync)
+            {
+                return users.FindById(id);
+            }
+        }
+
         static long Now()
         {
             return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -60,6 +69,7 @@ namespace GameServer
             state.achievements.AddRange(user.Achievements);
             state.achievements_to_collect.AddRange(user.AchievementsToCollect);
             state.rate_it_enabled = user.GamesPlayed >= Config.General("rateItMinMatches", 3);
+            FillServicesState(state, user);
             state.is_paying_customer = user.IsPayingCustomer;
             state.tutorial_data = new tutorial_shown { index = user.TutorialIndex };
             state.tutorial_data.completed_states.AddRange(user.TutorialCompleted);

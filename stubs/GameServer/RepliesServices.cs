@@ -1,11 +1,25 @@
-// Stand-in for the game's server: the player-of-the-match promotion's prize box (pomRewards), once its products are held.
+// Stand-in for the game's server: the services' part of the session state (GDPR token, A/B test groups) and the player-of-the-match promotion's prize box (pomRewards), once its products are held.
 using System;
+using System.Collections.Generic;
 using golf;
 
 namespace GameServer
 {
     public partial class Server
     {
+        // The user's token at the GDPR service, and its group in each test of abTestsList (the groups in turn by user id)
+        void FillServicesState(session_state state, User user)
+        {
+            state.subsystem_auth_token_data.Add(new subsystem_auth_token { type = subsystem_auth_token.subsystem_type.GDPR, token = "gdpr-" + user.Id });
+            int number;
+            int.TryParse(user.Id, out number);
+            foreach (GameConfiguration.Row test in Config.List("abTestsList"))
+            {
+                List<string> groups = test.List("groups");
+                state.user_abtests.Add(new abtest_registration { test_id = test.Str("testId"), test_group = groups[number % groups.Count] });
+            }
+        }
+
         // The promo's prize: promoBagCardsCount cards of promoBagCategory, when every product of pomProductsList is held in its needed quantity and the prize (rewardProductId) not yet won
         [Reply(req.type_enum.PROM_PLAYER_OF_THE_MATCH_REQ)]
         void PlayerOfTheMatchPrize(Session session, req request)

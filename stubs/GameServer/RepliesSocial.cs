@@ -109,13 +109,26 @@ namespace GameServer
             return infos;
         }
 
+        // The friends list, then the friends who went offline within recentlyOnlineExpirationSeconds
         [Reply(req.type_enum.get_friend_request)]
         void GetFriends(Session session, req request)
         {
-            if (session.User != null)
+            User user = session.User;
+            if (user == null)
             {
-                SendFriends(session);
+                return;
             }
+            SendFriends(session);
+            req recent = new req { type = req.type_enum.RECENTLY_ONLINE_FRIENDS };
+            long since = Now() - Config.General("recentlyOnlineExpirationSeconds", 90);
+            foreach (User friend in FriendsOf(user))
+            {
+                if (!user.HideFriendsStatus && !friend.HideMyStatus && SessionOf(friend) == null && friend.LastOnline >= since)
+                {
+                    recent.recently_online_friends_data.Add(new friend_info { user_id = friend.Id, display_name = friend.DisplayName, facebook_id = friend.FacebookId });
+                }
+            }
+            Send(session, recent);
         }
 
         void SendFriends(Session session)
@@ -125,15 +138,20 @@ namespace GameServer
             Send(session, reply);
         }
 
-        // Presence: the user's online friends who receive friends' status get their list again
-        void NotifyFriends(User user)
+        // Presence: the user's online friends who receive friends' status get their list again, and are told when it came online
+        void NotifyFriends(User user, bool cameOnline)
         {
             foreach (User friend in FriendsOf(user))
             {
                 Session session = SessionOf(friend);
-                if (session != null && !friend.HideFriendsStatus)
+                if (session == null || friend.HideFriendsStatus)
                 {
-                    SendFriends(session);
+                    continue;
+                }
+                SendFriends(session);
+                if (cameOnline)
+                {
+                    Send(session, new req { type = req.type_enum.FRIEND_ONLINE, friend_online_data = new friend_info { user_id = user.Id, display_name = user.DisplayName, facebook_id = user.FacebookId } });
                 }
             }
         }
@@ -142,7 +160,7 @@ namespace GameServer
         {
             if (!session.User.HideMyStatus)
             {
-                NotifyFriends(session.User);
+                NotifyFriends(session.User, true);
             }
         }
 
@@ -161,9 +179,11 @@ namespace GameServer
                     LeaveRoom(room, user.Id);
                 }
             }
+            user.LastOnline = Now();
+            users.Save();
             if (!user.HideMyStatus)
             {
-                NotifyFriends(user);
+                NotifyFriends(user, false);
             }
         }
 
@@ -176,6 +196,7 @@ namespace GameServer
                 return;
             }
             bool wasHidden = user.HideMyStatus;
+            bool wasBlind = user.HideFriendsStatus;
             foreach (setting item in request.update_settings_data)
             {
                 bool value = item.value != null && item.value.bool_value;
@@ -191,7 +212,11 @@ namespace GameServer
             users.Save();
             if (wasHidden != user.HideMyStatus)
             {
-                NotifyFriends(user);
+                NotifyFriends(user, !user.HideMyStatus);
+            }
+            if (wasBlind != user.HideFriendsStatus)
+            {
+                SendFriends(session);
             }
         }
 

@@ -40,6 +40,8 @@ namespace GameServer
 
         public bool HideMyStatus { get; set; }
         public bool HideFriendsStatus { get; set; }
+        // Unix seconds when its last session closed (0: never)
+        public long LastOnline { get; set; }
 
         // Gifts and gift requests waiting for this user; when this user last sent each friend one (unix seconds)
         public List<Gift> Gifts { get; set; } = new List<Gift>();

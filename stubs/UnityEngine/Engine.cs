@@ -136,6 +136,7 @@ namespace UnityEngine
         }
 
         internal static bool HasMethod(object target, string name) { return Find(target.GetType(), name) != null; }
+        internal static bool Started(Component c) { return states.TryGetValue(c, out var s) && s.started; }
 
         internal static void Added(Component c)
         {
@@ -360,7 +361,7 @@ namespace UnityEngine
             for (var t = type; t != null; t = t.BaseType) if (t.Name == "UIObject") return true;
             return false;
         }
-        static readonly System.Text.RegularExpressions.Regex buttonHandler = new System.Text.RegularExpressions.Regex("^(Signal_|OnBt)|^On.*(Release|Released|Pressed|Click|Clicked)$");
+        static readonly System.Text.RegularExpressions.Regex buttonHandler = new System.Text.RegularExpressions.Regex("^(Signal_|OnBt)|^On.*(Release|Released|Pressed|Click|Clicked)\\w*$");
 
         /// <summary>What the editor would have wired into buttons' onClick: each public handler of a button (Signal_…, OnBt…, On…Release/Click) gets a blank child Button named after it.</summary>
         static void WireButtons(Component c)
@@ -502,7 +503,9 @@ namespace UnityEngine
             if (value == null) return null;
             if (value is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var type = value.GetType();
-            if (type.IsPrimitive || type.IsEnum || value is string || type.IsValueType || depth > 4) return value;
+            // a project's serializable struct (parts of a prefab) is copied with its references remapped, as Unity does
+            bool projectStruct = type.IsValueType && !type.IsPrimitive && !type.IsEnum && type.Assembly != engineAssembly && type.Assembly != typeof(object).Assembly && type.IsDefined(typeof(SerializableAttribute), false);
+            if (type.IsPrimitive || type.IsEnum || value is string || (type.IsValueType && !projectStruct) || depth > 4) return value;
             if (value is Array a)
             {
                 var copy = Array.CreateInstance(type.GetElementType(), a.Length);
@@ -515,7 +518,7 @@ namespace UnityEngine
                 foreach (var item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
                 return list;
             }
-            if (type.IsDefined(typeof(SerializableAttribute), false) && type.GetConstructor(Type.EmptyTypes) != null && type.Assembly != engineAssembly)
+            if (type.IsDefined(typeof(SerializableAttribute), false) && (type.GetConstructor(Type.EmptyTypes) != null || projectStruct) && type.Assembly != engineAssembly)
             {
                 var copy = Activator.CreateInstance(type);
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

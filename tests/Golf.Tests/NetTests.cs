@@ -60,14 +60,18 @@ public class NetTests : IDisposable
     }
 
     [Fact]
-    public void PingIsAnsweredWithPangAndSetsTheRoundTrip()
+    public void PingIsAnsweredWithPangAndTheStatsPopupShowsTheRoundTrip()
     {
-        GolfNetworkManager net = Join();
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.Until(() => run.InMenu));
+            UINetStats popup = UIManager.Instance.Show<UINetStats>();
+            Func<int> rtt = () => GolfNetworkManager.Instance.GetStats(NetworkManager.ConnectionType.Tcp).currentRtt;
 
-        net.StartTcpPingPangLogic();
-
-        Assert.True(Wait(() => net.GetStats(NetworkManager.ConnectionType.Tcp).currentRtt > 0));
-        Assert.True(net.GetRawRTT() > 0f);
+            Assert.True(run.Until(() => rtt() > 0 && popup.CurrRtt.text == rtt().ToString("F1") + "ms"));
+            Assert.True(GolfNetworkManager.Instance.GetRawRTT() > 0f);
+            Assert.NotEqual("0.0 ms", popup.MaxRTTEver.text);
+        }
     }
 
     [Fact]
@@ -98,52 +102,34 @@ public class NetTests : IDisposable
     }
 
     [Fact]
-    public void ConnectionFailWhenNothingListensThenTheGameRetries()
+    public void UdpMovePacketMovesThatPlayerInTheOtherGame()
     {
-        server.Stop();
-        GolfNetworkManager net = new GolfNetworkManager();
-        net.CurrentServerData.ServerPort = port;
-        bool failed = false;
-        net.RegisterToEvent(NetworkManager.EventType.ConnectionFail, (s, e) => failed = true);
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.Until(() => run.InMenu));
+            GameManager.Instance.AddPlayer(7, 0, "Other", "other");
+            GolfPlayer opponent = GameManager.Instance.GetPlayerById(7);
 
-        net.TryToLoginToServer(true);
+            NetworkManager other = new NetworkManager();
+            bool otherConnected = false, otherJoined = false;
+            other.RegisterToEvent(NetworkManager.EventType.ConnectionSuccess, (s, e) => otherConnected = true);
+            other.RegisterToEvent(NetworkManager.EventType.UdpMessage, (s, e) => otherJoined |= e.byteArray[0] == 0);
+            other.InitializeConnection(NetworkManager.ConnectionType.Tcp, run.Port, "localhost", true);
+            Assert.True(run.Until(() => otherConnected));
+            golf.req handshake = new golf.req { type = golf.req.type_enum.UDP_HANDSHAKE, udp_handshake_field = new golf.udp_handshake { token = "other" } };
+            other.SendRequest(NetworkManager.ConnectionType.Tcp, handshake);
+            other.InitializeConnection(NetworkManager.ConnectionType.Udp, run.Port, "localhost", true);
+            other.SendRequest(NetworkManager.ConnectionType.Udp, handshake);
+            Assert.True(run.Until(() => otherJoined));
 
-        Assert.True(Wait(() => failed));
-        Assert.False(net.IsConnected());
+            byte[] move = new byte[] { 0x49 }
+                .Concat(BitConverter.GetBytes(1)).Concat(BitConverter.GetBytes(7u))
+                .Concat(BitConverter.GetBytes(30f)).Concat(BitConverter.GetBytes(0f)).Concat(BitConverter.GetBytes(-20f))
+                .Concat(BitConverter.GetBytes(3f)).Concat(BitConverter.GetBytes(0f)).Concat(BitConverter.GetBytes(4f)).ToArray();
+            other.SendRequest(NetworkManager.ConnectionType.Udp, move);
 
-        GameServer restarted = new GameServer();
-        restarted.Start(port);
-        Assert.True(Wait(() => net.IsConnected()));
-        restarted.Stop();
-    }
-
-    [Fact]
-    public void UdpMovePacketReachesTheOtherClient()
-    {
-        GolfNetworkManager game = Join();
-        byte[] received = null;
-        game.RegisterToEvent(NetworkManager.EventType.UdpMessage, (s, e) => { if (e.byteArray[0] == 0x49) received = e.byteArray; });
-
-        NetworkManager other = new NetworkManager();
-        bool otherConnected = false, otherJoined = false;
-        other.RegisterToEvent(NetworkManager.EventType.ConnectionSuccess, (s, e) => otherConnected = true);
-        other.RegisterToEvent(NetworkManager.EventType.UdpMessage, (s, e) => otherJoined |= e.byteArray[0] == 0);
-        other.InitializeConnection(NetworkManager.ConnectionType.Tcp, port, "localhost", true);
-        Assert.True(Wait(() => otherConnected));
-        golf.req handshake = new golf.req { type = golf.req.type_enum.UDP_HANDSHAKE, udp_handshake_field = new golf.udp_handshake { token = "other" } };
-        other.SendRequest(NetworkManager.ConnectionType.Tcp, handshake);
-        other.InitializeConnection(NetworkManager.ConnectionType.Udp, port, "localhost", true);
-        other.SendRequest(NetworkManager.ConnectionType.Udp, handshake);
-        Assert.True(Wait(() => otherJoined));
-
-        byte[] move = new byte[] { 0x49 }
-            .Concat(BitConverter.GetBytes(7)).Concat(BitConverter.GetBytes(2u))
-            .Concat(BitConverter.GetBytes(1.5f)).Concat(BitConverter.GetBytes(0f)).Concat(BitConverter.GetBytes(-2f))
-            .Concat(BitConverter.GetBytes(3f)).Concat(BitConverter.GetBytes(0f)).Concat(BitConverter.GetBytes(4f)).ToArray();
-        other.SendRequest(NetworkManager.ConnectionType.Udp, move);
-
-        Assert.True(Wait(() => received != null));
-        Assert.Equal(move, received);
-        other.CloseConnections();
+            Assert.True(run.Until(() => opponent.BallRigidbody.position == new Vector3(30f, 0f, -20f)));
+            other.CloseConnections();
+        }
     }
 }

@@ -35,4 +35,19 @@ public class StartTests
             Assert.NotEqual("not-a-token", UnityEngine.PlayerPrefs.GetString("token_guest_id"));
         }
     }
+
+    [Fact]
+    public void WithNoServerTheNetworkPopupShowsTheFailureAndTheGameRetries()
+    {
+        using (GameRun run = new GameRun())
+        {
+            run.Server.Stop();
+            Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UINetworkPopup>()));
+            Assert.Contains("localhost:" + run.Port, UIManager.Instance.Get<UINetworkPopup>().GetComponentInChildren<Text>().text);
+
+            run.Server.Start(run.Port);
+            Assert.True(run.Until(() => run.InMenu));
+            Assert.False(UIManager.Instance.IsActiveInScene<UINetworkPopup>());
+        }
+    }
 }

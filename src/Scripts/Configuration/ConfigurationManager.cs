@@ -46,6 +46,9 @@ public class ConfigurationManager : Manager<ConfigurationManager>
 
         ConfigurationParser.Parse(latestConfiguration);
         CreateHandlers();
+        // the promotions' tables go to their managers, which the scene holds by the first session state
+        new PromoExtraDataHandler();
+        new PomConfigurationHandler();
 
         if (ConfigurationFileProcessed != null)
         {

@@ -100,6 +100,15 @@ public class GameManager : MonoBehaviour
 
     #region Match
 
+    // Each opponent takes the last move the server relayed for it (OnMove keeps them by player)
+    private void Update()
+    {
+        foreach (GolfPlayer player in players)
+        {
+            OnMove.EvaluatePacket(player.ID, Time.time);
+        }
+    }
+
     public GolfPlayer GetPlayerById(uint id)
     {
         if (ThePlayer.ID == id)
@@ -210,6 +219,7 @@ public class GameManager : MonoBehaviour
         ui.Show<UIIngame>().StartCountdown(COUNTDOWN_DURATION_MS);
 
         CameraPlanesManager.Instance.OnGameStarted();
+        GolfAnalytics.Instance.OnNextHoleAssigned();
     }
 
     /// <summary>The lucky shot's hole is loaded: its one shot starts at once, alone, with no countdown.</summary>
@@ -258,6 +268,7 @@ public class GameManager : MonoBehaviour
         {
             StageManager.Instance.AssignCurrentHole(ThePlayer.HoleCounter);
             MovePlayersToStartPositionInCurrentHole();
+            GolfAnalytics.Instance.OnNextHoleAssigned();
         }
 
         UIManager.Instance.Fader.FadeOut(NEXT_HOLE_FADE_TIME);
@@ -273,6 +284,8 @@ public class GameManager : MonoBehaviour
         CameraPlanesManager.Instance.OnGameEnded();
         UIManager.Instance.Hide<UIIngame>();
         UIManager.Instance.Show<UIRewardPage>();
+        GolfAnalytics.Instance.OnGameEnded();
+        GolfAdjust.Instance.OnMatchPlayed();
     }
 
     /// <summary>The players by rank; in a rush, a player still on the course has no time yet.</summary>

@@ -13,11 +13,13 @@ public class GameStart : MonoBehaviour
         Add<LocalizationManager>().localizationFile = Resources.Load<TextAsset>("translations");
         Add<ConfigurationManager>();
         Add<PlayerData>();
-        Add<GameAudioManager>();
+        AudioManagerPlaceholder.Build(transform);
         Add<AudioRequestsManager>();
         MatchScenePlaceholder.Build(transform);
         Add<GameManager>();
+        Elements3DPlaceholder.Build(GameManager.Instance.Elements3DRef);
         Add<UIManager>();
+        UIManager.Instance.Show<GolfNotification.NotificationsManager>(); // the scene's toasts, awake from the start
         Add<UIParticlesManager>();
         Add<UICamera3DManager>();
         Add<GolfBackButton>();
@@ -90,6 +92,8 @@ public class GameStart : MonoBehaviour
 
         // every manager's Start runs first, as in a loaded scene
         yield return null;
+        LorreLio.GolfSocialPlatformManager.Instance.Initialize();
+        LorreLio.GolfSocialPlatformManager.Instance.PreloaderLogin();
         LoginManager.Instance.InitialLogin();
     }
 
@@ -112,5 +116,6 @@ public class GameStart : MonoBehaviour
         ui.Hide<UILoginPage>();
         ui.Hide<UIConnectingPage>();
         ui.Show<UIMain>();
+        LuckyShotManager.IsLocked = false; // the lucky shot may start once the menus are reached
     }
 }

@@ -58,7 +58,7 @@ public static class GolfPlayerPlaceholder
         return player;
     }
 
-    /// <summary>The club stats' tables as the prefab's assets held them: one level each, the power's extra curve flat.</summary>
+    /// <summary>The club stats' tables as the prefab's assets held them: five levels each (a club's stat 1 to 5), the power's extra curve flat.</summary>
     private static void WireClubStats(ClubStatHandler handler)
     {
         ClubStatPowerConfigList power = ScriptableObject.CreateInstance<ClubStatPowerConfigList>();
@@ -68,14 +68,36 @@ public static class GolfPlayerPlaceholder
         ClubStatGuideLineConfigList guideLine = ScriptableObject.CreateInstance<ClubStatGuideLineConfigList>();
         guideLine.GetConfigByIndex(0).Curve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
 
+        // the higher levels of each stat (2 to 5): the number the shot reads grows with the level
+        for (int level = 1; level < 5; level++)
+        {
+            AddLevel(power, new ClubStatPowerConfig { AnimationCurve = power.GetConfigByIndex(0).AnimationCurve, Amplitude = 1f + 0.1f * level });
+            AddLevel(parabolicPower, new ClubStatParabolicPowerConfig { AnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 10f + level)) });
+            AddLevel(guideLine, new ClubStatGuideLineConfig { Curve = guideLine.GetConfigByIndex(0).Curve, MaxLenghtAt = 0.8f + 0.05f * level });
+        }
+        ClubStatAccuracyConfigList accuracy = ScriptableObject.CreateInstance<ClubStatAccuracyConfigList>();
+        ClubStatParabolicAccuracyConfigList parabolicAccuracy = ScriptableObject.CreateInstance<ClubStatParabolicAccuracyConfigList>();
+        ClubStatParabolicGuideLineConfigList parabolicGuideLine = ScriptableObject.CreateInstance<ClubStatParabolicGuideLineConfigList>();
+        for (int level = 1; level < 5; level++)
+        {
+            AddLevel(accuracy, new ClubStatAccuracyConfig { Value = level });
+            AddLevel(parabolicAccuracy, new ClubStatParabolicAccuracyConfig { ParabolicCurveMultiplier = level });
+            AddLevel(parabolicGuideLine, new ClubStatParabolicGuideLineConfig { ParabolicCurveMultiplier = level });
+        }
+
         Wire(handler, "powerConfigList", power);
         Wire(handler, "parabolicPowerConfigList", parabolicPower);
         Wire(handler, "guideLineConfigList", guideLine);
-        Wire(handler, "accuracyConfigList", ScriptableObject.CreateInstance<ClubStatAccuracyConfigList>());
-        Wire(handler, "parabolicAccuracyConfigList", ScriptableObject.CreateInstance<ClubStatParabolicAccuracyConfigList>());
-        Wire(handler, "parabolicGuideLineConfigList", ScriptableObject.CreateInstance<ClubStatParabolicGuideLineConfigList>());
+        Wire(handler, "accuracyConfigList", accuracy);
+        Wire(handler, "parabolicAccuracyConfigList", parabolicAccuracy);
+        Wire(handler, "parabolicGuideLineConfigList", parabolicGuideLine);
         Wire(handler, "controlConfigList", ScriptableObject.CreateInstance<ClubStatControlConfigList>());
         Wire(handler, "newControlConfigList", ScriptableObject.CreateInstance<NewClubStatControlConfigList>());
+    }
+
+    private static void AddLevel<T>(ClubStatConfigList<T> list, T config) where T : IClubStatConfig, new()
+    {
+        ((System.Collections.Generic.List<T>)typeof(ClubStatConfigList<T>).GetField("configs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list)).Add(config);
     }
 
     private static GameObject Part(GameObject root, string name)

@@ -23,6 +23,7 @@ public static class HolePlaceholder
         for (int i = 0; i < SpawnPointsCount; i++)
         {
             GameObject spawn = Part(root, "SpawnPoint_" + (i + 1), new Vector3(-0.75f + 0.5f * i, 0f, 0f));
+            spawn.transform.rotation = Quaternion.LookRotation(cup - spawn.transform.localPosition);
             spawn.AddComponent<SpawnPoint>();
         }
 

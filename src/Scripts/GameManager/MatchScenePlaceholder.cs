@@ -18,6 +18,11 @@ public static class MatchScenePlaceholder
         prefabs.transform.SetParent(parent, false);
         DatabaseHandler databases = Add<DatabaseHandler>(parent, "DatabaseHandler");
         Wire(databases, "golfPlayerPrefab", GolfPlayerPlaceholder.Build(prefabs.transform));
+        UIDatabasesPlaceholder.Build(databases);
+        // the bots' databases, blank until their bundles are loaded
+        List<ScriptableObject> list = (List<ScriptableObject>)typeof(DatabaseHandler).GetField("databases", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(databases);
+        list.Add(ScriptableObject.CreateInstance<MonkeyDatabaseByHoleList>());
+        list.Add(MonkeyBrainsPlaceholder.Build());
 
         GameConstants constants = Add<GameConstants>(parent, "GameConstants");
         constants.GameConstantsSO = ScriptableObject.CreateInstance<GameConstantsSO>();

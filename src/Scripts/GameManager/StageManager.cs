@@ -17,7 +17,7 @@ public class StageManager : MonoBehaviour
 
     public GameObject FlagPrefab;
 
-    /// <summary>The holes of a match stand side by side this far apart.</summary>
+    /// <summary>Each hole stands at its own place, its id times this far along x (the bots' records hold world positions).</summary>
     public float HolesDistance = 100f;
 
     private readonly List<Hole> holes = new List<Hole>();
@@ -87,7 +87,7 @@ public class StageManager : MonoBehaviour
                 break;
             }
 
-            Hole hole = HolePlaceholder.Build(config, transform, Vector3.right * HolesDistance * i);
+            Hole hole = HolePlaceholder.Build(config, transform, Vector3.right * HolesDistance * holeIds[i]);
             hole.Initialize(config);
             holes.Add(hole);
         }

@@ -40,6 +40,7 @@ public class GolfNetworkManager : NetworkManager
     private readonly Stopwatch pingWatch = new Stopwatch();
 
     private bool tcpRunning;
+    private bool tcpConnected;
     private bool closing;
     private bool loginRequested;
     private bool retryOnFail;
@@ -176,6 +177,7 @@ public class GolfNetworkManager : NetworkManager
         {
             return;
         }
+        tcpConnected = true;
 
         // The same token on both channels ties this UDP socket to the TCP session
         string udpToken = Guid.NewGuid().ToString("N");
@@ -198,8 +200,19 @@ public class GolfNetworkManager : NetworkManager
 
         if (loginRequested && retryOnFail)
         {
+            ShowNetworkPopup(tcpConnected ? "network_error_lost" : "network_error_connect");
             TaskExecutorScript.Instance.StartCoroutine(ReconnectAfterDelay());
         }
+        tcpConnected = false;
+    }
+
+    // What failed, while the game retries; the next session state hides it
+    private void ShowNetworkPopup(string reason)
+    {
+        string message = string.Format(LocalizationManager.Instance.GetLocaleString(reason), CurrentServerData.Url + ":" + CurrentServerData.ServerPort);
+        UnityEngine.Debug.LogWarning("GolfNetworkManager: " + message);
+        networkPopupActive = true;
+        UIManager.Instance.Show<UINetworkPopup>().SetMessage(message);
     }
 
     private IEnumerator ReconnectAfterDelay()
@@ -232,6 +245,11 @@ public class GolfNetworkManager : NetworkManager
 
         golf.envelope env = Serializer.DeserializeWithLengthPrefix<golf.envelope>(new MemoryStream(data), PrefixStyle.Fixed32BigEndian);
         golf.req request = env != null ? envelope.RemoveEnvelope(env) : null;
+        if (request != null && request.type == golf.req.type_enum.UDP_HANDSHAKE && GolfAnalytics.Instance != null)
+        {
+            // the server answered on UDP: the match's moves go that way
+            GolfAnalytics.Instance.OnUdpConnectionStarted();
+        }
         if (request != null)
         {
             OnServerResponse(this, new NetworkEventHandler.OnMessageReceivedEventArgs(request));

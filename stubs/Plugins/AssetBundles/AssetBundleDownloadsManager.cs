@@ -10,6 +10,7 @@ using UnityEngine;
 /// downloadable, one at a time in request order, unless the kept copy is the one the manifest lists; then it is loaded in
 /// RAM when asked (FinalizeLoading sees its assets). A failed download is tried again until its error points reach the
 /// package's maximum (an answer of the server counts big, no answer small); then the listeners hear of the error.
+/// A package that ships with the app (AssetBundleManager.IsBuiltIn) counts as downloaded.
 /// </summary>
 public abstract class AssetBundleDownloadsManager : MonoBehaviour
 {
@@ -143,6 +144,13 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
             AssetBundlePackState packState = new AssetBundlePackState(packageName);
             packState.download = defaultDownloadPackage;
             packState.loadInRam = defaultLoadPackageInRam;
+            // one that ships with the app is there already
+            packState.downloaded = AssetBundleManager.IsBuiltIn(_kManifestName, packageName);
+            packState.progress = packState.downloaded ? 1f : 0f;
+            if (packState.downloaded)
+            {
+                Debug.Log("AssetBundles: built in " + _kManifestName + "/" + packageName);
+            }
             packs.Add(packageName, packState);
             queue.Add(packState);
             NewAssetBundlePackStateCreated(packState);
@@ -262,7 +270,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
         manifest = null;
         foreach (AssetBundlePackState packState in queue)
         {
-            if (packState.request == null && packState.downloaded)
+            if (packState.request == null && packState.downloaded && !AssetBundleManager.IsBuiltIn(_kManifestName, packState.name))
             {
                 packState.downloaded = false;
                 packState.progress = 0f;
@@ -274,7 +282,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
     public bool GetIsPackDownLoaded(string packageName)
     {
         AssetBundlePackState packState;
-        return packs.TryGetValue(packageName, out packState) && packState.downloaded;
+        return packs.TryGetValue(packageName, out packState) ? packState.downloaded : AssetBundleManager.IsBuiltIn(_kManifestName, packageName);
     }
 
     /// <summary>Whether the package is downloading or waiting to; with includeLoadInRam, also while it waits to be loaded in RAM.</summary>
@@ -297,7 +305,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
         AssetBundlePackState packState;
         if (!packs.TryGetValue(packageName, out packState))
         {
-            return 0f;
+            return AssetBundleManager.IsBuiltIn(_kManifestName, packageName) ? 1f : 0f;
         }
         return packState.downloaded ? 1f : packState.progress;
     }
@@ -415,6 +423,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
         manifest.TryGetValue(next.name, out hash);
         if (AssetBundleManager.IsKept(_kManifestName, next.name, hash))
         {
+            Debug.Log("AssetBundles: kept " + _kManifestName + "/" + next.name);
             Notify(l => l.OnPackageLoadFromCacheStarted(next.name));
             next.downloaded = true;
             next.progress = 1f;

@@ -38,6 +38,17 @@ namespace AssetBundles
             return Path.Combine(Application.persistentDataPath, "AssetBundles", manifestName, bundleName);
         }
 
+        /// <summary>A bundle that ships with the app (the environments of rule Local): StreamingAssets/AssetBundles/&lt;set&gt;/&lt;bundle&gt; beside the game, the same for every platform.</summary>
+        internal static string GetBuiltInPath(string manifestName, string bundleName)
+        {
+            return Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "AssetBundles", manifestName.Substring(manifestName.IndexOf('_') + 1), bundleName);
+        }
+
+        internal static bool IsBuiltIn(string manifestName, string bundleName)
+        {
+            return File.Exists(GetBuiltInPath(manifestName, bundleName));
+        }
+
         /// <summary>Starts loading a bundle in RAM: at once when it is kept, otherwise once the content server has sent it.</summary>
         public static void PreLoadAssetBundle(string manifestName, string bundleName)
         {
@@ -46,7 +57,7 @@ namespace AssetBundles
             {
                 return;
             }
-            if (File.Exists(GetCachePath(manifestName, bundleName)))
+            if (File.Exists(GetCachePath(manifestName, bundleName)) || IsBuiltIn(manifestName, bundleName))
             {
                 Load(manifestName, bundleName);
                 return;
@@ -102,7 +113,8 @@ namespace AssetBundles
             LoadedAssetBundle bundle;
             if (!loaded.TryGetValue(key, out bundle))
             {
-                bundle = new LoadedAssetBundle(bundleName, File.ReadAllBytes(GetCachePath(manifestName, bundleName)));
+                string path = GetCachePath(manifestName, bundleName);
+                bundle = new LoadedAssetBundle(bundleName, File.ReadAllBytes(File.Exists(path) ? path : GetBuiltInPath(manifestName, bundleName)));
                 loaded[key] = bundle;
             }
             return bundle;

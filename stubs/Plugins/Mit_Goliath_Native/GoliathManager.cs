@@ -1,4 +1,4 @@
-// Stand-in for the Mit_Goliath_Native analytics SDK: writes each posted event, with its user, session and values, to the log.
+// Stand-in for the Mit_Goliath_Native analytics SDK: writes each posted event, with its user, session and values, to the log, and keeps it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +13,9 @@ namespace Mit_Goliath_Native
         }
 
         public static GoliathManager instance;
+
+        // The events posted, as written to the log
+        public readonly List<string> Posted = new List<string>();
 
         string userId = string.Empty;
         string sessionId = string.Empty;
@@ -62,7 +65,8 @@ namespace Mit_Goliath_Native
                     values.Add(pair.Key + "=" + pair.Value);
                 }
             }
-            Debug.Log("[Goliath] event " + eventName + " user=" + userId + " session=" + sessionId + " {" + string.Join(", ", values) + "}");
+            Posted.Add(eventName + " user=" + userId + " session=" + sessionId + " {" + string.Join(", ", values) + "}");
+            Debug.Log("[Goliath] event " + Posted[Posted.Count - 1]);
         }
 
         public void PostClientInitEvent(ClientInitData data)

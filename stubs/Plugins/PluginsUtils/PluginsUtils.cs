@@ -1,4 +1,4 @@
-// Stand-in for PluginsUtils (the native platform plugin): answers from this process, no push notifications.
+// Stand-in for PluginsUtils (the native platform plugin): answers from this process; no push notification unless a test sets one.
 using System.Globalization;
 using UnityEngine;
 
@@ -48,32 +48,47 @@ public static class PluginsUtils
     {
     }
 
+    // The push notification the app was launched from: none, unless a test's own call sets one
+    private static string remoteType = string.Empty;
+    private static string remoteRecipientId = string.Empty;
+    private static string remoteRecipientName = string.Empty;
+    private static string remoteRoomId = string.Empty;
+
+    public static void SetRemoteNotification(string type, string recipientId, string recipientName, string roomId)
+    {
+        remoteType = type;
+        remoteRecipientId = recipientId;
+        remoteRecipientName = recipientName;
+        remoteRoomId = roomId;
+    }
+
     public static bool GetRemoteNotificationDataIsAvailable()
     {
-        return false;
+        return remoteType.Length > 0;
     }
 
     public static string GetRemoteNotificationType()
     {
-        return string.Empty;
+        return remoteType;
     }
 
     public static string GetRemoteNotificationRecipientId()
     {
-        return string.Empty;
+        return remoteRecipientId;
     }
 
     public static string GetRemoteNotificationRecipientName()
     {
-        return string.Empty;
+        return remoteRecipientName;
     }
 
     public static string GetRemoteNotificationRoomId()
     {
-        return string.Empty;
+        return remoteRoomId;
     }
 
     public static void InvalidateRemoteNotificationData()
     {
+        SetRemoteNotification(string.Empty, string.Empty, string.Empty, string.Empty);
     }
 }

@@ -31,6 +31,8 @@ public class UILuckyShotInGamePage : UIPage
     private Button btExit;
 
     private bool isPurchasing;
+    private int pendingPrizeId;
+    private List<int> pendingAlreadyWon;
 
     protected override void Awake()
     {
@@ -44,9 +46,26 @@ public class UILuckyShotInGamePage : UIPage
         btExit.onClick.AddListener(OnExit);
     }
 
-    /// <summary>The prizes of that set: the hole's first, then the rings'; alreadyWon holds 1 for each one won.</summary>
+    /// <summary>The prizes of that set: the hole's first, then the rings'; alreadyWon holds 1 for each one won. Set up while the page is shown.</summary>
     public void SetupPrizes(int prizeId, List<int> alreadyWon)
     {
+        pendingPrizeId = prizeId;
+        pendingAlreadyWon = alreadyWon;
+        if (gameObject.activeInHierarchy)
+        {
+            ApplyPrizes();
+        }
+    }
+
+    private void ApplyPrizes()
+    {
+        if (pendingAlreadyWon == null)
+        {
+            return;
+        }
+        int prizeId = pendingPrizeId;
+        List<int> alreadyWon = pendingAlreadyWon;
+        pendingAlreadyWon = null;
         LuckyShotConfigHandler.LuckyShotPrizeConfig config = ConfigurationManager.Instance.LuckyShotConfigs.GetGoldenShotPrizesConfig(prizeId);
         for (int i = 0; i < prizes.Count && i < config.PrizesList.Count; i++)
         {
@@ -86,6 +105,7 @@ public class UILuckyShotInGamePage : UIPage
     protected override void InvokeShowStart()
     {
         base.InvokeShowStart();
+        ApplyPrizes();
         Refresh();
     }
 

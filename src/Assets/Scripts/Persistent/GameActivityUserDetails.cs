@@ -43,6 +43,7 @@ public class GameActivityUserDetails
     public void IncreaseLevel()
     {
         Level++;
+        GolfAdjust.Instance.OnLevelUpdate(Level);
     }
 
     public void SetXp(int xp)

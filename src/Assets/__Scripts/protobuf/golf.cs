@@ -171,6 +171,12 @@ namespace golf
         [ProtoMember(54)]
         public upgrade_guest upgrade_guest_data { get; set; }
 
+        [ProtoMember(55)]
+        public friend_info friend_online_data { get; set; }
+
+        [ProtoMember(56)]
+        public List<friend_info> recently_online_friends_data { get; } = new List<friend_info>();
+
         [ProtoMember(70)]
         public bag_request bag_request_data { get; set; }
 
@@ -269,6 +275,8 @@ namespace golf
             CHAT_MESSAGE = 59,
             UPDATE_SETTINGS = 60,
             UPGRADE_GUEST = 61,
+            FRIEND_ONLINE = 62,
+            RECENTLY_ONLINE_FRIENDS = 63,
         }
     }
 

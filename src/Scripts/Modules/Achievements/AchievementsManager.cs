@@ -20,6 +20,13 @@ public class AchievementsManager : Manager<AchievementsManager>
         foreach (Achievement achievement in Achievements())
         {
             progress[achievement.ID] = 0f;
+            for (int level = 0; level < achievement.LevelIds.Length; level++)
+            {
+                if (completedAchiesLevels.Contains(achievement.LevelIds[level]))
+                {
+                    ReportToSocialPlatform(achievement, level);
+                }
+            }
         }
     }
 
@@ -51,6 +58,7 @@ public class AchievementsManager : Manager<AchievementsManager>
                 {
                     completedAchiesLevels.Add(levelId);
                     achiLevelsToCollect.Add(levelId);
+                    ReportToSocialPlatform(achievement, level);
                 }
             }
         }
@@ -64,6 +72,16 @@ public class AchievementsManager : Manager<AchievementsManager>
             {
                 completedAchiesLevels.Add(levelId);
             }
+        }
+    }
+
+    // Google Play keeps the levels completed, by their ids there (column "idAndroid")
+    private static void ReportToSocialPlatform(Achievement achievement, int level)
+    {
+        string androidId = level < achievement.AndroidIds.Length ? achievement.AndroidIds[level] : null;
+        if (!string.IsNullOrEmpty(androidId))
+        {
+            LorreLio.GolfSocialPlatformManager.Instance.UnlockAchievement(androidId, null);
         }
     }
 

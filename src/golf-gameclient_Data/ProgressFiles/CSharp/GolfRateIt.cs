@@ -23,6 +23,7 @@ public class GolfRateIt : Manager<GolfRateIt>
             return;
         }
 
+        askInThisSession = false;
         LocalizationManager texts = LocalizationManager.Instance;
         UIUserRatePopup.SetupAndShow(texts.GetLocaleString("rate_it_description"), texts.GetLocaleString("rate_it_yes"),
             texts.GetLocaleString("rate_it_no"), OnRateYes, OnRateNo, true);

@@ -45,6 +45,10 @@ public class UIFooter : UIObject
     {
         base.Awake();
         SetupTexts();
+        BtShop.onClick.AddListener(() => UIManager.Instance.Show<UIShopPage>());
+        BtHome.onClick.AddListener(() => { UIManager.Instance.Hide<UIShopPage>(); UIManager.Instance.Show<UIMain>(); });
+        BtFriends.onClick.AddListener(() => { UISocialPage.SocialTab = UISocialPage.SocialTabs.Friends; UIManager.Instance.Show<UISocialPage>().ToggleBackButton(true); });
+        BtCustomize.onClick.AddListener(() => { UIManager.Instance.Get<UICustomizationTabsPage>().openingTab = UICustomizationTabsPage.CustomizationTabs.Clubs; UIManager.Instance.Show<UICustomizationTabsPage>(); });
     }
 
     /// <summary>The tab of the page shown: it stays pressed.</summary>

@@ -81,6 +81,8 @@ public class UIHeader : UIObject
     public void GoToShopSection(string section)
     {
         UIShopPopup.AreaToBeShownAtStartup = section;
+        // an open shop opens again at that section
+        UIManager.Instance.Hide<UIShopPage>();
         UIManager.Instance.Show<UIShopPage>();
     }
 

@@ -21,6 +21,7 @@ public class UIMatchmaking : UIPage
         SearchingGO.SetActive(true);
         PlayersText.text = string.Empty;
 
+        GolfAnalytics.Instance.OnMatchMakingStart();
         OnRequestMatch.Send(string.Empty, GameManager.Instance.CurrentSelectedTierId);
     }
 
@@ -28,6 +29,7 @@ public class UIMatchmaking : UIPage
     {
         playersFound = true;
         SearchingGO.SetActive(false);
+        GolfAnalytics.Instance.OnMatchMakingEnd();
 
         List<string> names = new List<string>();
         foreach (golf.golf_player player in players)
@@ -50,6 +52,8 @@ public class UIMatchmaking : UIPage
             return;
         }
 
+        GolfAnalytics.Instance.OnMatchMakingQuit();
+        GolfAnalytics.Instance.OnMatchMakingEnd();
         OnLeaveGameQueue.Send();
         GameManager.Instance.LeaveMatch();
         UIManager.Instance.Hide(this);

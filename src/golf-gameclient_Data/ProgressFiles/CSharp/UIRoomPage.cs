@@ -87,8 +87,13 @@ public class UIRoomPage : UIPage, IChatPage
         Refresh();
     }
 
+    // The host who asked to start plays: it answers the start as the others do.
     private void OnMatchStatusChanged(golf.room_status_changed.status_enum status)
     {
+        if (status == golf.room_status_changed.status_enum.WAITING_MATCH_START && FriendsManager.Instance.Challenges.PlayerIsHost())
+        {
+            FriendsManager.Instance.Challenges.RespondToRoomMatchStart(true);
+        }
         Refresh();
     }
 

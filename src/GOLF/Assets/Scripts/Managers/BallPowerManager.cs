@@ -3,12 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// The player's ball powers (the "perksList" table): quantities and the one equipped for the next match.
-/// Products 9000-9999 are ball powers: product id = 9000 + power id.
+/// Products 9000-9999 are ball powers: the table's ids are their product ids.
 /// </summary>
 public class BallPowerManager : Manager<BallPowerManager>
 {
-    private const int PRODUCT_ID_BASE = 9000;
-
     private Dictionary<int, BallPowerData> ballPowers = new Dictionary<int, BallPowerData>();
 
     public void initialize()
@@ -20,13 +18,9 @@ public class BallPowerManager : Manager<BallPowerManager>
         }
     }
 
-    /// <summary>By power id or by product id; null for a power the table lacks.</summary>
+    /// <summary>By its id (its product id); null for a power the table lacks.</summary>
     public BallPowerData GetBallPower(int id)
     {
-        if (ProductIdsMapper.ProductIsBallPower(id))
-        {
-            id -= PRODUCT_ID_BASE;
-        }
         BallPowerData data;
         ballPowers.TryGetValue(id, out data);
         return data;

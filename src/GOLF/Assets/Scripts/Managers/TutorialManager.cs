@@ -13,6 +13,11 @@ public class TutorialManager : Manager<TutorialManager>
     {
         currentIndex = index;
         completedStates = new List<int>(completed);
+        if (!GetStateDone(typeof(MatchWithBotFirstGameplay)))
+        {
+            // the tutorial's first match is to come: its holes and bots are fetched now
+            StageDownloadHelper.PreloadFirstHolesForTutorial();
+        }
     }
 
     public bool IsInTutorial()
@@ -50,6 +55,10 @@ public class TutorialManager : Manager<TutorialManager>
             completedStates.Add(currentIndex);
         }
         currentIndex++;
+        if (!IsInTutorial())
+        {
+            GolfAdjust.Instance.OnTutorialCompleted();
+        }
 
         OnTutorialShown.Send(currentIndex, completedStates);
     }

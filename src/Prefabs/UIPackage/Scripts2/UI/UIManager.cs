@@ -75,6 +75,7 @@ public class UIManager : MonoBehaviour, ISystem, ISortable
         go.SetActive(false);
         go.transform.SetParent(CanvasForeground, false);
         obj = (UIObject)go.AddComponent(type);
+        UIPrefabsPlaceholder.Build(obj);
         if (obj.BaseOffset == OffsetType.Background)
         {
             go.transform.SetParent(CanvasBackground, false);

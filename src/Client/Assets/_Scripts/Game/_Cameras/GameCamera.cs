@@ -10,6 +10,8 @@ public class GameCamera : MonoBehaviour
     public void InitializeGameplayCamera(GameObject target)
     {
         TargetPlayer = target;
+        // from its place behind and above the container (at the ball), the camera looks down at the ball, as the scene set it
+        transform.localRotation = Quaternion.LookRotation(-transform.localPosition);
 
         GameObject container = transform.parent != null ? transform.parent.gameObject : gameObject;
 

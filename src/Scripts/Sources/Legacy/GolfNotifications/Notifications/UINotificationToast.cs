@@ -57,6 +57,7 @@ namespace GolfNotification
             }
 
             TfMessage.text = message;
+            Debug.Log("[Toast] " + message);
             BtAccept.gameObject.SetActive(canAnswer);
             BtDecline.gameObject.SetActive(canAnswer);
             BtLater.gameObject.SetActive(canPostpone);
@@ -68,6 +69,18 @@ namespace GolfNotification
             {
                 OnHide();
             }
+            else if (notificationData is FriendChallengeMatchStartNotifData && !IsMatchStartPending())
+            {
+                OnHide();
+            }
+        }
+
+        // A match start is answered while the room waits for it, until its countdown ends
+        private static bool IsMatchStartPending()
+        {
+            FriendsChallenges challenges = FriendsManager.Instance.Challenges;
+            return challenges.HasRoom && challenges.GetCurrentMatchStatus() == golf.room_status_changed.status_enum.WAITING_MATCH_START
+                && PluginsUtils.GetNativeRealtimeSinceStartup() < challenges.GetMatchRequestTimeOut();
         }
 
         public override void OnHide()

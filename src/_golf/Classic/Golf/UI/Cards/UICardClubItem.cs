@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UICardClubItem : UICardContentBase
 {
-    [SerializeField]
     private UIClubItem clubItem;
 
     private Club club;
@@ -16,8 +15,7 @@ public class UICardClubItem : UICardContentBase
         club = Manager<ClubsManager>.Instance.GetClubByQuantityId(item.id);
         if (clubItem == null)
         {
-            clubItem = new GameObject("ClubItem").AddComponent<UIClubItem>();
-            clubItem.transform.SetParent(transform, false);
+            clubItem = UIClubItemPlaceholder.Build(transform, "ClubItem");
         }
         clubItem.SetupForCard(this);
         clubItem.Setup(club, true, true);

@@ -169,7 +169,7 @@ public class FriendsOnlineTimeRecords
 
         long nowTimestampSeconds = UnixTimeStampUtil.ConvertToLongSeconds(DateTime.Now);
         int thresholdLimitSecondsForShortLabel = ConfigurationManager.Instance.GeneralConfigs.GetIntValue("recentlyOnlineThresholdSecondsForShortLabel", 5);
-        long elapsedSeconds = Convert.ToInt32((nowTimestampSeconds - recentlyOnlineByUserId[userId].ReceptionTimestamp) * 0.0001);
+        long elapsedSeconds = Convert.ToInt32((nowTimestampSeconds - recentlyOnlineByUserId[userId].ReceptionTimestamp));
 
         bool thresholdLimitWasReached = elapsedSeconds < thresholdLimitSecondsForShortLabel;
         if(thresholdLimitWasReached)

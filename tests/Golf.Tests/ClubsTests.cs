@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Clubs and customization: a returning guest (saved token) whose cards and coins the server's store holds; the customize tab of the footer.
+public class ClubsTests
+{
+    // The player 1001 of the server's store (GOLF_SERVER_STORE), logged in with its saved token: coins, and the products it owns
+    static GameRun StartPlayer(int coins, string products, string equippedClubs)
+    {
+        string store = Path.Combine(Path.GetTempPath(), "golf-clubs-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(store, "[{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":" + coins
+            + ",\"Gems\":20,\"Level\":1,\"Products\":{" + products + "},\"EquippedClubs\":[" + equippedClubs + "]}]");
+        string prefs = Path.GetTempFileName();
+        File.WriteAllText(prefs, "realm_id=FREETOPLAY\ntoken_guest_id=token-1001\n");
+        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", store);
+        GameRun run = new GameRun(null, prefs);
+        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", null);
+        Assert.True(run.Until(() => run.InMenu && UIManager.Instance.IsActiveInScene<UIMain>()));
+        return run;
+    }
+
+    // The footer's customize tab, then the card of a club in its terrain's section once it shows the club
+    static UIClubItem OpenClubCard(GameRun run, string tag)
+    {
+        UIManager.Instance.Get<UIFooter>().GetComponentsInChildren<Button>().Single(b => b.name == "BtCustomize").Press();
+        UIClubItem card = null;
+        Assert.True(run.Until(() => (card = UIManager.Instance.Get<UICustomizationTabsPage>().GetComponentsInChildren<UIClubItem>().FirstOrDefault(c => c.name == tag && c.ClubObj != null)) != null));
+        return card;
+    }
+
+    static Button UpgradeButton(UIClubItem card)
+    {
+        return card.GetComponentsInChildren<Button>(true).Single(b => b.name == "Signal_OnClubUpgradeRelease");
+    }
+
+    [Fact]
+    public void UpgradeRaisesTheLevelAndSpendsTheCoins()
+    {
+        using (GameRun run = StartPlayer(1000, "\"500\":1,\"6000\":3", "500"))
+        {
+            UIClubItem card = OpenClubCard(run, "club_grass_basic");
+            Assert.True(UpgradeButton(card).gameObject.activeInHierarchy);
+
+            UpgradeButton(card).Press();
+            Assert.True(run.Until(() => card.ClubObj.Level == 2 && !Manager<ClubsManager>.Instance.WaitingUpdateData));
+            Assert.Equal(900UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+            Assert.Equal(900UL, run.Server.FindUser("1001").Coins);
+            Assert.Equal(2, run.Server.FindUser("1001").Product(500));
+        }
+    }
+
+    [Fact]
+    public void UpgradeWithTooFewCoinsGoesToTheShopInstead()
+    {
+        using (GameRun run = StartPlayer(50, "\"500\":1,\"6000\":3", "500"))
+        {
+            UIClubItem card = OpenClubCard(run, "club_grass_basic");
+            UpgradeButton(card).Press();
+            run.Until(() => false, 0.5f);
+
+            Assert.True(UIManager.Instance.IsActiveInScene<UIShopPage>());
+            Assert.Equal(1, card.ClubObj.Level);
+            Assert.Equal(50UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+            Assert.Equal(1, run.Server.FindUser("1001").Product(500));
+        }
+    }
+
+    [Fact]
+    public void EquippedClubsStatsReachTheShotAndTheServerKeepsIt()
+    {
+        using (GameRun run = StartPlayer(1000, "\"500\":1,\"6000\":1,\"501\":2,\"6001\":3", "500"))
+        {
+            ClubStatHandler stats = GameManager.Instance.ThePlayer.PlayerClubStatHandler;
+            Assert.Equal(0, stats.IndexOf(ClubStatType.Power));
+            UIClubItem pro = OpenClubCard(run, "club_grass_pro");
+
+            pro.GetComponentsInChildren<Button>().Single(b => b.name == "Signal_OnEquipRelease").Press();
+            Assert.True(Manager<ClubsManager>.Instance.IsEquipped(501));
+            Assert.Equal(1, stats.IndexOf(ClubStatType.Power));
+            Assert.Equal(1f, stats.AccuracyConfig.Value);
+            Assert.True(run.Until(() => run.Server.FindUser("1001").EquippedClubs.SequenceEqual(new[] { 501 })));
+
+            pro.GetComponentsInChildren<Button>().Single(b => b.name == "Signal_OnEquipRelease").Press();
+            Assert.True(Manager<ClubsManager>.Instance.IsEquipped(500));
+            Assert.Equal(0, stats.IndexOf(ClubStatType.Power));
+        }
+    }
+}
