@@ -44,6 +44,7 @@ namespace GameServer
             if (user.Products.Count == 0)
             {
                 GrantStarterItems(user);
+                AwardTimedBag(user, TimedBagFor(0, "tutorial")); // the tutorial's box waits in the first slot
             }
 
             state.user_xp = user.Xp;

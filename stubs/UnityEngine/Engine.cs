@@ -35,6 +35,9 @@ namespace UnityEngine
         public static void Reset()
         {
             prefabs = null;
+            // the last run's objects are gone, as after a scene unload: references kept to them compare equal to null
+            foreach (var go in Objects) { go.destroyed = true; go.transform.destroyed = true; }
+            foreach (var c in components) c.destroyed = true;
             Objects.Clear(); components.Clear(); states.Clear(); coroutines.Clear(); invocations.Clear(); timed.Clear(); toDestroy.Clear();
             fixedAccumulator = 0f;
             Time.Reset();
@@ -73,6 +76,7 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.fixedTime += Time.fixedDeltaTime;
+                RunStarts(); // one made in the last fixed step starts before its first FixedUpdate
                 Broadcast("FixedUpdate");
                 if (Physics.autoSimulation) Physics.Simulate(Time.fixedDeltaTime);
                 FixedStep?.Invoke();

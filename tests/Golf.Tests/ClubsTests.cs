@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,17 +6,11 @@ using Xunit;
 // Clubs and customization: a returning guest (saved token) whose cards and coins the server's store holds; the customize tab of the footer.
 public class ClubsTests
 {
-    // The player 1001 of the server's store (GOLF_SERVER_STORE), logged in with its saved token: coins, and the products it owns
+    // The player 1001 of the server's store, logged in with its saved token: coins, and the products it owns
     static GameRun StartPlayer(int coins, string products, string equippedClubs)
     {
-        string store = Path.Combine(Path.GetTempPath(), "golf-clubs-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(store, "[{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":" + coins
-            + ",\"Gems\":20,\"Level\":1,\"Products\":{" + products + "},\"EquippedClubs\":[" + equippedClubs + "]}]");
-        string prefs = Path.GetTempFileName();
-        File.WriteAllText(prefs, "realm_id=FREETOPLAY\ntoken_guest_id=token-1001\n");
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", store);
-        GameRun run = new GameRun(null, prefs);
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", null);
+        GameRun run = GameRun.ReturningPlayer("token-1001", "{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":" + coins
+            + ",\"Gems\":20,\"Level\":1,\"Products\":{" + products + "},\"EquippedClubs\":[" + equippedClubs + "]}");
         Assert.True(run.Until(() => run.InMenu && UIManager.Instance.IsActiveInScene<UIMain>()));
         return run;
     }
@@ -65,6 +57,22 @@ public class ClubsTests
             Assert.True(UIManager.Instance.IsActiveInScene<UIShopPage>());
             Assert.Equal(1, card.ClubObj.Level);
             Assert.Equal(50UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+            Assert.Equal(1, run.Server.FindUser("1001").Product(500));
+        }
+    }
+
+    [Fact]
+    public void UpgradeTheServerRefusesLeavesTheClubAsItWas()
+    {
+        using (GameRun run = StartPlayer(1000, "\"500\":1,\"6000\":3", "500"))
+        {
+            UIClubItem card = OpenClubCard(run, "club_grass_basic");
+            run.Server.FindUser("1001").Coins = 0;
+
+            UpgradeButton(card).Press();
+            Assert.True(run.Until(() => !Manager<ClubsManager>.Instance.WaitingUpdateData));
+            Assert.Equal(1, card.ClubObj.Level);
+            Assert.Equal(1000UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
             Assert.Equal(1, run.Server.FindUser("1001").Product(500));
         }
     }

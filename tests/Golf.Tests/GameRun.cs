@@ -31,6 +31,19 @@ public sealed class GameRun : IDisposable
 
     public int Port { get; private set; }
 
+    /// <summary>The game of a returning player: the server's store (GOLF_SERVER_STORE) holds these users (JSON objects), the saved login is the token's.</summary>
+    public static GameRun ReturningPlayer(string token, params string[] users)
+    {
+        string store = Path.Combine(Path.GetTempPath(), "golf-store-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(store, "[" + string.Join(",", users) + "]");
+        string prefs = Path.GetTempFileName();
+        File.WriteAllText(prefs, "realm_id=FREETOPLAY\ntoken_guest_id=" + token + "\n");
+        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", store);
+        GameRun run = new GameRun(null, prefs);
+        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", null);
+        return run;
+    }
+
     public bool InMenu
     {
         get { return GameManager.Instance != null && GameManager.Instance.CurrentGameState == GameState.GameStateTypes.Menu; }

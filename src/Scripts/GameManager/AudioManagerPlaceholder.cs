@@ -12,7 +12,7 @@ public static class AudioManagerPlaceholder
     private static readonly string[] GenericSounds =
     {
         "click", "collect_coins", "collect_gems", "menu_button_collect", "menu_money_in", "menu_number_stats",
-        "menu_stats_upgrade_pressed", "menu_stats_upgrade_ready", "reward_money_in", "sent_gift"
+        "menu_stats_upgrade_pressed", "menu_stats_upgrade_ready", "music_menu", "reward_money_in", "sent_gift"
     };
 
     private static readonly string[] SceneSounds =

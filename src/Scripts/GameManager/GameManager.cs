@@ -331,6 +331,7 @@ public class GameManager : MonoBehaviour
         if (sendToServer && IsPlaying())
         {
             OnQuitGame.Send();
+            GolfAnalytics.Instance.OnGameAborted();
         }
 
         ThePlayer.OnQuit();

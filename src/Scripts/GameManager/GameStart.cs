@@ -31,7 +31,7 @@ public class GameStart : MonoBehaviour
         Add<SoftPurchasesManager>();
         Add<CustomizationDataHolder>();
         Add<PlayerCustomizationDataManager>();
-        Add<CharacterCustomizationManager>();
+        CustomizationModelsPlaceholder.Build(Add<CharacterCustomizationManager>());
         Add<GolfOpponentsCustomizationManager>();
         Add<AchievementsManager>();
         Add<FreeCoinsDataHandler>();
@@ -40,6 +40,7 @@ public class GameStart : MonoBehaviour
         Add<GolfFacebook>();
         Add<GolfGifts>();
         Add<ChatManager>();
+        UIManager.Instance.Show<UIGameChat>(); // the match's quick chat, over the match and its results
         Add<LeaderboardsManager>();
         Add<TutorialManager>();
         Add<UIStateDetector>();
@@ -113,9 +114,14 @@ public class GameStart : MonoBehaviour
 
         UIManager ui = UIManager.Instance;
         ui.Hide<UIWaitConnectPopup>();
+        if (ui.IsActiveInScene<UILoginPage>())
+        {
+            ui.Hide<UIMain>(); // after the login page the menu comes back whole, its header and footer too
+        }
         ui.Hide<UILoginPage>();
         ui.Hide<UIConnectingPage>();
         ui.Show<UIMain>();
+        GameAudioManager.Instance.PlayOffgameMusic("music_menu", 1f, 1f); // the menus' music (heard when the options let it)
         LuckyShotManager.IsLocked = false; // the lucky shot may start once the menus are reached
     }
 }

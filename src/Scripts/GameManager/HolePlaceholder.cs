@@ -2,7 +2,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds what a hole's bundle would bring: the Hole with its spawn points, the cup's trigger a few metres ahead,
+/// Builds what a hole's bundle would bring: the Hole with its spawn points (named by number, facing the cup), the cup's trigger a few metres ahead,
 /// the flag's place, a flat grass ground (layer Ground) over an out-of-course floor (layer Environment) and the
 /// AIGraph from the tee to the cup. Also the environment scene's root with its main light.
 /// </summary>
@@ -22,7 +22,7 @@ public static class HolePlaceholder
 
         for (int i = 0; i < SpawnPointsCount; i++)
         {
-            GameObject spawn = Part(root, "SpawnPoint_" + (i + 1), new Vector3(-0.75f + 0.5f * i, 0f, 0f));
+            GameObject spawn = Part(root, (i + 1).ToString(), new Vector3(-0.75f + 0.5f * i, 0f, 0f));
             spawn.transform.rotation = Quaternion.LookRotation(cup - spawn.transform.localPosition);
             spawn.AddComponent<SpawnPoint>();
         }

@@ -24,6 +24,7 @@ public class StageManager : MonoBehaviour
     private readonly List<GameObject> loadedObjects = new List<GameObject>();
     private LightingSettings defaultLightingSettings;
     private Coroutine loadRoutine;
+    private List<string> botBundles = new List<string>();
 
     public int CurrentHolesCount
     {
@@ -52,6 +53,12 @@ public class StageManager : MonoBehaviour
     {
         EnvironmentConfig environment = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(environmentId);
         Load(environment != null ? environment.SceneName : string.Empty, holeIds);
+
+        // the bots' databases of these holes load with them
+        MonkeyDatabasesDownloadManager bots = MonkeyDatabasesDownloadManager.Get();
+        List<int> holes = new List<int>(holeIds);
+        bots.StartDownloadAssetBundles(environmentId, holes);
+        botBundles = bots.GetBundleNames(environmentId, holes);
     }
 
     /// <summary>Unloads the stage, then loads the environment's scene and the holes in the given order; AllHolesLoaded tells how it went.</summary>
@@ -62,6 +69,7 @@ public class StageManager : MonoBehaviour
             StopCoroutine(loadRoutine);
         }
         UnloadHolesRef();
+        botBundles = new List<string>();
         loadRoutine = StartCoroutine(LoadRoutine(sceneName, holeIds));
     }
 
@@ -69,8 +77,11 @@ public class StageManager : MonoBehaviour
     {
         // the bundles load in the background
         yield return null;
+        while (botBundles.Exists(bundle => MonkeyDatabasesDownloadManager.Get().GetIsPackOnDownloading(bundle, true)))
+        {
+            yield return null;
+        }
 
-        loadRoutine = null;
         bool success = !string.IsNullOrEmpty(sceneName) && holeIds.Length > 0;
         if (success)
         {
@@ -90,7 +101,12 @@ public class StageManager : MonoBehaviour
             Hole hole = HolePlaceholder.Build(config, transform, Vector3.right * HolesDistance * holeIds[i]);
             hole.Initialize(config);
             holes.Add(hole);
+
+            // each hole's bundle comes out in a frame of its own
+            yield return null;
         }
+
+        loadRoutine = null;
 
         if (!success)
         {

@@ -120,6 +120,10 @@ public class GolfNetworkManager : NetworkManager
     {
         UnityEngine.Debug.Log("GolfNetworkManager: disconnect from server (" + reason + ")");
         loginRequested = reconnect;
+        if (LoginManager.Instance != null)
+        {
+            LoginManager.Instance.SetState(LoginManager.State.Disconnected); // its ConnectionLost is dropped below
+        }
         StopPingPang();
         CloseConnections();
 

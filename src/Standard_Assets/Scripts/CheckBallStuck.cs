@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>Puts the ball back at the last shot's point when it keeps moving without getting anywhere.</summary>
+/// <summary>Puts the ball back at the last shot's point when it keeps moving without getting anywhere (not once it is in the cup).</summary>
 public class CheckBallStuck : MonoBehaviour
 {
     [SerializeField] private float stuckTime = 5f;
@@ -22,7 +22,8 @@ public class CheckBallStuck : MonoBehaviour
 
     private void Update()
     {
-        if (!player.IsPlayerOrBot())
+        // a ball in the cup is not stuck
+        if (!player.IsPlayerOrBot() || player.IsInHole)
         {
             return;
         }

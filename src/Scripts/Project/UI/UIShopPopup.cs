@@ -52,10 +52,12 @@ public class UIShopPopup : UIPopup
             scroller.SetAsFirstSibling(AreaToBeShownAtStartup);
             AreaToBeShownAtStartup = string.Empty;
         }
+        GolfAnalytics.Instance.OnShopEnter();
     }
 
     protected override void InvokeHideEnd()
     {
+        GolfAnalytics.Instance.OnShopExit();
         scroller.HideAreas();
         showAddedFooter = true;
         base.InvokeHideEnd();

@@ -49,6 +49,7 @@ public class UIFooter : UIObject
         BtHome.onClick.AddListener(() => { UIManager.Instance.Hide<UIShopPage>(); UIManager.Instance.Show<UIMain>(); });
         BtFriends.onClick.AddListener(() => { UISocialPage.SocialTab = UISocialPage.SocialTabs.Friends; UIManager.Instance.Show<UISocialPage>().ToggleBackButton(true); });
         BtCustomize.onClick.AddListener(() => { UIManager.Instance.Get<UICustomizationTabsPage>().openingTab = UICustomizationTabsPage.CustomizationTabs.Clubs; UIManager.Instance.Show<UICustomizationTabsPage>(); });
+        BtLeaderboard.onClick.AddListener(() => UIManager.Instance.Show<UILeaderboardPage>());
     }
 
     /// <summary>The tab of the page shown: it stays pressed.</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The bar on top of the menus: the player's coins and gems, and the name of the page.
+/// The bar on top of the menus: the player's coins and gems, the options button and the name of the page.
 /// </summary>
 public class UIHeader : UIObject
 {
@@ -27,6 +27,9 @@ public class UIHeader : UIObject
     private Button BtHardCurrency;
 
     [SerializeField]
+    private Button BtOptions;
+
+    [SerializeField]
     private Text TfPageName;
 
     [SerializeField]
@@ -42,6 +45,7 @@ public class UIHeader : UIObject
         base.Awake();
         BtSoftCurrency.onClick.AddListener(() => GoToShopSection("SoftCurrency"));
         BtHardCurrency.onClick.AddListener(() => GoToShopSection("HardCurrency"));
+        BtOptions.onClick.AddListener(() => UIManager.Instance.Show<UIOptionsPage>());
     }
 
     public void UpdateCurrency()

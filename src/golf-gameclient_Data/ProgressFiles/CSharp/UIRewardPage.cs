@@ -52,6 +52,11 @@ public class UIRewardPage : UIPage
 
     public void Signal_OnContinueRelease()
     {
+        // a won match may ask a guest to connect Facebook, at the configured levels (the level as the user info came back)
+        if (GameManager.Instance.LastMatchResults.PlayerRank == 1)
+        {
+            FacebookInviteLogin.Instance.OnMatchWon(PlayerData.Instance.ActivityDetails.Level);
+        }
         GameManager.Instance.QuitGame(true, false);
     }
 }

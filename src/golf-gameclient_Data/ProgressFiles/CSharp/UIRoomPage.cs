@@ -16,6 +16,8 @@ public class UIRoomPage : UIPage, IChatPage
     public Button BtLeave;
     public GameObject ChatRoot;
 
+    private bool hostAnswerPending;
+
     protected override void Awake()
     {
         base.Awake();
@@ -87,14 +89,21 @@ public class UIRoomPage : UIPage, IChatPage
         Refresh();
     }
 
-    // The host who asked to start plays: it answers the start as the others do.
     private void OnMatchStatusChanged(golf.room_status_changed.status_enum status)
     {
-        if (status == golf.room_status_changed.status_enum.WAITING_MATCH_START && FriendsManager.Instance.Challenges.PlayerIsHost())
+        hostAnswerPending = status == golf.room_status_changed.status_enum.WAITING_MATCH_START && FriendsManager.Instance.Challenges.PlayerIsHost();
+        Refresh();
+    }
+
+    // The host who asked to start plays: once the room's status is in, it answers the start as the others do.
+    protected override void Update()
+    {
+        base.Update();
+        if (hostAnswerPending)
         {
+            hostAnswerPending = false;
             FriendsManager.Instance.Challenges.RespondToRoomMatchStart(true);
         }
-        Refresh();
     }
 
     private void OnHostIdUpdated(string hostId)
@@ -152,14 +161,14 @@ public class UIRoomPage : UIPage, IChatPage
         BtDecline.gameObject.SetActive(hasRoom && !isHost && isWaitingForStart);
     }
 
-    // The host moves the room to the next tier open to challenges.
+    // The host moves the room to the next tier open to challenges and to the host's level.
     public void Signal_OnChangeTierRelease()
     {
         FriendsChallenges challenges = FriendsManager.Instance.Challenges;
         List<int> tierIds = new List<int>();
         foreach (KeyValuePair<int, TierConfig> tier in ConfigurationManager.Instance.TiersConfigs.TiersConfigByID)
         {
-            if (tier.Value.AvailableForChallenge)
+            if (tier.Value.AvailableForChallenge && tier.Value.LevelLock <= PlayerData.Instance.ActivityDetails.Level)
             {
                 tierIds.Add(tier.Key);
             }

@@ -44,6 +44,7 @@ public class UISocialPage : UIPage, GolfGifts.UiRefreshRequestListener
     {
         GolfGifts.Instance.UiRefreshRequestEvents.RemoveListener(this);
         FriendsManager.Instance.UserFriends.OnFriendsOnlineCountChanged -= OnFriendsOnlineCountChanged;
+        GolfAnalytics.Instance.OnSocialPageExit();
         base.InvokeHideStart();
     }
 
@@ -155,6 +156,27 @@ public class UISocialPage : UIPage, GolfGifts.UiRefreshRequestListener
             GameObject row = AddRow("Request_" + userId, requests[i].CoreDetails.DisplayName + " - " + LocalizationManager.Instance.GetLocaleString("gifting_request_received"));
             AddButton(row, "BtSendRequested_" + userId, LocalizationManager.Instance.GetLocaleString("gifting_send"), () => GolfGifts.Instance.AcceptGiftRequest(userId));
         }
+    }
+
+    public void Signal_OnSendGiftsRelease()
+    {
+        UIManager.Instance.Show<UIGiftPopup>();
+    }
+
+    public void Signal_OnInviteFriendsRelease()
+    {
+        GolfFacebook.Instance.InviteFriends();
+    }
+
+    public void Signal_OnShareRelease()
+    {
+        GolfFacebook.SafeFeed(LocalizationManager.Instance.GetLocaleString("facebook_feed_message"), success => { });
+    }
+
+    public void Signal_OnFacebookLogOutRelease()
+    {
+        UIManager.Instance.Hide(this);
+        LoginManager.Instance.FacebookLogOut();
     }
 
     private void ShowProfile(string userId)

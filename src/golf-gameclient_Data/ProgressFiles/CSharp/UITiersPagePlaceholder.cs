@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Wires the tiers page's scroller as its prefab did: the items go in the content its controller slides, made from
-/// the tier item prefab (kept out of the screen).
+/// the tier item prefab (kept out of the screen), its lock's and download's texts inside them.
 /// </summary>
 public static class UITiersPagePlaceholder
 {
@@ -11,7 +11,24 @@ public static class UITiersPagePlaceholder
     {
         UITiersScroller scroller = page.Scroller;
         scroller.scrollerContent = scroller.scrollerController.scrollerContent.gameObject;
+        // the arrows scroll to the previous and the next tier
+        scroller.btScrollLeft.onClick.AddListener(() => scroller.SendMessage("Signal_OnLeftRelease"));
+        scroller.btScrollRight.onClick.AddListener(() => scroller.SendMessage("Signal_OnRightRelease"));
         scroller.tierItemPrefab.transform.SetParent(UIPrefabsPlaceholder.PrefabsHolder(page.transform), false);
-        scroller.tierItemPrefab.AddComponent<UITierItem>();
+        UITierItem item = scroller.tierItemPrefab.AddComponent<UITierItem>();
+
+        // the lock's and the download's texts show with them
+        Under(item, "lockedRoot", "tfLocked");
+        Under(item, "downloadingRoot", "downloadingProgress", "downloadingProgressStroke", "tfDownloadingProgress", "tfLoading");
+        Under(item, "downloadingErrorRoot", "tfDownloadingErrorBtnLabel");
+    }
+
+    private static void Under(UITierItem item, string holder, params string[] parts)
+    {
+        Transform parent = ((GameObject)UIPrefabsPlaceholder.Read(item, holder)).transform;
+        foreach (string part in parts)
+        {
+            ((Component)UIPrefabsPlaceholder.Read(item, part)).transform.SetParent(parent, false);
+        }
     }
 }

@@ -1,12 +1,27 @@
 using System.Collections.Generic;
 
-// Follows which page is on top of the screen, and which one was before it.
+// Follows which page is on top of the screen, and which one was before it (read when a page opens, its origin is the page it opened over).
 public class UIStateDetector : Manager<UIStateDetector>
 {
-    public string CurrentPage { get; private set; } = string.Empty;
-    public string PreviousPage { get; private set; } = string.Empty;
+    private string currentPage = string.Empty;
+    private string previousPage = string.Empty;
+
+    public string CurrentPage
+    {
+        get { Refresh(); return currentPage; }
+    }
+
+    public string PreviousPage
+    {
+        get { Refresh(); return previousPage; }
+    }
 
     private void Update()
+    {
+        Refresh();
+    }
+
+    private void Refresh()
     {
         if (UIManager.Instance == null)
         {
@@ -14,10 +29,10 @@ public class UIStateDetector : Manager<UIStateDetector>
         }
 
         string topPage = GetTopPageName(UIManager.Instance.GetAllActiveObjects());
-        if (topPage != null && topPage != CurrentPage)
+        if (topPage != null && topPage != currentPage)
         {
-            PreviousPage = CurrentPage;
-            CurrentPage = topPage;
+            previousPage = currentPage;
+            currentPage = topPage;
         }
     }
 

@@ -10,10 +10,15 @@ public class UIPopupPriorityManager : MonoBehaviour
 {
     private readonly List<Type> pending = new List<Type>();
 
-    /// <summary>A new session: what waited for the previous one no longer applies.</summary>
+    /// <summary>A new session: what waited for the previous one no longer applies; its Facebook rewards wait to be collected.</summary>
     public void OnSessionStateReceived(golf.session_state data)
     {
         pending.Clear();
+        PlayerData player = PlayerData.Instance;
+        if (player.FacebookLoginPrize.IsAvailable || player.FacebookReferralPrize.IsAvailable)
+        {
+            Request<UIFacebookRewardPopup>();
+        }
     }
 
     public void Request<T>() where T : UIPopup

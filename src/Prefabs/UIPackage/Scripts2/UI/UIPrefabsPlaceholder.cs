@@ -26,9 +26,17 @@ public static class UIPrefabsPlaceholder
         {
             UIUserDataContentPlaceholder.Build(((UIUserProfilePage)obj).Content);
         }
+        else if (obj is UIUserProfilePopup)
+        {
+            UIUserProfilePopupPlaceholder.Build((UIUserProfilePopup)obj);
+        }
         else if (obj is GolfNotification.NotificationsManager)
         {
             GolfNotification.NotificationsPlaceholder.Build((GolfNotification.NotificationsManager)obj);
+        }
+        else if (obj is UIGiftPopup)
+        {
+            UIGiftPopupPlaceholder.Build((UIGiftPopup)obj);
         }
         else if (obj is UIShopPopup)
         {
@@ -41,6 +49,10 @@ public static class UIPrefabsPlaceholder
         else if (obj is UIOpenBoxPage)
         {
             UIOpenBoxPagePlaceholder.Build((UIOpenBoxPage)obj);
+        }
+        else if (obj is UIFreeCoinsPopup)
+        {
+            UIFreeCoinsPopupPlaceholder.Build((UIFreeCoinsPopup)obj);
         }
     }
 

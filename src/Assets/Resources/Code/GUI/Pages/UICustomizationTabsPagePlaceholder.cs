@@ -22,7 +22,8 @@ public static class UICustomizationTabsPagePlaceholder
         GameObject clubsArea = UIPrefabsPlaceholder.Part(prefabs, "UIClubsTerrainSection");
         UIClubsTerrainSection clubsSection = clubsArea.AddComponent<UIClubsTerrainSection>();
         Replace(clubsSection, "ClubItemPrefab", clubItemPrefab);
-        UIScrollableArea itemsSection = UIPrefabsPlaceholder.Part<UICustomizationGroupSection>(prefabs, "UICustomizationGroupSection");
+        UICustomizationGroupSection itemsSection = UIPrefabsPlaceholder.Part<UICustomizationGroupSection>(prefabs, "UICustomizationGroupSection");
+        Replace(itemsSection, "ItemPrefab", UICustomizationItemPlaceholder.Build(prefabs, "UICustomizationItem"));
 
         IList sections = (IList)UIPrefabsPlaceholder.Read(page, "sectionsData");
         Type sectionType = sections.GetType().GetGenericArguments()[0];
@@ -41,7 +42,7 @@ public static class UICustomizationTabsPagePlaceholder
         IList items = (IList)UIPrefabsPlaceholder.Read(page, "EquippedItems");
         foreach (string type in new[] { "Skin", "Trail", "HoleEffect" })
         {
-            items.Add(UIPrefabsPlaceholder.Part<UICustomizationItem>(equippedItems, type));
+            items.Add(UICustomizationItemPlaceholder.Build(equippedItems, type));
         }
     }
 
@@ -54,7 +55,9 @@ public static class UICustomizationTabsPagePlaceholder
         object section = Activator.CreateInstance(type);
         UIPrefabsPlaceholder.Wire(section, "tabType", tab);
         UIPrefabsPlaceholder.Wire(section, "scrollableAreaPrefab", areaPrefab);
-        UIPrefabsPlaceholder.Wire(section, "royaleScrollerRef", UIPrefabsPlaceholder.Part<UIRoyaleScroller>(page, tab + "Scroller"));
+        UIRoyaleScroller scroller = UIPrefabsPlaceholder.Part<UIRoyaleScroller>(page, tab + "Scroller");
+        scroller.MyScrollerContent.SetParent(container.transform, false);
+        UIPrefabsPlaceholder.Wire(section, "royaleScrollerRef", scroller);
         UIPrefabsPlaceholder.Wire(section, "container", container);
         UIPrefabsPlaceholder.Wire(section, "tfCount", UIPrefabsPlaceholder.Part<Text>(counter.transform, "TfCount"));
         UIPrefabsPlaceholder.Wire(section, "counterGO", counter);

@@ -43,6 +43,7 @@ public class UIFreeCoinsPopup : UIPopup
     {
         base.InvokeShowStart();
         IsCollectingReward = false;
+        SetupProgressives();
         GolfAnalytics.Instance.OnFreeItemsPopupEnter();
         UpdateInterface();
     }
@@ -120,6 +121,28 @@ public class UIFreeCoinsPopup : UIPopup
     public void OnAdCannotBeTriggeredPopupShown()
     {
         IsCollectingReward = false;
+    }
+
+    // The video-ad ladder's prizes (general config videoAdsProgressivePrizeIds/Amounts): the next one to watch for is the idle one
+    private void SetupProgressives()
+    {
+        GeneralConfigHandler config = ConfigurationManager.Instance.GeneralConfigs;
+        int[] ids = config.GetIntArray("videoAdsProgressivePrizeIds");
+        int[] amounts = config.GetIntArray("videoAdsProgressivePrizeAmounts");
+        for (int i = 0; i < progressives.Count; i++)
+        {
+            progressives[i].gameObject.SetActive(i < ids.Length && i < amounts.Length);
+            if (!progressives[i].gameObject.activeSelf)
+            {
+                continue;
+            }
+            int occurrence = 0;
+            for (int j = 0; j < i; j++)
+            {
+                occurrence += ids[j] == ids[i] ? 1 : 0;
+            }
+            progressives[i].Setup(GolfVideoAds.Instance.ProgressiveVideoAdsProgress + 1, i, new golf.item_won { items_id = ids[i], quantity = amounts[i] }, occurrence);
+        }
     }
 
     private void UpdateInterface()

@@ -37,6 +37,8 @@ public abstract class UICardsSpawnPage : UIPage
     protected override void InvokeShowStart()
     {
         base.InvokeShowStart();
+        // the cards take the whole screen: a shop open under them closes (coming back opens it again)
+        UIManager.Instance.Hide<UIShopPopup>();
         cards = new List<UICard>();
         nonCollectedPrizes.Clear();
     }
@@ -111,9 +113,13 @@ public abstract class UICardsSpawnPage : UIPage
         return m_kEquipTokenPositions.Length;
     }
 
-    /// <summary>A new card at the start point, on its way to the next free place.</summary>
+    /// <summary>A new card at the start point, on its way to the next free place; none when every place has its card.</summary>
     protected UICard SpawnCard(Transform start)
     {
+        if (cards.Count >= m_kEquipTokenPositions.Length)
+        {
+            return null;
+        }
         UICard card;
         if (cardPrefab != null)
         {
@@ -130,7 +136,7 @@ public abstract class UICardsSpawnPage : UIPage
         card.gameObject.SetActive(true);
         card.transform.position = start.position;
         card.Page = this;
-        card.ChangeDest(cards.Count < m_kEquipTokenPositions.Length ? m_kEquipTokenPositions[cards.Count] : start);
+        card.ChangeDest(m_kEquipTokenPositions[cards.Count]);
         cards.Add(card);
         return card;
     }

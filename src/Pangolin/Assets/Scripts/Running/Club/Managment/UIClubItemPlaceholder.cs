@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Builds a club card as its prefab held it: the outlined texts, the exp bar and its text under an animated group,
+/// Builds a club card as its prefab held it: the outlined texts, the equipped, new and locked labels in their marks, the exp bar and its text under an animated group,
 /// the bar's light under a mask, the three stats (bar, background, five upgrade pins, outlined label) and the
 /// upgrade button (its handler's button, shown only when the club can go up a level).
 /// </summary>
@@ -33,6 +33,11 @@ public static class UIClubItemPlaceholder
         // the upgrade button is its handler's button (its copies are wired to it by name)
         UnityEngine.Object.DestroyImmediate(Get<CanvasGroup>(item, "UpgradeButton").gameObject);
         UIPrefabsPlaceholder.Wire(item, "UpgradeButton", t.Find("Signal_OnClubUpgradeRelease").gameObject.AddComponent<CanvasGroup>());
+
+        // the labels of a state show with it
+        Under(item, "EquippedObj", "TfEquippedLabel", "TfEquippedBg");
+        Under(item, "IsNewGO", "TfNewLabel", "TfNewBg");
+        Under(item, "LockedObj", "TfLockedLabel", "TfUnlockLabel");
 
         Transform stats = UIPrefabsPlaceholder.Part(t, "Stats").transform;
         for (int i = 1; i <= 3; i++)
@@ -74,6 +79,16 @@ public static class UIClubItemPlaceholder
         UIPrefabsPlaceholder.Wire(stat, "stats_upgrade", upgrade);
         UIPrefabsPlaceholder.Wire(stat, "stats_label", label);
         return stat;
+    }
+
+    private static void Under(UIClubItem item, string holder, params string[] parts)
+    {
+        Transform parent = ((GameObject)UIPrefabsPlaceholder.Read(item, holder)).transform;
+        foreach (string part in parts)
+        {
+            object wired = UIPrefabsPlaceholder.Read(item, part);
+            (wired is GameObject ? ((GameObject)wired).transform : ((Component)wired).transform).SetParent(parent, false);
+        }
     }
 
     private static void Outline(Text text)
