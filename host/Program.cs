@@ -202,9 +202,9 @@ public static class Program
         }
         Console.WriteLine(lines.Count == 0 ? "(no UI)" : string.Join(Environment.NewLine, lines));
 
-        // the course as the main camera shows it: where each ball on the screen is (a drag aims from it)
+        // in a match, the course as the main camera shows it: where each ball on the screen is (a drag aims from it)
         Camera view = Camera.main;
-        if (view != null && view.enabled && view.gameObject.activeInHierarchy)
+        if (view != null && GameManager.Instance != null && !GameManager.Instance.IsOffgame)
         {
             foreach (GolfPlayer player in Object.FindObjectsOfType<GolfPlayer>())
             {

@@ -66,7 +66,7 @@ public class ShopTests
             Assert.Equal(20UL, run.Server.FindUser(PlayerData.Instance.Id).Gems);
 
             UIManager.Instance.Hide<UIFeedbackMessage>();
-            GolfInApps.Instance.RestorePurchases();
+            Part<Button>(UIManager.Instance.Show<UIOptionsPage>(), "Signal_OnRestorePurchasesRelease").Press();
             Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIFeedbackMessage>()));
             Assert.Equal(LocalizationManager.Instance.GetLocaleString("option_restore_purchase_success"), Part<Text>(UIManager.Instance.Get<UIFeedbackMessage>(), "tfMessage").text);
             Assert.Equal(20UL, PlayerData.Instance.CurrenciesData.HardCurrency);

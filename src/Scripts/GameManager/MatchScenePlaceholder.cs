@@ -27,6 +27,8 @@ public static class MatchScenePlaceholder
         GameConstants constants = Add<GameConstants>(parent, "GameConstants");
         constants.GameConstantsSO = ScriptableObject.CreateInstance<GameConstantsSO>();
         constants.GameConstantsSOForMonkeys = ScriptableObject.CreateInstance<GameConstantsSO>();
+        WirePowerByDistance(constants.GameConstantsSO);
+        WirePowerByDistance(constants.GameConstantsSOForMonkeys);
 
         Add<EffectsManager>(parent, "EffectsManager");
         Add<StageManager>(parent, "StageManager");
@@ -50,6 +52,17 @@ public static class MatchScenePlaceholder
 
         // its ball and camera inputs are the engine's wiring of its fields
         Add<InputsManager>(parent, "InputsManager");
+    }
+
+    /// <summary>The bots' shot power for a distance to the cup, as the asset's curves held it: on the plain physics a ball rolls about 20 m a unit of power.</summary>
+    private static void WirePowerByDistance(GameConstantsSO constants)
+    {
+        AnimationCurve curve = new AnimationCurve(new Keyframe(0f, 0f, 0.05f, 0.05f), new Keyframe(20f, 1f, 0.05f, 0.05f));
+        constants.ShotPowerByDistanceCurve0 = curve;
+        constants.ShotPowerByDistanceCurve1 = curve;
+        constants.ShotPowerByDistanceCurve2 = curve;
+        constants.ShotPowerByDistanceCurve3 = curve;
+        constants.ShotPowerByDistanceCurve4 = curve;
     }
 
     private static CameraManager.CameraRotationSettings Rotation(string name)

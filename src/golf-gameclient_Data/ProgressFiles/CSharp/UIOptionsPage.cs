@@ -1,6 +1,6 @@
 using UnityEngine.UI;
 
-// Options: music, sounds, language and the friends-status switches.
+// Options: music, sounds, language, the friends-status switches and the store's restore.
 public class UIOptionsPage : UIPage
 {
     public Button BtMusic;
@@ -93,6 +93,12 @@ public class UIOptionsPage : UIPage
         FriendsNotificationsSettings settings = FriendsManager.Instance.NotificationSettings;
         settings.SetSendMyStatus(!settings.ShouldSendMyStatus);
         RefreshTexts();
+    }
+
+    // The store's restore: what it gives back goes through GolfInApps, which shows the result
+    public void Signal_OnRestorePurchasesRelease()
+    {
+        GolfInApps.Instance.RestorePurchases();
     }
 
     private void RefreshTexts()

@@ -6,7 +6,7 @@ using UnityEngine;
 
 /// <summary>
 /// Builds the MonkeyBrainList the scene's DatabaseHandler held: a brain for each level, seeing the course's walls
-/// (the Environment layer) and not the triggers.
+/// (the Environment layer) and not the triggers, keeping records from one under par.
 /// </summary>
 public static class MonkeyBrainsPlaceholder
 {
@@ -20,6 +20,8 @@ public static class MonkeyBrainsPlaceholder
             brain.Type = type;
             brain.LayerMask = LayerMask.GetMask("Environment");
             brain.QueryTriggerInteraction = QueryTriggerInteraction.Ignore;
+            // the placeholder holes are a straight few metres: a hole in one is a fair record
+            brain.PAR_Minus = -1;
             brains.Add(brain);
         }
 

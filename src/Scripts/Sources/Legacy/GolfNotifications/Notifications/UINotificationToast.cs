@@ -120,6 +120,10 @@ namespace GolfNotification
 
         private static string NameOf(string userId)
         {
+            if (userId == PlayerData.Instance.Id)
+            {
+                return PlayerData.Instance.CoreDetails.DisplayName;
+            }
             FriendData friend = FriendsManager.Instance.GetFriend(userId);
             if (friend != null)
             {
