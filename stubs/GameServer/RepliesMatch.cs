@@ -482,7 +482,7 @@ namespace GameServer
             return owner != null ? owner.Session : null;
         }
 
-        // The bot's seat goes to the client (with the bot's level, hole and the record it replays)
+        // The bot's seat goes to the client (with the bot's level, hole and the record it replays: -1 until its first client picked one)
         void GiveBot(Match match, Match.Player bot, Session owner)
         {
             bot.Owner = owner;

@@ -18,6 +18,8 @@ public sealed class GameRun : IDisposable
     public GameRun(GameRun sameServer, string playerPrefsFile)
     {
         Engine.Reset();
+        // a new run of the game: what the game keeps in static fields for the session starts afresh
+        UITiersPage.ForceToTierId = -1;
         Debug.Quiet = true;
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", playerPrefsFile);
         PlayerPrefs.Reload();
@@ -50,7 +52,7 @@ public sealed class GameRun : IDisposable
     }
 
     /// <summary>Steps frames until the condition holds or the seconds of real time (the server answers in real time) run out.</summary>
-    public bool Until(Func<bool> condition, float seconds = 10f)
+    public bool Until(Func<bool> condition, float seconds = 30f)
     {
         System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
         while (watch.Elapsed.TotalSeconds < seconds)

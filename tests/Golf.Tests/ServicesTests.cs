@@ -19,6 +19,26 @@ public class ServicesTests
     }
 
     [Fact]
+    public void LoginAndMatchmakingPostTheirAnalyticsEvents()
+    {
+        Environment.SetEnvironmentVariable("GOLF_SERVER_MATCH_WAIT", "0.1");
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.Until(() => run.InMenu && UIManager.Instance.IsActiveInScene<UIMain>()));
+            string user = PlayerData.Instance.Id;
+            Assert.True(Posted("client_init", user, "device_is_jailbroken=False"));
+
+            HandlerButton(UIManager.Instance.Get<UIMain>(), "OnPlayClickStandard").Press();
+            UITierItem tier = UIManager.Instance.Get<UITiersPage>().GetComponentsInChildren<UITierItem>().First(t => t.BtnsEnabled);
+            HandlerButton(tier, "Signal_OnBtTierRelease").Press();
+
+            Assert.True(run.Until(() => GameManager.Instance.IsPlaying()));
+            Assert.True(Posted("match_making_result", user, "result=success"));
+            Assert.False(Posted("match_making_result", user, "match_id=,"));
+        }
+    }
+
+    [Fact]
     public void PrivacyPolicyShowsForANewTokenAndNotAgainOnceAccepted()
     {
         using (GameRun run = new GameRun())

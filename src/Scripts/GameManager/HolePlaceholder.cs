@@ -2,9 +2,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Builds what a hole's bundle would bring: the Hole with its spawn points (named by number, facing the cup), the cup's trigger a few metres ahead,
-/// the flag's place, a flat grass ground (layer Ground) over an out-of-course floor (layer Environment) and the
-/// AIGraph from the tee to the cup. Also the environment scene's root with its main light.
+/// Builds what a hole's bundle would bring: the Hole with its spawn points (named by number, facing the cup), the
+/// cup's trigger a few metres ahead, the flag's place, a flat grass ground (layer Ground) over an out-of-course floor
+/// (layer Environment) and the AIGraph from the tee to the cup. Also the environment scene's root with its main light.
 /// </summary>
 public static class HolePlaceholder
 {
