@@ -106,6 +106,7 @@ public static class Program
     private static void Step()
     {
         Engine.Frame();
+        BotMode.Hook();
         nextFrame += Engine.FrameTime;
         double ahead = nextFrame - clock.Elapsed.TotalSeconds;
         if (ahead > 0)

@@ -97,4 +97,19 @@ public class ClubsTests
             Assert.Equal(0, stats.IndexOf(ClubStatType.Power));
         }
     }
+
+    [Fact]
+    public void OwnedBallPowerEquippedThroughItsItem()
+    {
+        using (GameRun run = StartPlayer(1000, "\"500\":1,\"6000\":1,\"9001\":2", "500"))
+        {
+            Assert.Equal(2, Manager<BallPowerManager>.Instance.GetBallPower(9001).Quantity);
+            UIBallPowerItem item = new GameObject("BallPowerItem").AddComponent<UIBallPowerItem>();
+            item.Setup(9001);
+
+            item.GetComponentsInChildren<Button>(true).Single(b => b.name == "OnItemRelease").Press();
+            Assert.True(Manager<BallPowerManager>.Instance.GetBallPower(9001).IsEquipped);
+            Assert.False(Manager<BallPowerManager>.Instance.GetBallPower(9000).IsEquipped);
+        }
+    }
 }

@@ -213,6 +213,11 @@ public class MatchTests
             Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIRewardPage>() && (int)PlayerData.Instance.CurrenciesData.SoftCurrency == 1000 - 50 + 100));
             Assert.Equal(1, GameManager.Instance.LastMatchResults.PlayerRank);
             Assert.Equal(holes, GameManager.Instance.LastMatchResults.Ranks[0].score);
+            UIRewardPage results = UIManager.Instance.Get<UIRewardPage>();
+            Assert.StartsWith(me.PlayerDisplayName + " (", ((Text)UIPrefabsPlaceholder.Read(results.RewardInfo, "NicknameText")).text);
+            Assert.Equal(holes.ToString(), ((Text)UIPrefabsPlaceholder.Read(results.RewardInfo, "PointsText")).text);
+            Assert.StartsWith("100 ", ((Text)UIPrefabsPlaceholder.Read(results.PrizeItem, "tfDescr")).text);
+            Assert.Contains(GolfGoliath.Instance.Posted, e => e.StartsWith("client_match user=" + PlayerData.Instance.Id + " ") && e.Contains("num_holes=" + holes + ",") && e.Contains("hole_" + holes + "_scored=True"));
             opponent.Close();
         }
     }

@@ -11,9 +11,10 @@ public class GameManager : MonoBehaviour
     {
         rush,
         standard,
-        classic,
-        normal,
-        luckyshot
+        // the older spellings of the standard mode (the challenge room's and the results line's)
+        classic = standard,
+        normal = standard,
+        luckyshot = 4
     }
 
     public static GameManager Instance { get; private set; }

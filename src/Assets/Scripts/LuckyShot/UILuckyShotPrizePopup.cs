@@ -54,17 +54,7 @@ public class UILuckyShotPrizePopup : UIPopup
 
     private void OnCollect()
     {
-        CurrenciesData currencies = PlayerData.Instance.CurrenciesData;
-        int previous = (int)(isHardCurrency ? currencies.HardCurrency : currencies.SoftCurrency);
-        if (isHardCurrency)
-        {
-            currencies.AddHardCurrency(amount);
-        }
-        else
-        {
-            currencies.AddSoftCurrency(amount);
-        }
-        UIManager.Instance.Show<UICurrencyFeedback>().AddCurrency(previous, amount, isHardCurrency ? UICurrency.CurrencyTypes.Hard : UICurrency.CurrencyTypes.Soft, btCollect.transform.position);
+        UICurrencyFeedback.CollectPrize(amount, isHardCurrency, btCollect.transform.position);
         UIManager.Instance.Hide(this);
     }
 

@@ -29,6 +29,22 @@ public class UICurrencyFeedback : UIObject
         get { return OffsetType.Fader; }
     }
 
+    /// <summary>A collected prize: the amount goes to the player's coins or gems and flies from where it was collected to the header.</summary>
+    public static void CollectPrize(int amount, bool isHardCurrency, Vector3 position)
+    {
+        CurrenciesData currencies = PlayerData.Instance.CurrenciesData;
+        int previous = (int)(isHardCurrency ? currencies.HardCurrency : currencies.SoftCurrency);
+        if (isHardCurrency)
+        {
+            currencies.AddHardCurrency(amount);
+        }
+        else
+        {
+            currencies.AddSoftCurrency(amount);
+        }
+        UIManager.Instance.Show<UICurrencyFeedback>().AddCurrency(previous, amount, isHardCurrency ? UICurrency.CurrencyTypes.Hard : UICurrency.CurrencyTypes.Soft, position);
+    }
+
     public void AddCurrency(int previousAmount, int amount, UICurrency.CurrencyTypes currencyType, Vector3 position, bool updateHeaderAtEnd = true)
     {
         fromTotal = previousAmount;

@@ -69,17 +69,7 @@ public class UIGenericPrizePopup : UIPopup
     {
         if (addCurrency)
         {
-            CurrenciesData currencies = PlayerData.Instance.CurrenciesData;
-            int previous = (int)(isHardCurrency ? currencies.HardCurrency : currencies.SoftCurrency);
-            if (isHardCurrency)
-            {
-                currencies.AddHardCurrency(amount);
-            }
-            else
-            {
-                currencies.AddSoftCurrency(amount);
-            }
-            UIManager.Instance.Show<UICurrencyFeedback>().AddCurrency(previous, amount, isHardCurrency ? UICurrency.CurrencyTypes.Hard : UICurrency.CurrencyTypes.Soft, btCollect.transform.position);
+            UICurrencyFeedback.CollectPrize(amount, isHardCurrency, btCollect.transform.position);
         }
 
         Action callback = extraCallback;

@@ -9,6 +9,8 @@ public class UIRewardPage : UIPage
 {
     public Text RanksText;
     public Text PrizeText;
+    public UIRewardInfo RewardInfo;
+    public UIPrizeItem PrizeItem;
 
     protected override void InvokeShowStart()
     {
@@ -31,6 +33,13 @@ public class UIRewardPage : UIPage
         }
         RanksText.text = string.Join("\n", lines.ToArray());
 
+        // the player's own line
+        PlayerInRankData mine = results.Ranks.Find(r => r.Player == GameManager.Instance.ThePlayer);
+        if (mine != null)
+        {
+            RewardInfo.Setup(mine.rank, mine.Player.PlayerDisplayName, mine, null, true);
+        }
+
         int coins = 0;
         int xp = 0;
         TierConfig tier = ConfigurationManager.Instance.TiersConfigs.GetTierConfig(GameManager.Instance.CurrentSelectedTierId);
@@ -39,6 +48,11 @@ public class UIRewardPage : UIPage
         {
             coins = index < tier.Prizes.Length ? tier.Prizes[index] : 0;
             xp = index < tier.RewardXpWin.Length ? tier.RewardXpWin[index] : 0;
+        }
+        PrizeItem.gameObject.SetActive(coins > 0);
+        if (coins > 0)
+        {
+            PrizeItem.Setup(new golf.user_info_update { type = golf.user_info_update.type_enum.soft_currency, delta_amount = coins });
         }
         PrizeText.text = LocalizationManager.Instance.GetLocaleString("tier_prize") + " " + coins + "  " + LocalizationManager.Instance.GetLocaleString("tier_xp") + " " + xp;
 

@@ -54,6 +54,10 @@ public static class UIPrefabsPlaceholder
         {
             UIFreeCoinsPopupPlaceholder.Build((UIFreeCoinsPopup)obj);
         }
+        else if (obj is UIRewardPage)
+        {
+            UIRewardPagePlaceholder.Build((UIRewardPage)obj);
+        }
     }
 
     /// <summary>Sets a serialized field as the editor wired it.</summary>

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The editor's learning automation, as a setting of the run (GOLF_BOT_MODE=Learning|Testing): once a match's
+/// holes are in, before the bot's agent sets itself up, the host puts the agent in that mode on its tee,
+/// with the run's database of records; the log tells when a learned record is kept.
+/// </summary>
+public static class BotMode
+{
+    private static readonly string setting = Environment.GetEnvironmentVariable("GOLF_BOT_MODE");
+    private static MonkeyDatabase database;
+    private static StageManager hooked;
+
+    /// <summary>Called every frame: hooks the stage manager once it is there.</summary>
+    public static void Hook()
+    {
+        if (string.IsNullOrEmpty(setting) || StageManager.Instance == null || StageManager.Instance == hooked)
+        {
+            return;
+        }
+        MonkeyMode mode = (MonkeyMode)Enum.Parse(typeof(MonkeyMode), setting, true);
+        if (database == null)
+        {
+            database = ScriptableObject.CreateInstance<MonkeyDatabase>();
+        }
+        hooked = StageManager.Instance;
+        hooked.AllHolesLoaded += success =>
+        {
+            foreach (GolfPlayer player in GameManager.Instance.GetPlayers())
+            {
+                MonkeyAgent bot = player.GetComponent<MonkeyAgent>();
+                if (bot == null)
+                {
+                    continue;
+                }
+                bot.Mode = mode;
+                bot.Database = database;
+                bot.SpawnPoint = StageManager.Instance.CurrentHole.GetSpawnPoint(player.StartPositionID);
+                bot.SnapPositionOnShoot = false;
+                int before = database.RecordsCount;
+                bot.DiscardedFromLearning += agent => Console.WriteLine(database.RecordsCount > before
+                    ? "bot: learned record saved (spawn point " + database.GetRecordByIndex(database.RecordsCount - 1).SpawnPointId + ", " + database.GetRecordByIndex(database.RecordsCount - 1).Path.ShotsCount + " shots; " + database.RecordsCount + " in the database)"
+                    : "bot: learning discarded (" + database.RecordsCount + " in the database)");
+                bot.DiscardedFromTesting += agent => Console.WriteLine("bot: record discarded from testing");
+                Console.WriteLine("bot: " + mode + " on spawn point " + bot.SpawnPoint.name);
+            }
+        };
+    }
+}
