@@ -207,6 +207,11 @@ public class MatchTests
                 Assert.Same(StageManager.Instance.CurrentHoleById(hole), StageManager.Instance.CurrentHole);
                 Drag(run, Cup, 150f);
                 Assert.True(run.Until(() => me.IsInHole));
+                // the opponent holes out in two shots: the player's one leads whichever hole-out reaches the server first
+                for (int shot = 0; shot < 2; shot++)
+                {
+                    opponent.Send(new golf.req { type = golf.req.type_enum.SHOT_TAKEN, shot_taken_data = new golf.shot_taken { match_id = opponent.Id, position = new golf.vector(), velocity = new golf.vector() } });
+                }
                 opponent.Send(new golf.req { type = golf.req.type_enum.hole_completed, hole_completed_data = new golf.hole_completed { match_id = opponent.Id, hole_id = (uint)StageManager.Instance.CurrentHole.Id } });
             }
 
