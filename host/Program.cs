@@ -80,13 +80,21 @@ public static class Program
                     Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                     Step();
                     break;
+                case "pause":
+                    // the app goes to the background ("on") and comes back ("off"): as Unity's player does, every object hears of it
+                    foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+                    {
+                        go.SendMessage("OnApplicationPause", words[1] == "on", SendMessageOptions.DontRequireReceiver);
+                    }
+                    Step();
+                    break;
                 case "ui":
                     PrintUi();
                     break;
                 case "quit":
                     return false;
                 default:
-                    Console.WriteLine("unknown command (wait S, click NAME, type NAME TEXT, drag X1 Y1 X2 Y2, key KEYCODE, ui, quit)");
+                    Console.WriteLine("unknown command (wait S, click NAME, type NAME TEXT, drag X1 Y1 X2 Y2, key KEYCODE, pause on|off, ui, quit)");
                     break;
             }
         }
@@ -263,6 +271,8 @@ public static class Program
         {
             // a bar (stats, xp) shows how full it is
             text += image.fillAmount < 1f ? " [image, fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]" : " [image]";
+            // a picture that came in (an avatar, a tier's logo) shows its size
+            text += image.sprite != null && image.sprite.texture != null && image.sprite.texture.width > 8 ? " " + image.sprite.texture.width + "x" + image.sprite.texture.height : string.Empty;
         }
         return text;
     }

@@ -115,7 +115,7 @@ namespace GameServer
             return items;
         }
 
-        // One card of the rarity (vip takes legendary too) from customizationItemsList, else of the rarity below (onlyNew: not drawn yet; clubsOnly: a club's card); 0 when none is left
+        // One card of the rarity (vip takes legendary too) from customizationItemsList, a common one may be a ball power (perksList), else of the rarity below (onlyNew: not drawn yet; clubsOnly: a club's card); 0 when none is left
         int DrawCard(User user, string rarity, List<item_won> drawn, bool onlyNew, bool clubsOnly)
         {
             List<int> candidates = new List<int>();
@@ -135,6 +135,17 @@ namespace GameServer
                 else if (club == null && !clubsOnly && user.Product(id) == 0 && !drawn.Exists(won => won.items_id == id))
                 {
                     candidates.Add(id);
+                }
+            }
+            if (rarity == "common" && !clubsOnly)
+            {
+                // ball powers stack like club cards
+                foreach (GameConfiguration.Row power in Config.List("perksList"))
+                {
+                    if (!(onlyNew && drawn.Exists(won => won.items_id == power.Int("id"))))
+                    {
+                        candidates.Add(power.Int("id"));
+                    }
                 }
             }
             if (candidates.Count == 0)
@@ -169,7 +180,7 @@ namespace GameServer
             return DrawCards(user, random.Next(min, max + 1), premium, vip, maxEntries, items);
         }
 
-        // What was drawn goes to the player: coins, gems, club cards, items
+        // What was drawn goes to the player: coins, gems, club cards, items and ball powers (products)
         void GiveItems(User user, List<item_won> items)
         {
             foreach (item_won item in items)

@@ -92,9 +92,10 @@ namespace GameServer
             }
 
             running = true;
+            StartAvatars();
             foreach (TcpListener listener in listeners)
             {
-                StartThread(() => AcceptLoop(listener));
+                StartThread(() => AcceptLoop(listener, Serve));
             }
             foreach (UdpClient socket in udpSockets)
             {
@@ -116,6 +117,7 @@ namespace GameServer
             }
             listeners.Clear();
             udpSockets.Clear();
+            StopAvatars();
 
             Session[] open;
             lock (sync)
@@ -136,7 +138,7 @@ namespace GameServer
             thread.Start();
         }
 
-        void AcceptLoop(TcpListener listener)
+        void AcceptLoop(TcpListener listener, Action<TcpClient> serve)
         {
             while (running)
             {
@@ -149,7 +151,7 @@ namespace GameServer
                 {
                     return;
                 }
-                StartThread(() => Serve(client));
+                StartThread(() => serve(client));
             }
         }
 

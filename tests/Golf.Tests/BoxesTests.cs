@@ -87,6 +87,10 @@ public class BoxesTests
                 {
                     Assert.Equal(user.Product(id), Manager<ClubsManager>.Instance.GetClubByQuantityId(id).Quantity);
                 }
+                else if (ProductIdsMapper.ProductIsBallPower(id))
+                {
+                    Assert.Equal(user.Product(id), Manager<BallPowerManager>.Instance.GetBallPower(id).Quantity);
+                }
                 else if (!ProductIdsMapper.ProductIsClub(id))
                 {
                     Assert.True(PlayerData.Instance.UserProducts.IsProductOwned(id));

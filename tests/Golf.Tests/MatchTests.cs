@@ -21,7 +21,7 @@ public class MatchTests
         {
             bool connected = false;
             net.RegisterToEvent(NetworkManager.EventType.ConnectionSuccess, (s, e) => connected = true);
-            foreach (golf.req.type_enum type in new[] { golf.req.type_enum.SESSION_STATE, golf.req.type_enum.game_starting, golf.req.type_enum.SHOT_TAKEN, golf.req.type_enum.STOP_MOVING, golf.req.type_enum.QUIT_GAME })
+            foreach (golf.req.type_enum type in new[] { golf.req.type_enum.SESSION_STATE, golf.req.type_enum.game_starting, golf.req.type_enum.SHOT_TAKEN, golf.req.type_enum.STOP_MOVING, golf.req.type_enum.QUIT_GAME, golf.req.type_enum.minimize_game })
             {
                 net.RegisterToEventByType(NetworkManager.EventType.Message, type, (s, e) => received.Add(e.response));
             }
@@ -163,7 +163,7 @@ public class MatchTests
     }
 
     [Fact]
-    public void SlidingAcrossTheScreenTurnsTheCameraAndAfterTheHoleItRisesAbove()
+    public void SlidingTurnsTheCameraAShotTurnsItBackAlongThePathAndAfterTheHoleItRisesAbove()
     {
         using (GameRun run = new GameRun())
         {
@@ -186,15 +186,18 @@ public class MatchTests
             Assert.True(run.Until(() => Mathf.Abs(Mathf.DeltaAngle(yaw, cameras.CameraContainer.eulerAngles.y)) > 10f));
             Assert.False(GameManager.Instance.ThePlayer.IsMoving());
 
+            // after the shot the camera turns back along the hole's path to the cup
             Drag(run, Cup, 150f);
+            Assert.True(run.Until(() => Mathf.Abs(Mathf.DeltaAngle(yaw, cameras.CameraContainer.eulerAngles.y)) < 5f));
             Assert.True(run.Until(() => cameras.GetGameCameraState() == CameraManager.GameplaycameraState.Aereal && cameras.MainCamera.transform.localPosition.y > 4f));
         }
     }
 
     [Fact]
-    public void HolingOutGoesToTheNextHoleAndAfterTheLastOneTheResultsAndPrizeShow()
+    public void HolingOutGoesToTheNextHoleAfterTheLastOneTheResultsShowTheXpLevelsUpTheGuestIsAskedToConnectFacebookAndTheTutorialStepIsKept()
     {
-        using (GameRun run = new GameRun())
+        // the guest is 10 xp short of level 2, where a won match asks it to connect Facebook
+        using (GameRun run = GameRun.ReturningPlayer("token-1001", "{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":1000,\"Level\":1,\"Xp\":140}"))
         {
             Opponent opponent = new Opponent(run);
             FindMatch(run, opponent);
@@ -215,7 +218,7 @@ public class MatchTests
                 opponent.Send(new golf.req { type = golf.req.type_enum.hole_completed, hole_completed_data = new golf.hole_completed { match_id = opponent.Id, hole_id = (uint)StageManager.Instance.CurrentHole.Id } });
             }
 
-            Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIRewardPage>() && (int)PlayerData.Instance.CurrenciesData.SoftCurrency == 1000 - 50 + 100));
+            Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIRewardPage>() && (int)PlayerData.Instance.CurrenciesData.SoftCurrency == 1000 - 50 + 100 + 200));
             Assert.Equal(1, GameManager.Instance.LastMatchResults.PlayerRank);
             Assert.Equal(holes, GameManager.Instance.LastMatchResults.Ranks[0].score);
             UIRewardPage results = UIManager.Instance.Get<UIRewardPage>();
@@ -223,18 +226,29 @@ public class MatchTests
             Assert.Equal(holes.ToString(), ((Text)UIPrefabsPlaceholder.Read(results.RewardInfo, "PointsText")).text);
             Assert.StartsWith("100 ", ((Text)UIPrefabsPlaceholder.Read(results.PrizeItem, "tfDescr")).text);
             Assert.Contains(GolfGoliath.Instance.Posted, e => e.StartsWith("client_match user=" + PlayerData.Instance.Id + " ") && e.Contains("num_holes=" + holes + ",") && e.Contains("hole_" + holes + "_scored=True"));
+
+            Assert.Equal(2, PlayerData.Instance.ActivityDetails.Level);
+            Assert.Equal(10, PlayerData.Instance.ActivityDetails.Xp);
+            results.Signal_OnContinueRelease();
+            Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIFacebookInviteLoginPopup>()));
+            // back in the menu the tutorial's first match is done, and the server keeps it
+            Assert.True(run.Until(() => run.Server.FindUser("1001").TutorialIndex == 1));
             opponent.Close();
         }
     }
 
     [Fact]
-    public void PauseHoldsTheShotAndQuittingTellsTheOpponentAndGoesBackToTheMenu()
+    public void MinimizingIsToldPauseHoldsTheShotAndQuittingTellsTheOpponentAndGoesBackToTheMenu()
     {
         using (GameRun run = new GameRun())
         {
             Opponent opponent = new Opponent(run);
             FindMatch(run, opponent);
             GolfPlayer me = GameManager.Instance.ThePlayer;
+
+            GameManager.Instance.gameObject.SendMessage("OnApplicationPause", true);
+            Assert.True(run.Until(() => opponent.Last(golf.req.type_enum.minimize_game) != null));
+            Assert.Equal(me.ID, opponent.Last(golf.req.type_enum.minimize_game).minimize_game_data.match_id);
 
             HandlerButton(UIManager.Instance.Get<UIIngame>(), "Signal_OnBtExitRelease").Press();
             Assert.True(UIManager.Instance.IsActiveInScene<UIPausePopup>());

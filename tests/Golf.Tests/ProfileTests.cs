@@ -43,16 +43,22 @@ public class ProfileTests
             Assert.Equal("55% (22 of 40)", TextOf(popup, "TfWinRateValue"));
             Assert.Equal("3", TextOf(popup, "tfHolesInOneValue"));
             Assert.Equal("Level 3", TextOf(popup.transform.Find("ClubIce"), "TfLevel"));
+            Assert.True(run.Until(() => popup.ImgUserAvatar.sprite != PlayerData.Instance.DefaultAvatarSprite));
+            Assert.Equal(128, popup.ImgUserAvatar.sprite.texture.width);
         }
     }
 
     [Fact]
-    public void ALockedTierShowsItsLevelAndDoesNotPlay()
+    public void OnTheNextVisitOfTheTiersALockedTierShowsItsLevelAndDoesNotPlayAndTier1Plays()
     {
         using (GameRun run = StartInMenu(new GameRun()))
         {
+            // the page is set up again on the next visit
             Press(UIManager.Instance.Get<UIMain>(), "OnPlayClickStandard");
             UITiersPage tiers = UIManager.Instance.Get<UITiersPage>();
+            tiers.OnBackButton();
+            Press(UIManager.Instance.Get<UIMain>(), "OnPlayClickStandard");
+
             Press(tiers, "btScrollRight");
             UITierItem locked = null;
             Assert.True(run.Until(() => (locked = tiers.GetComponentsInChildren<UITierItem>().FirstOrDefault(t => t.InternalTierConfig != null && t.InternalTierConfig.ID == 2 && t.BtnsEnabled)) != null));
@@ -62,6 +68,12 @@ public class ProfileTests
             run.Until(() => false, 0.2f);
             Assert.True(UIManager.Instance.IsActiveInScene<UITiersPage>());
             Assert.False(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
+
+            Press(tiers, "btScrollLeft");
+            UITierItem first = null;
+            Assert.True(run.Until(() => (first = tiers.GetComponentsInChildren<UITierItem>().FirstOrDefault(t => t.InternalTierConfig != null && t.InternalTierConfig.ID == 1 && t.BtnsEnabled)) != null));
+            Press(first, "Signal_OnBtTierRelease");
+            Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIMatchmaking>()));
         }
     }
 

@@ -1,10 +1,11 @@
 // Stand-in for the holes' and environments' art (their asset bundles): a blank placeholder with only what the code looks up.
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Builds what a hole's bundle would bring: the Hole with its spawn points (named by number, facing the cup), the
 /// cup's trigger a few metres ahead, the flag's place, a flat grass ground (layer Ground) over an out-of-course floor
-/// (layer Environment) and the AIGraph from the tee to the cup. Also the environment scene's root with its main light.
+/// (layer Environment), the camera's path and the AIGraph from the tee to the cup. Also the environment scene's root with its main light.
 /// </summary>
 public static class HolePlaceholder
 {
@@ -46,6 +47,15 @@ public static class HolePlaceholder
         Hole hole = root.AddComponent<Hole>();
         hole.FlagPlaceholder.localPosition = cup;
         hole.ParForMonkeys = config.Par;
+
+        // the camera's path from the tee to the cup (its goal and the point to look at are the engine's wiring of its fields)
+        CameraPath cameraPath = Part(root, "CameraPath", Vector3.zero).AddComponent<CameraPath>();
+        CameraPathNode start = Part(cameraPath.gameObject, "Node", Vector3.zero).AddComponent<CameraPathNode>();
+        start.Next = cameraPath.Goal;
+        cameraPath.Goal.transform.localPosition = cup;
+        cameraPath.PointToLookAtWhenInHole.localPosition = cup * 2f;
+        cameraPath.Waypoints = new List<CameraPathNode> { start, cameraPath.Goal };
+        cameraPath.DeadZones = new List<CameraDeadZone>();
 
         // AIGraph reads its Graph when it wakes: filled while the hole is inactive
         AIGraph graph = hole.graph;

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Makes the scene's match objects: the players' prefab (in DatabaseHandler), the game constants, the effects, the
 /// stage, the camera planes, the flyers, the gameplay camera (tagged MainCamera, in its container, with the ambient
-/// camera) and the inputs (ball and camera).
+/// camera and the auto tracking) and the inputs (ball and camera).
 /// </summary>
 public static class MatchScenePlaceholder
 {
@@ -48,6 +48,9 @@ public static class MatchScenePlaceholder
         cameraManager.MainCamera.gameObject.AddComponent<CameraGoAway>();
         cameraManager.MainCamera.gameObject.AddComponent<LuckyShotCamera>();
         cameraManager.AmbientCamera.gameObject.AddComponent<Camera>();
+        GameObject autoTracking = new GameObject("CameraAutoTracking");
+        autoTracking.transform.SetParent(cameraRoot.transform, false);
+        autoTracking.AddComponent<CameraAutoTracking>();
         cameraRoot.SetActive(true);
 
         // its ball and camera inputs are the engine's wiring of its fields

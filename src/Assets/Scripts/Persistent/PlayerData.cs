@@ -162,9 +162,9 @@ public class PlayerData : MonoBehaviour
 	{
 		if (isLevelUp)
 		{
+			int leftoverXp = CalculateRemainingXpAfterLevelUp(xpIncrease);
 			Instance.ActivityDetails.IncreaseLevel();
 			
-			int leftoverXp = CalculateRemainingXpAfterLevelUp(xpIncrease);
 			Instance.ActivityDetails.SetXp(leftoverXp);
 		}
 		else

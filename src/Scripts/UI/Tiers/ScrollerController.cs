@@ -44,11 +44,10 @@ public class ScrollerController : MonoBehaviour
         return item;
     }
 
-    // Takes an item out of the content and the pool.
+    // Takes an item out of the content; it stays in the pool for the next setup.
     public void DeattachChild(int idx)
     {
         GameObject item = ItemsPool()[idx];
-        itemsPool.RemoveAt(idx);
         item.transform.SetParent(transform.parent, false);
         item.SetActive(false);
     }
@@ -135,12 +134,19 @@ public class ScrollerController : MonoBehaviour
         }
     }
 
+    // The pool keeps its items (also those moved out of the content) and takes in the content's new ones.
     private void RebuildPool()
     {
-        itemsPool = new List<GameObject>();
+        if (itemsPool == null)
+        {
+            itemsPool = new List<GameObject>();
+        }
         for (int i = 0; i < scrollerContent.childCount; i++)
         {
-            itemsPool.Add(scrollerContent.GetChild(i).gameObject);
+            if (!itemsPool.Contains(scrollerContent.GetChild(i).gameObject))
+            {
+                itemsPool.Add(scrollerContent.GetChild(i).gameObject);
+            }
         }
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The match's results: the players by rank with their score (classic) or time (rush), and the tier's prize
-/// and XP for the player's rank, which the server credits; continue goes back to the main menu.
+/// and XP for the player's rank, which the server credits and the player's level takes in; continue goes back to the main menu.
 /// </summary>
 public class UIRewardPage : UIPage
 {
@@ -56,6 +56,14 @@ public class UIRewardPage : UIPage
         }
         PrizeText.text = LocalizationManager.Instance.GetLocaleString("tier_prize") + " " + coins + "  " + LocalizationManager.Instance.GetLocaleString("tier_xp") + " " + xp;
 
+        // the XP goes to the player's level as the server counts it
+        GameActivityUserDetails activity = PlayerData.Instance.ActivityDetails;
+        XpProgressionConfig progress;
+        if (ConfigurationManager.Instance.XpProgressionConfigs.progressDictionary.TryGetValue(activity.Level, out progress))
+        {
+            PlayerData.Instance.UpdateXp(activity.Xp + xp >= progress.XpNeededForNextLevel, xp);
+        }
+
         OnGetUserInfo.SendPlayerInfoRequest();
     }
 
@@ -66,7 +74,7 @@ public class UIRewardPage : UIPage
 
     public void Signal_OnContinueRelease()
     {
-        // a won match may ask a guest to connect Facebook, at the configured levels (the level as the user info came back)
+        // a won match may ask a guest to connect Facebook, at the configured levels
         if (GameManager.Instance.LastMatchResults.PlayerRank == 1)
         {
             FacebookInviteLogin.Instance.OnMatchWon(PlayerData.Instance.ActivityDetails.Level);
