@@ -24,7 +24,6 @@ namespace GameServer
         readonly Dictionary<Session, DateTime> queuedSince = new Dictionary<Session, DateTime>();
         readonly Dictionary<Session, request_match> challenges = new Dictionary<Session, request_match>();
         readonly Dictionary<string, RoomCall> roomCalls = new Dictionary<string, RoomCall>();
-        readonly Dictionary<Session, game_timeout_state> timeoutStates = new Dictionary<Session, game_timeout_state>();
         readonly HashSet<Timer> matchTimers = new HashSet<Timer>();
         ulong lastMatchId;
 
@@ -793,7 +792,6 @@ namespace GameServer
         {
             LeaveQueue(session);
             LeaveMatch(session);
-            timeoutStates.Remove(session);
         }
 
         [Reply(req.type_enum.minimize_game)]
@@ -827,14 +825,10 @@ namespace GameServer
             Send(session, new req { type = req.type_enum.consume_perk_response });
         }
 
-        // The client's connection timeout on or off (in or out of a game)
+        // The client's connection timeout on or off (in or out of a game): the stand-in drops no idle connection, so nothing follows from it
         [Reply(req.type_enum.GAME_TIMEOUT_STATE)]
         void GameTimeoutState(Session session, req request)
         {
-            if (request.game_timeout_data != null)
-            {
-                timeoutStates[session] = request.game_timeout_data;
-            }
         }
     }
 }

@@ -184,7 +184,8 @@ public class UIRoomPage : UIPage, IChatPage
         Refresh();
     }
 
-    private static string FindUserName(string userId)
+    // A player's name: the player's own, a friend's or a stranger's the game knows, else the id
+    public static string FindUserName(string userId)
     {
         if (userId == PlayerData.Instance.Id)
         {

@@ -33,27 +33,27 @@ namespace GolfNotification
 
             if (notificationData is FriendOnlineNotifData)
             {
-                message = localization.GetLocaleString("friend_online_toast").Replace("$n", NameOf(((FriendOnlineNotifData)notificationData).UserId));
+                message = localization.GetLocaleString("friend_online_toast").Replace("$n", UIRoomPage.FindUserName(((FriendOnlineNotifData)notificationData).UserId));
             }
             else if (notificationData is FriendChallengeNotifData)
             {
                 FriendsChallengesRequestData request = ((FriendChallengeNotifData)notificationData).Data;
-                message = localization.GetLocaleString("friends_challenge_invite_toast").Replace("$n", NameOf(request.HostId));
+                message = localization.GetLocaleString("friends_challenge_invite_toast").Replace("$n", UIRoomPage.FindUserName(request.HostId));
                 canAnswer = true;
                 canPostpone = GameManager.Instance.IsOffgame == false;
             }
             else if (notificationData is FriendChallengeMatchStartNotifData)
             {
-                message = localization.GetLocaleString("friends_challenge_match_start_toast").Replace("$n", NameOf(((FriendChallengeMatchStartNotifData)notificationData).SenderId));
+                message = localization.GetLocaleString("friends_challenge_match_start_toast").Replace("$n", UIRoomPage.FindUserName(((FriendChallengeMatchStartNotifData)notificationData).SenderId));
                 canAnswer = !FriendsManager.Instance.Challenges.PlayerIsHost();
             }
             else if (notificationData is FriendChallengeHostChangedNotifData)
             {
-                message = localization.GetLocaleString("friends_challenge_host_changed_toast").Replace("$n", NameOf(FriendsManager.Instance.Challenges.RoomHostId));
+                message = localization.GetLocaleString("friends_challenge_host_changed_toast").Replace("$n", UIRoomPage.FindUserName(FriendsManager.Instance.Challenges.RoomHostId));
             }
             else if (notificationData is ChallengeSentNotifData)
             {
-                message = localization.GetLocaleString("friends_challenge_sent_toast").Replace("$n", NameOf(((ChallengeSentNotifData)notificationData).UserId));
+                message = localization.GetLocaleString("friends_challenge_sent_toast").Replace("$n", UIRoomPage.FindUserName(((ChallengeSentNotifData)notificationData).UserId));
             }
 
             TfMessage.text = message;
@@ -116,21 +116,6 @@ namespace GolfNotification
                 FriendsManager.Instance.ChallengesNotifs.OnPostponed(((FriendChallengeNotifData)notificationData).Data);
             }
             OnHide();
-        }
-
-        private static string NameOf(string userId)
-        {
-            if (userId == PlayerData.Instance.Id)
-            {
-                return PlayerData.Instance.CoreDetails.DisplayName;
-            }
-            FriendData friend = FriendsManager.Instance.GetFriend(userId);
-            if (friend != null)
-            {
-                return friend.CoreDetails.DisplayName;
-            }
-            UserData stranger = StrangerUsersManager.Instance.GetDataForUser(userId);
-            return stranger != null ? stranger.CoreDetails.DisplayName : userId;
         }
     }
 }
