@@ -2,33 +2,21 @@ extern alias server;
 
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 using User = server::GameServer.User;
 
 // Boxes: a shop box the player owns, the free coins, the timed boxes of the main menu and the video-ad rewards with no ad to show.
 public class BoxesTests
 {
-    static T Part<T>(Component owner, string name) where T : Component
-    {
-        return owner.GetComponentsInChildren<T>(true).First(c => c.name == name);
-    }
-
     // The player 1001 of the server's store: its gems, products and timed boxes (JSON), logged in with its saved token
     static GameRun StartPlayer(int gems, string products, string timedBags)
     {
-        string store = Path.Combine(Path.GetTempPath(), "golf-boxes-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(store, "[{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":1000,\"Gems\":" + gems
-            + ",\"Level\":1,\"Products\":{\"500\":1,\"6000\":1" + products + "},\"EquippedClubs\":[500],\"TimedBags\":[" + timedBags + "]}]");
-        string prefs = Path.GetTempFileName();
-        File.WriteAllText(prefs, "realm_id=FREETOPLAY\ntoken_guest_id=token-1001\n");
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", store);
-        GameRun run = new GameRun(null, prefs);
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", null);
-        return run;
+        return GameRun.ReturningPlayer("token-1001", "{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":1000,\"Gems\":" + gems
+            + ",\"Level\":1,\"Products\":{\"500\":1,\"6000\":1" + products + "},\"EquippedClubs\":[500],\"TimedBags\":[" + timedBags + "]}");
     }
 
     static void InMainMenu(GameRun run)

@@ -2,7 +2,9 @@ extern alias server;
 
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using GameServer = server::GameServer.Server;
 
 // The game as the host runs it: the stand-in server on a free loopback port, the game's start, frames stepped until a condition holds.
@@ -44,6 +46,18 @@ public sealed class GameRun : IDisposable
         GameRun run = new GameRun(null, prefs);
         Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", null);
         return run;
+    }
+
+    /// <summary>A part of a page or popup by its name, also an inactive one.</summary>
+    public static T Part<T>(Component owner, string name) where T : Component
+    {
+        return owner.GetComponentsInChildren<T>(true).First(c => c.name == name);
+    }
+
+    /// <summary>The active button wired to a handler (or named so).</summary>
+    public static Button HandlerButton(Component owner, string handler)
+    {
+        return owner.GetComponentsInChildren<Button>().First(b => b.name == handler);
     }
 
     public bool InMenu

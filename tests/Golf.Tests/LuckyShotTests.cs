@@ -1,18 +1,12 @@
 using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // The lucky shot from the main menu's button: the free shot, its wait, and a golden shot bought from the (unpaid) store.
 public class LuckyShotTests
 {
-    static T Part<T>(Component owner, string name) where T : Component
-    {
-        return owner.GetComponentsInChildren<T>(true).First(c => c.name == name);
-    }
-
     // The main menu's lucky shot button, then the lucky shot's page once the hole and its rings are there
     static UILuckyShotInGamePage OpenLuckyShot(GameRun run)
     {
@@ -25,15 +19,8 @@ public class LuckyShotTests
     // A player (1001) whose free lucky shot was taken half an hour ago: the next one in 23h 29m 30s
     static GameRun StartPlayerWithoutFreeShot()
     {
-        string store = Path.Combine(Path.GetTempPath(), "golf-lucky-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(store, "[{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":1000,\"Gems\":20,\"Level\":1,\"LastFreeLuckyShot\":"
-            + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1830) + "}]");
-        string prefs = Path.GetTempFileName();
-        File.WriteAllText(prefs, "realm_id=FREETOPLAY\ntoken_guest_id=token-1001\n");
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", store);
-        GameRun run = new GameRun(null, prefs);
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", null);
-        return run;
+        return GameRun.ReturningPlayer("token-1001", "{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":1000,\"Gems\":20,\"Level\":1,\"LastFreeLuckyShot\":"
+            + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 1830) + "}");
     }
 
     // Play, then the ball pulled back that far on the screen: straight down, or away from the hole

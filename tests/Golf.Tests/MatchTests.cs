@@ -4,6 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // A match from the main menu: alone (a bot takes the empty seat) or against a raw client to the same server playing the opponent's side.
 public class MatchTests
@@ -54,11 +55,6 @@ public class MatchTests
         {
             net.CloseConnections();
         }
-    }
-
-    static Button HandlerButton(Component owner, string handler)
-    {
-        return owner.GetComponentsInChildren<Button>().First(b => b.name == handler);
     }
 
     // From the main menu: classic, the first tier's play button (the matchmaking page asks for the match), until the countdown is over

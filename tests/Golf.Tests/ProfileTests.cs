@@ -17,7 +17,7 @@ public class ProfileTests
 
     static void Press(Component root, string name)
     {
-        root.GetComponentsInChildren<Button>().First(b => b.name == name).Press();
+        GameRun.HandlerButton(root, name).Press();
     }
 
     static GameRun StartInMenu(GameRun run)

@@ -4,15 +4,11 @@ using JalneLio.Store.Implementations;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // The platform services as the game's start joins them: analytics, GDPR, local notifications, the player-of-the-match prize.
 public class ServicesTests
 {
-    static Button HandlerButton(Component owner, string handler)
-    {
-        return owner.GetComponentsInChildren<Button>().First(b => b.name == handler);
-    }
-
     static bool Posted(string eventName, string user, string value)
     {
         return GolfGoliath.Instance.Posted.Exists(e => e.StartsWith(eventName + " user=" + user + " ") && e.Contains(value));

@@ -1,31 +1,18 @@
-using System;
-using System.IO;
 using System.Linq;
 using JalneLio.Store.Implementations;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // The shop from the footer: a currency pack from the store (unpaid, or paid by the test's own call), and the day's deal cards bought with coins.
 public class ShopTests
 {
-    static T Part<T>(Component owner, string name) where T : Component
-    {
-        return owner.GetComponentsInChildren<T>(true).First(c => c.name == name);
-    }
-
     // The player 1001 of the server's store with these coins, owning the basic grass club, logged in with its saved token
     static GameRun StartPlayer(int coins)
     {
-        string store = Path.Combine(Path.GetTempPath(), "golf-shop-" + Guid.NewGuid().ToString("N") + ".json");
-        File.WriteAllText(store, "[{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":" + coins
-            + ",\"Gems\":20,\"Level\":1,\"Products\":{\"500\":1,\"6000\":1},\"EquippedClubs\":[500]}]");
-        string prefs = Path.GetTempFileName();
-        File.WriteAllText(prefs, "realm_id=FREETOPLAY\ntoken_guest_id=token-1001\n");
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", store);
-        GameRun run = new GameRun(null, prefs);
-        Environment.SetEnvironmentVariable("GOLF_SERVER_STORE", null);
-        return run;
+        return GameRun.ReturningPlayer("token-1001", "{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":" + coins
+            + ",\"Gems\":20,\"Level\":1,\"Products\":{\"500\":1,\"6000\":1},\"EquippedClubs\":[500]}");
     }
 
     // The footer's shop button, then the shop once its items are there
