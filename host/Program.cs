@@ -47,10 +47,7 @@ public static class Program
         }
 
         // the app closes: as Unity's player does, every object hears of it
-        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
-        {
-            go.SendMessage("OnApplicationQuit", null, SendMessageOptions.DontRequireReceiver);
-        }
+        SendToAll("OnApplicationQuit", null);
         PlayerPrefs.Save();
         Environment.Exit(0);
         return 0;
@@ -82,10 +79,7 @@ public static class Program
                     break;
                 case "pause":
                     // the app goes to the background ("on") and comes back ("off"): as Unity's player does, every object hears of it
-                    foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
-                    {
-                        go.SendMessage("OnApplicationPause", words[1] == "on", SendMessageOptions.DontRequireReceiver);
-                    }
+                    SendToAll("OnApplicationPause", words[1] == "on");
                     Step();
                     break;
                 case "ui":
@@ -103,6 +97,14 @@ public static class Program
             Console.WriteLine("bad command: " + e.Message);
         }
         return true;
+    }
+
+    private static void SendToAll(string message, object value)
+    {
+        foreach (GameObject go in Object.FindObjectsOfType<GameObject>())
+        {
+            go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     private static float Number(string word)

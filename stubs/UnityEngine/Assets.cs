@@ -51,8 +51,7 @@ namespace UnityEngine
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
         public static int PropertyToID(string name) { return name.GetHashCode(); }
-        public static readonly Dictionary<string, Color> GlobalColors = new Dictionary<string, Color>();
-        public static void SetGlobalColor(string name, Color value) { GlobalColors[name] = value; }
+        public static void SetGlobalColor(string name, Color value) { }
     }
 
     public class Material : Object
@@ -101,13 +100,10 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>What the game's Resources folder holds, by path (the host or a test adds assets here).</summary>
-        public static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
         public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
-            if (Assets.TryGetValue(path, out var asset) && type.IsInstanceOfType(asset)) return asset;
             if (type == typeof(TextAsset))
             {
                 var file = System.IO.Path.Combine(AppContext.BaseDirectory, "Resources", path);
@@ -117,6 +113,5 @@ namespace UnityEngine
             return null;
         }
         public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
-        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 }

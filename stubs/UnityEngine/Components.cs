@@ -174,12 +174,10 @@ namespace UnityEngine
         public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { startedAt = Time.time + delay; }
         public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { Played.Add(c); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Stop() { startedAt = -1f; }
         public void Pause() { startedAt = -1f; }
         public void UnPause() { }
-        /// <summary>The one-shot clips this source was given.</summary>
-        public readonly List<AudioClip> Played = new List<AudioClip>();
     }
 
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }

@@ -10,7 +10,7 @@ namespace UnityEngine
     public static class Engine
     {
         class State { public bool awoken, started, enabledCalled; }
-        class Invocation { public MonoBehaviour owner; public string method; public float at; public float repeat; }
+        class Invocation { public MonoBehaviour owner; public string method; public float at; }
         class Timed { public float at; public Action action; }
 
         internal static readonly List<GameObject> Objects = new List<GameObject>();
@@ -26,10 +26,6 @@ namespace UnityEngine
 
         /// <summary>Seconds of game time that one frame lasts.</summary>
         public static float FrameTime = 1f / 30f;
-        /// <summary>Runs at each fixed step after FixedUpdate (the physics step).</summary>
-        public static event Action FixedStep;
-        /// <summary>Runs at the start of each frame, before Update (the host's input).</summary>
-        public static event Action BeforeUpdate;
 
         /// <summary>Forgets every object, timer and setting of the run (for tests).</summary>
         public static void Reset()
@@ -43,7 +39,6 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Physics.Reset();
-            FixedStep = null; BeforeUpdate = null;
         }
 
         /// <summary>Runs frames for the given seconds of game time.</summary>
@@ -53,23 +48,10 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Frame();
         }
 
-        /// <summary>Runs frames until the condition holds or the seconds of game time run out; answers whether it held.</summary>
-        public static bool RunUntil(Func<bool> condition, float seconds)
-        {
-            for (float t = 0f; t < seconds; t += FrameTime)
-            {
-                if (condition()) return true;
-                Frame();
-                System.Threading.Thread.Sleep(1);
-            }
-            return condition();
-        }
-
         /// <summary>One frame of the player loop.</summary>
         public static void Frame()
         {
             Time.Advance(FrameTime);
-            BeforeUpdate?.Invoke();
             RunStarts();
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
@@ -79,7 +61,6 @@ namespace UnityEngine
                 RunStarts(); // one made in the last fixed step starts before its first FixedUpdate
                 Broadcast("FixedUpdate");
                 if (Physics.autoSimulation) Physics.Simulate(Time.fixedDeltaTime);
-                FixedStep?.Invoke();
                 StepCoroutines(y => y is WaitForFixedUpdate);
             }
             Broadcast("Update");
@@ -139,16 +120,22 @@ namespace UnityEngine
             catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); return null; }
         }
 
-        internal static bool HasMethod(object target, string name) { return Find(target.GetType(), name) != null; }
         internal static bool Started(Component c) { return states.TryGetValue(c, out var s) && s.started; }
 
-        internal static void Added(Component c)
+        internal static void Added(Component c, GameObject go)
         {
-            components.Add(c);
-            states[c] = new State();
+            Register(c, go);
             FillSerialized(c, c.gameObject);
             WireButtons(c);
             if (c.gameObject.activeInHierarchy) Wake(c);
+        }
+
+        static void Register(Component c, GameObject go)
+        {
+            c.Attach(go);
+            go.components.Add(c);
+            components.Add(c);
+            states[c] = new State();
         }
 
         static void Wake(Component c)
@@ -165,8 +152,7 @@ namespace UnityEngine
             {
                 if (c.destroyed) continue;
                 if (active) Wake(c);
-                else if (states.TryGetValue(c, out var s) && s.enabledCalled) { s.enabledCalled = false; Call(c, "OnDisable", null); StopAllCoroutines(c); }
-                else StopAllCoroutines(c);
+                else { Disable(c); StopAllCoroutines(c); }
             }
             foreach (Transform child in go.transform)
                 if (child.gameObject.activeSelf) ActiveChanged(child.gameObject, active);
@@ -176,7 +162,12 @@ namespace UnityEngine
         {
             if (!states.TryGetValue(b, out var s)) return;
             if (enabled) Wake(b);
-            else if (s.enabledCalled) { s.enabledCalled = false; Call(b, "OnDisable", null); }
+            else Disable(b);
+        }
+
+        static void Disable(Component c)
+        {
+            if (states.TryGetValue(c, out var s) && s.enabledCalled) { s.enabledCalled = false; Call(c, "OnDisable", null); }
         }
 
         internal static void MarkDestroy(Object obj) { if (!toDestroy.Contains(obj)) toDestroy.Add(obj); }
@@ -205,13 +196,10 @@ namespace UnityEngine
             else if (obj is Transform t) DestroyNow(t.gameObject);
             else if (obj is Component c)
             {
-                if (states.TryGetValue(c, out var s))
-                {
-                    if (s.enabledCalled) { s.enabledCalled = false; Call(c, "OnDisable", null); }
-                    if (s.awoken) Call(c, "OnDestroy", null);
-                }
+                Disable(c);
+                if (states.TryGetValue(c, out var s) && s.awoken) Call(c, "OnDestroy", null);
                 StopAllCoroutines(c);
-                CancelInvoke(c as MonoBehaviour, null);
+                CancelInvoke(c as MonoBehaviour);
                 c.destroyed = true;
                 c.gameObject?.components.Remove(c);
                 components.Remove(c);
@@ -229,7 +217,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, routine = routine };
+            var co = new Coroutine { owner = owner };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -240,11 +228,10 @@ namespace UnityEngine
         {
             foreach (var co in coroutines.ToArray())
             {
-                if (co.done || !coroutines.Contains(co)) continue;
+                if (co.done) continue;
                 if (co.waitingFor is Coroutine inner) { if (!inner.done) continue; co.waitingFor = null; Advance(co); continue; }
                 if (!matches(co.waitingFor)) continue;
                 if (co.waitingFor is WaitForSeconds w && Time.time < w.until) continue;
-                if (co.waitingFor is AsyncOperation op && !op.isDone) continue;
                 if (co.started == Time.frameCount && co.waitingFor == null) continue;
                 co.waitingFor = null;
                 Advance(co);
@@ -275,31 +262,19 @@ namespace UnityEngine
         static void Finish(Coroutine co) { co.done = true; coroutines.Remove(co); }
 
         internal static void StopCoroutine(MonoBehaviour owner, Coroutine co) { if (co != null && co.owner == owner) Finish(co); }
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in coroutines.Where(c => c.owner == owner && (c.routine == routine || c.stack.Contains(routine))).ToArray()) Finish(co);
-        }
-        internal static void StopCoroutine(MonoBehaviour owner, string method)
-        {
-            foreach (var co in coroutines.Where(c => c.owner == owner && c.methodName == method).ToArray()) Finish(co);
-        }
         internal static void StopAllCoroutines(Component owner)
         {
             foreach (var co in coroutines.Where(c => c.owner == owner).ToArray()) Finish(co);
         }
 
         // ---- Invoke and timers ----
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
+            invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
         }
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        internal static void CancelInvoke(MonoBehaviour owner)
         {
-            invocations.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Any(i => i.owner == owner && (method == null || i.method == method));
+            invocations.RemoveAll(i => i.owner == owner);
         }
         internal static void After(float seconds, Action action) { timed.Add(new Timed { at = Time.time + seconds, action = action }); }
 
@@ -308,9 +283,8 @@ namespace UnityEngine
             foreach (var i in invocations.ToArray())
             {
                 if (Time.time < i.at || !invocations.Contains(i)) continue;
-                if (i.repeat > 0f) i.at += i.repeat; else invocations.Remove(i);
-                if (i.owner.destroyed) { invocations.Remove(i); continue; }
-                if (i.owner.isActiveAndEnabled || i.repeat <= 0f) Call(i.owner, i.method, null);
+                invocations.Remove(i);
+                if (!i.owner.destroyed) Call(i.owner, i.method, null);
             }
             foreach (var t in timed.ToArray())
             {
@@ -327,11 +301,19 @@ namespace UnityEngine
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
-        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        // what the reflection finds of a type is the same each time: looked up once
+        static readonly Dictionary<Type, FieldInfo[]> serializedFields = new Dictionary<Type, FieldInfo[]>();
+        static readonly Dictionary<Type, MethodInfo[]> buttonHandlers = new Dictionary<Type, MethodInfo[]>();
+        static readonly Dictionary<Type, bool> pointedAt = new Dictionary<Type, bool>();
+
+        static FieldInfo[] SerializedFields(Type type)
         {
+            if (serializedFields.TryGetValue(type, out var found)) return found;
+            var fields = new List<FieldInfo>();
             for (var t = type; t != null && t.Assembly != engineAssembly && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (IsSerialized(f)) yield return f;
+                    if (IsSerialized(f)) fields.Add(f);
+            return serializedFields[type] = fields.ToArray();
         }
 
         /// <summary>What the editor would have wired: each serialized field of an engine type gets a blank child object named after the field (art a blank placeholder), strings, arrays and lists are never null.</summary>
@@ -371,9 +353,11 @@ namespace UnityEngine
         static void WireButtons(Component c)
         {
             if (c.GetType().Assembly == engineAssembly || fillDepth >= 3) return;
-            foreach (var m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+            if (!buttonHandlers.TryGetValue(c.GetType(), out var handlers))
+                buttonHandlers[c.GetType()] = handlers = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                    .Where(m => m.ReturnType == typeof(void) && m.GetParameters().Length == 0 && m.DeclaringType.Assembly != engineAssembly && buttonHandler.IsMatch(m.Name)).ToArray();
+            foreach (var m in handlers)
             {
-                if (m.ReturnType != typeof(void) || m.GetParameters().Length != 0 || m.DeclaringType.Assembly == engineAssembly || !buttonHandler.IsMatch(m.Name)) continue;
                 var child = c.transform.Find(m.Name)?.gameObject;
                 if (child == null) { child = new GameObject(m.Name); child.transform.SetParent(c.transform, false); }
                 var button = child.GetComponent<UI.Button>() ?? child.AddComponent<UI.Button>();
@@ -393,6 +377,12 @@ namespace UnityEngine
             return false;
         }
 
+        static bool PointedAt(Type type)
+        {
+            if (!pointedAt.TryGetValue(type, out var pointed)) pointedAt[type] = pointed = IsSingleton(type) || IsScreen(type);
+            return pointed;
+        }
+
         static object Blank(Type type, string name, GameObject owner, int depth)
         {
             if (type == typeof(string)) return "";
@@ -408,7 +398,7 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (owner == null || type.IsAbstract || type.IsGenericTypeDefinition) return null;
-                if (type.Assembly != engineAssembly && (fillDepth >= 3 || IsSingleton(type) || IsScreen(type))) return null;
+                if (type.Assembly != engineAssembly && (fillDepth >= 3 || PointedAt(type))) return null;
                 var child = new GameObject(name);
                 child.transform.SetParent(PartParent(owner, name), false);
                 fillDepth++;
@@ -451,7 +441,7 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             var root = Build(source, map);
             foreach (var pair in map.ToArray()) if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)pair.Value, map);
-            foreach (var pair in map.ToArray()) if (pair.Value is Component cc && cc.GetType().Assembly != engineAssembly) WireButtons(cc);
+            foreach (var pair in map.ToArray()) if (pair.Value is Component cc) WireButtons(cc);
             root.name = source.name + "(Clone)";
             if (parent != null) root.transform.SetParent(parent, worldPositionStays);
             if (setPose) { root.transform.position = position; root.transform.rotation = rotation; }
@@ -473,13 +463,10 @@ namespace UnityEngine
             foreach (var c in source.components)
             {
                 Component copy;
-                if (c.GetType().Assembly == engineAssembly) { copy = (Component)c.ShallowCopy(); if (copy is Behaviour) { } }
-                else copy = (Component)Activator.CreateInstance(c.GetType());
-                copy.Attach(go);
-                go.components.Add(copy);
-                components.Add(copy);
-                states[copy] = new State();
-                if (c is Behaviour b) typeof(Behaviour).GetField("enabledFlag", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, b.enabled);
+                if (c.GetType().Assembly == engineAssembly) { copy = (Component)c.ShallowCopy(); }
+                else copy = ComponentFactory.Create(c.GetType());
+                Register(copy, go);
+                if (c is Behaviour b) ((Behaviour)copy).enabledFlag = b.enabled;
                 map[c] = copy;
             }
             foreach (Transform child in st)
@@ -538,8 +525,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingFor;
         internal bool done;
@@ -553,14 +538,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        internal readonly float seconds;
-        internal float until;
-        public WaitForSecondsRealtime(float time) { seconds = time; until = Time.realtimeSinceStartup + time; }
-        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
@@ -572,26 +549,4 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        public virtual bool isDone { get; internal set; } = true;
-        public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed;
-        internal void Complete() { isDone = true; completed?.Invoke(this); }
-    }
 }

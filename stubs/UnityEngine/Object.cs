@@ -12,7 +12,7 @@ namespace UnityEngine
     public class Object
     {
         static int nextId = 1;
-        readonly int instanceId = nextId++;
+        int instanceId = nextId++;
         internal bool destroyed;
         string objName;
 
@@ -69,8 +69,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.SetNewId(); return o; }
-        void SetNewId() { typeof(Object).GetField("instanceId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, nextId++); }
+        internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.instanceId = nextId++; return o; }
     }
 
     public sealed class GameObject : Object
@@ -117,9 +116,7 @@ namespace UnityEngine
                 foreach (var rt in new[] { req.m_Type0, req.m_Type1 })
                     if (rt != null && GetComponent(rt) == null) AddComponent(rt);
             var c = ComponentFactory.Create(type);
-            c.Attach(this);
-            components.Add(c);
-            Engine.Added(c);
+            Engine.Added(c, this);
             return c;
         }
 
@@ -200,7 +197,6 @@ namespace UnityEngine
             return go;
         }
 
-        internal void SetTransform(Transform t) { tr = t; }
     }
 
     public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
@@ -233,7 +229,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool enabledFlag = true;
+        internal bool enabledFlag = true;
         public bool enabled
         {
             get { return enabledFlag; }
@@ -251,24 +247,9 @@ namespace UnityEngine
     {
         public bool useGUILayout { get; set; }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            var c = StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-            c.methodName = methodName;
-            return c;
-        }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-        public void StopCoroutine(string methodName) { Engine.StopCoroutine(this, methodName); }
         public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
-        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+        public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
         public static void print(object message) { Debug.Log(message); }
     }
 

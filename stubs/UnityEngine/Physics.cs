@@ -282,10 +282,10 @@ namespace UnityEngine
 
         static void Send(Collider to, Collider other, string message, object arg)
         {
-            foreach (var c in to.GetComponents<MonoBehaviour>()) if (c.isActiveAndEnabled && Engine.Started(c)) Engine.Call(c, message, arg);
+            void Deliver(GameObject go) { foreach (var c in go.GetComponents<MonoBehaviour>()) if (c.isActiveAndEnabled && Engine.Started(c)) Engine.Call(c, message, arg); }
+            Deliver(to.gameObject);
             var rb = to.attachedRigidbody;
-            if (rb != null && rb.gameObject != to.gameObject)
-                foreach (var c in rb.GetComponents<MonoBehaviour>()) if (c.isActiveAndEnabled && Engine.Started(c)) Engine.Call(c, message, arg);
+            if (rb != null && rb.gameObject != to.gameObject) Deliver(rb.gameObject);
         }
 
         static Collision Resolve(Rigidbody rb, Collider own, Collider other)

@@ -44,17 +44,6 @@ namespace UnityEngine
                 && lo.z <= otherHi.z && hi.z >= otherLo.z;
         }
 
-        public void Encapsulate(Vector3 point)
-        {
-            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        }
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.min);
-            Encapsulate(bounds.max);
-        }
-
         // The point itself when inside, else the nearest point of the box.
         public Vector3 ClosestPoint(Vector3 point)
         {
@@ -65,45 +54,7 @@ namespace UnityEngine
                 Mathf.Clamp(point.z, lo.z, hi.z));
         }
 
-        public bool IntersectRay(Ray ray)
-        {
-            float distance;
-            return IntersectRay(ray, out distance);
-        }
-
         // Slab test. distance is where the ray enters the box (negative when it starts inside).
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            Vector3 lo = min, hi = max;
-            Vector3 o = ray.origin, d = ray.direction;
-            float tEnter = float.NegativeInfinity;
-            float tExit = float.PositiveInfinity;
-            for (int axis = 0; axis < 3; axis++)
-            {
-                if (Math.Abs(d[axis]) < 1e-12f)
-                {
-                    if (o[axis] < lo[axis] || o[axis] > hi[axis])
-                    {
-                        distance = 0f;
-                        return false;
-                    }
-                    continue;
-                }
-                float t1 = (lo[axis] - o[axis]) / d[axis];
-                float t2 = (hi[axis] - o[axis]) / d[axis];
-                if (t1 > t2) { float swap = t1; t1 = t2; t2 = swap; }
-                if (t1 > tEnter) tEnter = t1;
-                if (t2 < tExit) tExit = t2;
-            }
-            if (tEnter > tExit || tExit < 0f)
-            {
-                distance = 0f;
-                return false;
-            }
-            distance = tEnter;
-            return true;
-        }
-
         public static bool operator ==(Bounds a, Bounds b) { return a.boxCenter == b.boxCenter && a.boxExtents == b.boxExtents; }
         public static bool operator !=(Bounds a, Bounds b) { return !(a == b); }
 

@@ -144,13 +144,6 @@ namespace UnityEngine
                 a.w * wa + b.w * wb));
         }
 
-        public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-        {
-            float angle = Angle(from, to);
-            if (angle == 0f) return to;
-            return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-        }
-
         // Applies b first, then a.
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {

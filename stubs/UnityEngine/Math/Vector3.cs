@@ -92,12 +92,6 @@ namespace UnityEngine
 
         // Angle in degrees, positive when from turns to `to` clockwise looking down the axis
         // (the left-handed sense: Angle(forward, right, up) is +90).
-        public static float SignedAngle(Vector3 from, Vector3 to, Vector3 axis)
-        {
-            float angle = Angle(from, to);
-            return angle * Mathf.Sign(Dot(axis, Cross(from, to)));
-        }
-
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 
         public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
@@ -148,31 +142,6 @@ namespace UnityEngine
             float sqrDist = delta.sqrMagnitude;
             if (sqrDist == 0f || (maxDistanceDelta >= 0f && sqrDist <= maxDistanceDelta * maxDistanceDelta)) return target;
             return current + delta / MathF.Sqrt(sqrDist) * maxDistanceDelta;
-        }
-
-        // Per-axis critically damped spring (see Mathf.SmoothDamp); maxSpeed caps the whole vector.
-        public static Vector3 SmoothDamp(Vector3 current, Vector3 target, ref Vector3 currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Math.Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float x = omega * deltaTime;
-            float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-
-            Vector3 goal = target;
-            Vector3 change = ClampMagnitude(current - target, maxSpeed * smoothTime);
-            target = current - change;
-
-            Vector3 temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * decay;
-            Vector3 output = target + (change + temp) * decay;
-
-            // Never overshoot the goal.
-            if (Dot(goal - current, output - goal) > 0f)
-            {
-                output = goal;
-                currentVelocity = zero;
-            }
-            return output;
         }
 
         public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
