@@ -49,7 +49,7 @@ namespace GameServer
 
             if (response.result == bag_response.result_enum.SUCCESS)
             {
-                response.items_won.AddRange(DrawCards(user, bag.Int("itemsNumber"), bag.Int("premiumCards"), bag.Int("vipCards"), EntriesFor(bag.Int("itemsNumber")), new List<item_won>()));
+                response.items_won.AddRange(DrawBag(user, bag));
                 GiveItems(user, response.items_won);
                 users.Save();
             }
@@ -155,6 +155,12 @@ namespace GameServer
             return candidates[random.Next(candidates.Count)];
         }
 
+        // A box of bagsList: itemsNumber cards, premiumCards and vipCards of them premium and vip
+        List<item_won> DrawBag(User user, GameConfiguration.Row bag)
+        {
+            return DrawCards(user, bag.Int("itemsNumber"), bag.Int("premiumCards"), bag.Int("vipCards"), EntriesFor(bag.Int("itemsNumber")), new List<item_won>());
+        }
+
         // A timed box: its coins and gems (coinsPrizeDesc, cashPrizeDesc ranges) and its cards (cardsPrizeDesc), one premium/vip card by its category or by chance
         List<item_won> DrawTimedBag(User user, GameConfiguration.Row bag)
         {
@@ -203,14 +209,35 @@ namespace GameServer
 
         // ---- free coins and free chest ----
 
+        // Their settings (generalConfig), with the defaults
+        int FreeCoinsInterval()
+        {
+            return Config.General("freeCoinsBonusInterval", 14400);
+        }
+
+        int FreeCoinsAmount()
+        {
+            return Config.General("freeCoinsBonus", 500);
+        }
+
+        int FreeChestInterval()
+        {
+            return Config.General("freeChestBonusInterval", 28800);
+        }
+
+        bool FreeChestEnabled()
+        {
+            return Config.GeneralBool("isFreeChestEnabled", false);
+        }
+
         List<free_bonus> FreeBonusStatus(User user)
         {
             List<free_bonus> status = new List<free_bonus>();
-            status.Add(FreeBonus(free_bonus.game_type_enum.coins, user.LastFreeCoins, Config.General("freeCoinsBonusInterval", 14400)));
-            status[0].delta_amount = Config.General("freeCoinsBonus", 500);
-            if (Config.GeneralBool("isFreeChestEnabled", false))
+            status.Add(FreeBonus(free_bonus.game_type_enum.coins, user.LastFreeCoins, FreeCoinsInterval()));
+            status[0].delta_amount = FreeCoinsAmount();
+            if (FreeChestEnabled())
             {
-                status.Add(FreeBonus(free_bonus.game_type_enum.mystery_chest, user.LastFreeChest, Config.General("freeChestBonusInterval", 28800)));
+                status.Add(FreeBonus(free_bonus.game_type_enum.mystery_chest, user.LastFreeChest, FreeChestInterval()));
             }
             return status;
         }
@@ -234,8 +261,8 @@ namespace GameServer
             free_bonus next;
             if (request.collect_free_bonus_request_data.type == collect_free_bonus_request.game_type_enum.coins)
             {
-                int interval = Config.General("freeCoinsBonusInterval", 14400);
-                int amount = Config.General("freeCoinsBonus", 500);
+                int interval = FreeCoinsInterval();
+                int amount = FreeCoinsAmount();
                 if (user.LastFreeCoins == 0 || Now() - user.LastFreeCoins >= interval)
                 {
                     AddCurrency(user, false, amount);
@@ -246,12 +273,12 @@ namespace GameServer
             }
             else
             {
-                int interval = Config.General("freeChestBonusInterval", 28800);
+                int interval = FreeChestInterval();
                 GameConfiguration.Row bag = Config.Find("bagsList", "itemsType", "free");
                 List<item_won> items = new List<item_won>();
-                if (bag != null && Config.GeneralBool("isFreeChestEnabled", false) && (user.LastFreeChest == 0 || Now() - user.LastFreeChest >= interval))
+                if (bag != null && FreeChestEnabled() && (user.LastFreeChest == 0 || Now() - user.LastFreeChest >= interval))
                 {
-                    DrawCards(user, bag.Int("itemsNumber"), bag.Int("premiumCards"), bag.Int("vipCards"), EntriesFor(bag.Int("itemsNumber")), items);
+                    items = DrawBag(user, bag);
                     GiveItems(user, items);
                     user.LastFreeChest = Now();
                 }
@@ -270,16 +297,33 @@ namespace GameServer
             List<user_timed_bag> slots = new List<user_timed_bag>();
             for (int slot = 1; slot <= TimedBagSlots; slot++)
             {
-                User.TimedBagSlot bag = user.TimedBags.Find(b => b.Slot == slot);
+                User.TimedBagSlot bag = TimedBagAt(user, slot);
                 slots.Add(bag != null ? TimedBag(bag) : new user_timed_bag { slot = slot, status = user_timed_bag.status_enum.EMPTY });
             }
             return slots;
         }
 
+        static User.TimedBagSlot TimedBagAt(User user, int slot)
+        {
+            return user.TimedBags.Find(b => b.Slot == slot);
+        }
+
+        // The box's row of timedBagsList (null for no box)
+        GameConfiguration.Row TimedBagRow(User.TimedBagSlot bag)
+        {
+            return bag != null ? Config.Find("timedBagsList", "id", bag.BagId.ToString()) : null;
+        }
+
+        // Seconds until an unlocking box opens (0 for one not unlocking)
+        static long SecondsLeft(User.TimedBagSlot bag)
+        {
+            return bag.Status == BagWaiting ? Math.Max(0, bag.UnlockAt - Now()) : 0;
+        }
+
         user_timed_bag TimedBag(User.TimedBagSlot bag)
         {
-            long left = bag.Status == BagWaiting ? Math.Max(0, bag.UnlockAt - Now()) : 0;
-            GameConfiguration.Row config = Config.Find("timedBagsList", "id", bag.BagId.ToString());
+            long left = SecondsLeft(bag);
+            GameConfiguration.Row config = TimedBagRow(bag);
             string category = config != null ? config.Str("category") : string.Empty;
             return new user_timed_bag
             {
@@ -297,10 +341,9 @@ namespace GameServer
         {
             for (int slot = 1; slot <= TimedBagSlots; slot++)
             {
-                if (!user.TimedBags.Exists(b => b.Slot == slot))
+                if (TimedBagAt(user, slot) == null)
                 {
                     user.TimedBags.Add(new User.TimedBagSlot { Slot = slot, BagId = bagId, Status = BagCollected });
-                    users.Save();
                     return slot;
                 }
             }
@@ -326,8 +369,8 @@ namespace GameServer
             }
 
             start_timed_bag_for_slot_response response = new start_timed_bag_for_slot_response { result = start_timed_bag_for_slot_response.result_enum.FAIL };
-            User.TimedBagSlot bag = user.TimedBags.Find(b => b.Slot == request.start_timed_bag_for_slot_request_field.slot);
-            GameConfiguration.Row config = bag != null ? Config.Find("timedBagsList", "id", bag.BagId.ToString()) : null;
+            User.TimedBagSlot bag = TimedBagAt(user, request.start_timed_bag_for_slot_request_field.slot);
+            GameConfiguration.Row config = TimedBagRow(bag);
             if (config != null && bag.Status == BagCollected && !user.TimedBags.Exists(b => b.Status == BagWaiting && b.UnlockAt > Now()))
             {
                 bag.Status = BagWaiting;
@@ -350,13 +393,13 @@ namespace GameServer
             }
 
             open_timed_bag_for_product_response response = new open_timed_bag_for_product_response { result = open_timed_bag_for_product_response.result_enum.FAIL };
-            User.TimedBagSlot bag = user.TimedBags.Find(b => b.Slot == request.open_timed_bag_for_product_request_field.slot);
-            GameConfiguration.Row config = bag != null ? Config.Find("timedBagsList", "id", bag.BagId.ToString()) : null;
+            User.TimedBagSlot bag = TimedBagAt(user, request.open_timed_bag_for_product_request_field.slot);
+            GameConfiguration.Row config = TimedBagRow(bag);
             if (config != null)
             {
                 int perTime = config.Int("pricePerTime");
                 int timePerPrice = Math.Max(1, config.Int("timePerPrice"));
-                long left = bag.Status == BagWaiting ? Math.Max(0, bag.UnlockAt - Now()) : bag.Status == BagCollected ? config.Int("time") : 0;
+                long left = bag.Status == BagCollected ? config.Int("time") : SecondsLeft(bag);
                 int price = bag.Status == BagWaiting ? (int)Math.Ceiling((double)left * perTime / timePerPrice) : (int)(left * perTime / timePerPrice);
                 if (!Spend(user, IsHardCurrency(config.Str("priceType")), price))
                 {
@@ -384,8 +427,8 @@ namespace GameServer
             }
 
             open_timed_bag_for_slot_response response = new open_timed_bag_for_slot_response { result = open_timed_bag_for_slot_response.result_enum.NOT_READY };
-            User.TimedBagSlot bag = user.TimedBags.Find(b => b.Slot == request.open_timed_bag_for_slot_request_field.slot);
-            GameConfiguration.Row config = bag != null ? Config.Find("timedBagsList", "id", bag.BagId.ToString()) : null;
+            User.TimedBagSlot bag = TimedBagAt(user, request.open_timed_bag_for_slot_request_field.slot);
+            GameConfiguration.Row config = TimedBagRow(bag);
             if (config != null && (bag.Status == BagReady || (bag.Status == BagWaiting && bag.UnlockAt <= Now())))
             {
                 response.result = open_timed_bag_for_slot_response.result_enum.SUCCESS;

@@ -154,13 +154,14 @@ namespace GameServer
         {
             User user = session.User;
             string token = request.upgrade_guest_data != null ? request.upgrade_guest_data.facebook_token : string.Empty;
-            string[] parts = token.Split('|');
-            bool success = user != null && IsFacebookToken(token) && parts.Length > 1 && parts[1].Length > 0
-                && string.IsNullOrEmpty(user.FacebookId) && users.FindByFacebookId(parts[1]) == null;
+            List<string> friends;
+            string facebookId = ParseFacebookToken(token, out friends);
+            bool success = user != null && IsFacebookToken(token) && facebookId != null
+                && string.IsNullOrEmpty(user.FacebookId) && users.FindByFacebookId(facebookId) == null;
             if (success)
             {
-                LinkFacebook(user, parts[1]);
-                user.FacebookFriends = parts.Length > 2 ? parts[2].Split(',').Where(id => id.Length > 0).ToList() : new List<string>();
+                LinkFacebook(user, facebookId);
+                user.FacebookFriends = friends;
                 users.Save();
             }
             Console.WriteLine("session " + session.Id + ": upgrade guest " + success);

@@ -139,9 +139,7 @@ namespace GameServer
             {
                 return false;
             }
-            List<item_won> items = timed != null
-                ? DrawTimedBag(user, bag)
-                : DrawCards(user, bag.Int("itemsNumber"), bag.Int("premiumCards"), bag.Int("vipCards"), EntriesFor(bag.Int("itemsNumber")), new List<item_won>());
+            List<item_won> items = timed != null ? DrawTimedBag(user, bag) : DrawBag(user, bag);
             GiveItems(user, items);
             response.timed_bag_id = (uint)bag.Int("id");
             response.items_won.AddRange(items);

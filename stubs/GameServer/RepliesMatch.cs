@@ -285,16 +285,11 @@ namespace GameServer
 
         // ---- rooms ----
 
-        partial void OnRoomMatchStarting(Room room, List<Session> players)
+        // The players who accepted a room's match are called to it on the room's tier: each one's REQUEST_MATCH answers (the room's match making page sends it)
+        void CallRoomMatch(Room room, List<Session> players)
         {
-            StartRoomMatch(players, room.TierId);
-        }
-
-        // A room's players are called to its match on the tier: each one's REQUEST_MATCH answers (the room's match making page sends it)
-        public void StartRoomMatch(List<Session> players, int tierId)
-        {
-            Room room = players.Count > 0 ? RoomMatchOf(players[0]) : null;
-            RoomCall call = new RoomCall { Pid = room != null ? room.Pid : string.Empty, TierId = tierId };
+            // a call with no one in it belongs to no room
+            RoomCall call = new RoomCall { Pid = players.Count > 0 ? room.Pid : string.Empty, TierId = room.TierId };
             call.Called.AddRange(players);
             roomCalls[call.Pid] = call;
             After(CallWait, () => CheckRoomCall(call, true));
@@ -311,12 +306,15 @@ namespace GameServer
             StartMatch(call.Ready, call.TierId, call.Pid, false);
         }
 
+        // The room's match is over (or never started): its members are back in the room
         void EndRoomMatch(string roomPid)
         {
             Room room;
             if (!string.IsNullOrEmpty(roomPid) && rooms.TryGetValue(roomPid, out room))
             {
-                RoomMatchEnded(room);
+                room.Status = room_status_changed.status_enum.NOT_PLAYING;
+                room.Playing = new List<string>();
+                PushRoomStatus(room);
             }
         }
 
@@ -700,11 +698,12 @@ namespace GameServer
 
             ulong coins = user.Coins;
             ulong gems = user.Gems;
-            user.Coins += (ulong)prize;
+            AddCurrency(user, false, prize);
             user.TotalWinnings += prize;
             user.HolesInOne += player.HolesInOne;
             CountGame(user, rank == 1);
             AddXp(user, xp);
+            users.Save();
             Console.WriteLine("match " + match.Id + ": " + user.Id + " placed " + rank + ", won " + prize + " coins and " + xp + " xp");
             PushCurrencies(player.Session, "match_prize", (int)(user.Coins - coins), (int)(user.Gems - gems));
             HandOverBots(match, player.Session);
@@ -726,7 +725,6 @@ namespace GameServer
                 user.WinStreak = 0;
                 user.LossStreak++;
             }
-            users.Save();
         }
 
         static void Release(Session session)
@@ -769,6 +767,7 @@ namespace GameServer
             }
             player.Quit = true;
             CountGame(session.User, false);
+            users.Save();
             Release(session);
             Console.WriteLine("match " + match.Id + ": " + player.DisplayName + " left");
             SendAll(match, new req { type = req.type_enum.QUIT_GAME, quit_game_data = new quit_game { match_id = player.Id } });

@@ -40,7 +40,10 @@ namespace GameServer
         // What the session state carries of the user beyond its name, token and currencies
         session_state FillSessionState(session_state state, Session session, User user)
         {
-            config = new GameConfiguration(state.latest_configuration);
+            if (config == null || config.Text != state.latest_configuration)
+            {
+                config = new GameConfiguration(state.latest_configuration);
+            }
             if (user.Products.Count == 0)
             {
                 GrantStarterItems(user);
@@ -122,11 +125,10 @@ namespace GameServer
                 GameConfiguration.Row reached = Config.Find("xpProgressionList", "id", user.Level.ToString());
                 if (reached != null)
                 {
-                    user.Coins += (ulong)Math.Max(0, reached.Int("softCurrencyAward"));
-                    user.Gems += (ulong)Math.Max(0, reached.Int("hardCurrencyAward"));
+                    AddCurrency(user, false, reached.Int("softCurrencyAward"));
+                    AddCurrency(user, true, reached.Int("hardCurrencyAward"));
                 }
             }
-            users.Save();
         }
 
         [Reply(req.type_enum.user_info_request)]

@@ -35,11 +35,7 @@ namespace GameServer
                     authentication_token = user.Token,
                     server_props = "{\"server_id\":\"local\"}",
                     session_id = session.Id,
-                    user_coins = user.Coins,
-                    user_bucks = user.Gems,
-                    user_level = user.Level,
-                    latest_configuration = ReadConfiguration(),
-                    tutorial_data = new tutorial_shown()
+                    latest_configuration = ReadConfiguration()
                 }, session, user)
             });
             OnUserOnline(session);

@@ -29,30 +29,35 @@ namespace GameServer
         readonly Dictionary<string, Room> rooms = new Dictionary<string, Room>();
         ulong lastRoomId;
 
-        // The room's match starts with the players who accepted: the match replies take them from here
-        partial void OnRoomMatchStarting(Room room, List<Session> players);
-
         static bool IsFacebookToken(string token)
         {
             return token.StartsWith(FacebookTokenStart, StringComparison.Ordinal);
         }
 
-        // The Facebook token "fb|<user id>|<friend ids>": the user linked to that id (new on its first login), with its friends' ids
-        User FacebookUser(string token)
+        // The Facebook token "fb|<user id>|<friend ids>": the user id (null when it names none), and the friends' ids
+        static string ParseFacebookToken(string token, out List<string> friends)
         {
             string[] parts = token.Split('|');
-            if (parts.Length < 2 || parts[1].Length == 0)
+            friends = parts.Length > 2 ? parts[2].Split(',').Where(id => id.Length > 0).ToList() : new List<string>();
+            return parts.Length > 1 && parts[1].Length > 0 ? parts[1] : null;
+        }
+
+        // The user linked to the Facebook token's id (new on its first login), with its friends' ids
+        User FacebookUser(string token)
+        {
+            List<string> friends;
+            string facebookId = ParseFacebookToken(token, out friends);
+            if (facebookId == null)
             {
                 return null;
             }
-            User user = users.FindByFacebookId(parts[1]);
+            User user = users.FindByFacebookId(facebookId);
             if (user == null)
             {
                 user = users.CreateGuest(create_session.realm_enum.Fb.ToString());
-                LinkFacebook(user, parts[1]);
+                LinkFacebook(user, facebookId);
             }
-            user.FacebookFriends = parts.Length > 2 ? parts[2].Split(',').Where(id => id.Length > 0).ToList() : new List<string>();
-            users.Save();
+            user.FacebookFriends = friends;
             return user;
         }
 
@@ -69,7 +74,7 @@ namespace GameServer
 
         Session SessionOf(User user)
         {
-            return user == null ? null : sessions.LastOrDefault(s => s.User != null && s.User.Id == user.Id);
+            return user == null ? null : SessionOf(user.Id);
         }
 
         Session SessionOf(string userId)
@@ -246,7 +251,25 @@ namespace GameServer
 
         void SendRoomResponse(Session session, room_response.response_to_enum type, room_response.result_enum result, string roomPid)
         {
-            Send(session, new req { type = req.type_enum.ROOM_GENERIC_RESPONSE, room_response_data = new room_response { type = type, result = result, room_pid = roomPid } });
+            Send(session, RoomResponse(type, result, roomPid));
+        }
+
+        static req RoomResponse(room_response.response_to_enum type, room_response.result_enum result, string roomPid)
+        {
+            return new req { type = req.type_enum.ROOM_GENERIC_RESPONSE, room_response_data = new room_response { type = type, result = result, room_pid = roomPid } };
+        }
+
+        // To each member of the room online, but the one excepted
+        void SendRoom(Room room, req message, Session except = null)
+        {
+            foreach (string userId in room.Joined)
+            {
+                Session member = SessionOf(userId);
+                if (member != null && member != except)
+                {
+                    Send(member, message);
+                }
+            }
         }
 
         // Every member gets the room as it is now; a countdown (milliseconds) asks them to answer a match start
@@ -263,14 +286,7 @@ namespace GameServer
             status.joined_users.AddRange(room.Joined);
             status.invited_users.AddRange(room.Invited);
             status.playing_users.AddRange(room.Playing);
-            foreach (string userId in room.Joined)
-            {
-                Session member = SessionOf(userId);
-                if (member != null)
-                {
-                    Send(member, new req { type = req.type_enum.ROOM_STATUS_CHANGED, room_status_changed_data = status });
-                }
-            }
+            SendRoom(room, new req { type = req.type_enum.ROOM_STATUS_CHANGED, room_status_changed_data = status });
         }
 
         [Reply(req.type_enum.ROOM_CREATE_REQUEST)]
@@ -474,14 +490,7 @@ namespace GameServer
             if (accepted.Count < 2)
             {
                 room.Status = room_status_changed.status_enum.NOT_PLAYING;
-                foreach (string userId in room.Joined)
-                {
-                    Session member = SessionOf(userId);
-                    if (member != null)
-                    {
-                        SendRoomResponse(member, room_response.response_to_enum.REQUEST_START_MATCH_RESPONSE, room_response.result_enum.FAIL_CONNECTION, room.Pid);
-                    }
-                }
+                SendRoom(room, RoomResponse(room_response.response_to_enum.REQUEST_START_MATCH_RESPONSE, room_response.result_enum.FAIL_CONNECTION, room.Pid));
                 PushRoomStatus(room);
                 return;
             }
@@ -489,26 +498,7 @@ namespace GameServer
             room.Status = room_status_changed.status_enum.STARTED_MATCH_MAKING;
             room.Playing = accepted;
             PushRoomStatus(room);
-            OnRoomMatchStarting(room, accepted.Select(SessionOf).Where(s => s != null).ToList());
-        }
-
-        // For the match replies: the room whose match the session's player accepted, while it is being made or played (else null)
-        public Room RoomMatchOf(Session session)
-        {
-            Room room = session.User != null ? RoomOf(session.User.Id) : null;
-            return room != null && room.Status == room_status_changed.status_enum.STARTED_MATCH_MAKING && room.Playing.Contains(session.User.Id) ? room : null;
-        }
-
-        // For the match replies: the room's match is over, its members are back in the room
-        public void RoomMatchEnded(Room room)
-        {
-            if (!rooms.ContainsKey(room.Pid))
-            {
-                return;
-            }
-            room.Status = room_status_changed.status_enum.NOT_PLAYING;
-            room.Playing = new List<string>();
-            PushRoomStatus(room);
+            CallRoomMatch(room, accepted.Select(SessionOf).Where(s => s != null).ToList());
         }
 
         // Room chat goes to the room's other members
@@ -521,14 +511,7 @@ namespace GameServer
                 return;
             }
             request.room_chat_message_data.user_id = session.User.Id;
-            foreach (string userId in room.Joined)
-            {
-                Session member = SessionOf(userId);
-                if (member != null && member != session)
-                {
-                    Send(member, request);
-                }
-            }
+            SendRoom(room, request, session);
         }
     }
 }

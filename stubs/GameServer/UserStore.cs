@@ -12,6 +12,7 @@ namespace GameServer
         public const ulong StartCoins = 1000;
         public const ulong StartGems = 20;
         const int firstUserId = 1001;
+        static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { WriteIndented = true };
 
         readonly string file;
         readonly List<User> users = new List<User>();
@@ -48,7 +49,6 @@ namespace GameServer
                 Level = 1
             };
             users.Add(user);
-            Save();
             return user;
         }
 
@@ -76,7 +76,7 @@ namespace GameServer
         {
             if (!string.IsNullOrEmpty(file))
             {
-                File.WriteAllText(file, JsonSerializer.Serialize(users, new JsonSerializerOptions { WriteIndented = true }));
+                File.WriteAllText(file, JsonSerializer.Serialize(users, jsonOptions));
             }
         }
     }

@@ -63,9 +63,15 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
             get { return errorPoints >= maxConsecutiveErrorsPoints; }
         }
 
+        // To be downloaded, not there yet and not given up on
+        internal bool ToDownload
+        {
+            get { return download && !downloaded && !Failed; }
+        }
+
         internal bool Pending
         {
-            get { return request != null || (download && !downloaded && !Failed) || (loadInRam && downloaded && !loaded); }
+            get { return request != null || ToDownload || (loadInRam && downloaded && !loaded); }
         }
 
         internal void AddError(bool serverAnswered, string error)
@@ -293,11 +299,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
         {
             return false;
         }
-        if (packState.request != null || (packState.download && !packState.downloaded && !packState.Failed))
-        {
-            return true;
-        }
-        return includeLoadInRam && packState.loadInRam && packState.downloaded && !packState.loaded;
+        return includeLoadInRam ? packState.Pending : packState.request != null || packState.ToDownload;
     }
 
     public float GetPackageDownloadProgress(string packageName)
@@ -333,7 +335,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
             }
         }
 
-        if (queue.Exists(p => p.request == null && p.download && !p.downloaded && !p.Failed) && ReadManifest())
+        if (queue.Exists(p => p.request == null && p.ToDownload) && ReadManifest())
         {
             StartNextDownload();
         }
@@ -387,7 +389,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
             manifestRetryAt = Time.time + RetryDelay;
             foreach (AssetBundlePackState packState in queue.ToArray())
             {
-                if (packState.request == null && packState.download && !packState.downloaded && !packState.Failed)
+                if (packState.request == null && packState.ToDownload)
                 {
                     Fail(packState, request);
                 }
@@ -413,7 +415,7 @@ public abstract class AssetBundleDownloadsManager : MonoBehaviour
         {
             return;
         }
-        AssetBundlePackState next = queue.Find(p => p.download && !p.downloaded && !p.Failed && Time.time >= p.retryAt);
+        AssetBundlePackState next = queue.Find(p => p.ToDownload && Time.time >= p.retryAt);
         if (next == null)
         {
             return;

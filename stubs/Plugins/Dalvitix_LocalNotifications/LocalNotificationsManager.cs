@@ -77,7 +77,7 @@ namespace Dalvitix_LocalNotifications
         protected void ScheduleNotif(string channel, string id, string message, int secondsFromNow)
         {
             scheduled.RemoveAll(n => n.Id == id);
-            ScheduledNotification notification = new ScheduledNotification(channel, id, message, DateTime.Now.AddSeconds(secondsFromNow));
+            ScheduledNotification notification = new ScheduledNotification(id, message, DateTime.Now.AddSeconds(secondsFromNow));
             scheduled.Add(notification);
             Debug.Log("[LocalNotifications] " + channel + " " + id + " at " + notification.FireTime.ToString("yyyy-MM-dd HH:mm") + " (in " + secondsFromNow + " s): " + message);
         }

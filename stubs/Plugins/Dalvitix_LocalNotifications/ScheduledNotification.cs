@@ -5,14 +5,12 @@ namespace Dalvitix_LocalNotifications
 {
     public class ScheduledNotification
     {
-        public string Channel { get; private set; }
         public string Id { get; private set; }
         public string Message { get; private set; }
         public DateTime FireTime { get; private set; }
 
-        public ScheduledNotification(string channel, string id, string message, DateTime fireTime)
+        public ScheduledNotification(string id, string message, DateTime fireTime)
         {
-            Channel = channel;
             Id = id;
             Message = message;
             FireTime = fireTime;

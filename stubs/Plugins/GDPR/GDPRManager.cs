@@ -134,20 +134,6 @@ public class GDPRManager : MonoBehaviour
         return RefusalAllowsVideo();
     }
 
-    // The settings' targeted ads option: allows them, or asks whether to revoke the consent given.
-    public void ChangeTargetedAdsFromSettings()
-    {
-        if (AdConsentIsGiven)
-        {
-            userInterface.ShowTargetedAdsPopup(true);
-            analytics.TrackUserSawTargetedAdsPopup(true);
-            return;
-        }
-        analytics.TrackOptionsTargetedAdsAllowed();
-        SetConsent(true);
-        Send("targeted_ads_consent", true);
-    }
-
     // The targeted ads popup's buttons.
     public void TargetedAdsPopupChoice(bool isRevokingConsent, bool adConsentIsGiven)
     {
