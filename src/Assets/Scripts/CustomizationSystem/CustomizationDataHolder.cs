@@ -5,20 +5,15 @@ using System.Collections.Generic;
 /// </summary>
 public class CustomizationDataHolder : Manager<CustomizationDataHolder>
 {
-    public const int BALL_ITEMS_SLOT = 1;
-    public const int CLUBS_SLOT = 2;
-
     private Dictionary<int, CustomizationDataFormats> playerData = Read(null);
     private readonly Dictionary<int, Dictionary<int, CustomizationDataFormats>> opponentsData = new Dictionary<int, Dictionary<int, CustomizationDataFormats>>();
-
-    public bool OpponentDataReady { get; private set; }
 
     /// <summary>The player's equipment from the session state; the clubs are equipped for play.</summary>
     public void ReadPlayerDataFromServer(golf.session_state data)
     {
         playerData = Read(data.equipped_items);
 
-        List<int> clubs = new List<int>(playerData[CLUBS_SLOT].List);
+        List<int> clubs = new List<int>(playerData[(int)CustomizationSlotEnum.CLUBS].List);
         if (clubs.Count > 0 && Manager<ClubsManager>.Instance != null && Manager<ClubsManager>.Instance.IsInitialized())
         {
             Manager<ClubsManager>.Instance.EquipClubs(clubs);
@@ -44,7 +39,6 @@ public class CustomizationDataHolder : Manager<CustomizationDataHolder>
     public void ClearOpponentsData()
     {
         opponentsData.Clear();
-        OpponentDataReady = false;
     }
 
     public void ReadOpponentDataFromServer(int playerId, golf.equipped_items items)
@@ -52,9 +46,9 @@ public class CustomizationDataHolder : Manager<CustomizationDataHolder>
         opponentsData[playerId] = Read(items);
     }
 
+    // nothing waits for the opponents' data: it is read as it comes
     public void SetOpponentDataReady()
     {
-        OpponentDataReady = true;
     }
 
     public Dictionary<int, Dictionary<int, CustomizationDataFormats>> GetOpponentsData()
@@ -65,8 +59,10 @@ public class CustomizationDataHolder : Manager<CustomizationDataHolder>
     private static Dictionary<int, CustomizationDataFormats> Read(golf.equipped_items items)
     {
         Dictionary<int, CustomizationDataFormats> slots = new Dictionary<int, CustomizationDataFormats>();
-        slots.Add(BALL_ITEMS_SLOT, new CustomizationDataFormats(BALL_ITEMS_SLOT, items != null ? new List<int>(items.ball_items) : new List<int>()));
-        slots.Add(CLUBS_SLOT, new CustomizationDataFormats(CLUBS_SLOT, items != null ? new List<int>(items.clubs) : new List<int>()));
+        int ballItemsSlot = (int)CustomizationSlotEnum.SPECIAL_SKIN;
+        int clubsSlot = (int)CustomizationSlotEnum.CLUBS;
+        slots.Add(ballItemsSlot, new CustomizationDataFormats(ballItemsSlot, items != null ? new List<int>(items.ball_items) : new List<int>()));
+        slots.Add(clubsSlot, new CustomizationDataFormats(clubsSlot, items != null ? new List<int>(items.clubs) : new List<int>()));
         return slots;
     }
 }

@@ -41,8 +41,8 @@ public class PlayerCustomizationDataManager : Manager<PlayerCustomizationDataMan
     public void SynchServer()
     {
         golf.equipped_items items = new golf.equipped_items();
-        items.ball_items.AddRange(GetCustomizationHandlerForSlot(CustomizationDataHolder.BALL_ITEMS_SLOT).List);
-        items.clubs.AddRange(GetCustomizationHandlerForSlot(CustomizationDataHolder.CLUBS_SLOT).List);
+        items.ball_items.AddRange(GetCustomizationHandlerForSlot(CustomizationSlotEnum.SPECIAL_SKIN).List);
+        items.clubs.AddRange(GetCustomizationHandlerForSlot(CustomizationSlotEnum.CLUBS).List);
 
         golf.req req = new golf.req();
         req.type = golf.req.type_enum.EQUIP_ITEMS;
@@ -52,7 +52,7 @@ public class PlayerCustomizationDataManager : Manager<PlayerCustomizationDataMan
 
     private static object GroupOf(int slotId, int itemId)
     {
-        if (slotId == CustomizationDataHolder.CLUBS_SLOT)
+        if (slotId == (int)CustomizationSlotEnum.CLUBS)
         {
             ClubConfig club;
             return ConfigurationManager.Instance.ClubConfigs.ClubConfigsById.TryGetValue(itemId, out club) ? (object)club.Terrain : null;

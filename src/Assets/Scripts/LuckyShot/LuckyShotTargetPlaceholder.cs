@@ -1,5 +1,4 @@
 // Stand-in for the lucky shot target prefab (its art and editor wiring): the rings and effects LuckyShotTarget looks up, built in code.
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -21,25 +20,17 @@ public static class LuckyShotTargetPlaceholder
         root.transform.SetParent(holder.transform, false);
         for (int i = 1; i <= RingsCount; i++)
         {
-            LuckyShotTargetArea area = Part(root, "Ring" + i).AddComponent<LuckyShotTargetArea>();
+            LuckyShotTargetArea area = UIPrefabsPlaceholder.Part<LuckyShotTargetArea>(root.transform, "Ring" + i);
             // the goal mesh's flash when the ball stops in the ring: up and back down
-            typeof(LuckyShotTargetArea).GetField("animCurve", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(area, new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
-            Part(root, "Fx_BallOnTarget_" + i).AddComponent<ParticleSystem>();
+            UIPrefabsPlaceholder.Wire(area, "animCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f), new Keyframe(1f, 0f)));
+            UIPrefabsPlaceholder.Part<ParticleSystem>(root.transform, "Fx_BallOnTarget_" + i);
         }
-        Part(root, "Fx_BallAppear").AddComponent<ParticleSystem>();
-        Part(root, "Fx_HoleParticles").AddComponent<ParticleSystem>();
+        UIPrefabsPlaceholder.Part<ParticleSystem>(root.transform, "Fx_BallAppear");
+        UIPrefabsPlaceholder.Part<ParticleSystem>(root.transform, "Fx_HoleParticles");
 
         // the editor's Reset wired the prefab's rings and effects by their names
         LuckyShotTarget target = root.AddComponent<LuckyShotTarget>();
         target.SendMessage("Reset");
         return target;
-    }
-
-    private static GameObject Part(GameObject root, string name)
-    {
-        GameObject part = new GameObject(name);
-        part.transform.SetParent(root.transform, false);
-        return part;
     }
 }

@@ -17,22 +17,15 @@ public static class UIPrizeLuckyShotPlaceholder
         // the wired parts the engine made for the prefab's fields get what the prefab gave them
         UIPrizeLuckyShot item = root.AddComponent<UIPrizeLuckyShot>();
         Transform t = root.transform;
-        t.Find("PrizeText").gameObject.AddComponent<Text>();
-        t.Find("PrizeIcon").gameObject.AddComponent<Image>();
-        t.Find("CheckIcon").gameObject.AddComponent<Image>();
+        UIPrefabsPlaceholder.Part<Text>(t, "PrizeText");
+        UIPrefabsPlaceholder.Part<Image>(t, "PrizeIcon");
+        UIPrefabsPlaceholder.Part<Image>(t, "CheckIcon");
         Transform circle = t.Find("Circle");
-        circle.Find("Inner").gameObject.AddComponent<Image>();
-        Part(circle.Find("BorderContainer"), "Border").AddComponent<Image>();
-        Part(t.Find("particles"), "Glow").AddComponent<ParticleSystem>();
+        UIPrefabsPlaceholder.Part<Image>(circle, "Inner");
+        UIPrefabsPlaceholder.Part<Image>(circle.Find("BorderContainer"), "Border");
+        UIPrefabsPlaceholder.Part<ParticleSystem>(t.Find("particles"), "Glow");
 
         root.SetActive(true);
         return item;
-    }
-
-    private static GameObject Part(Transform parent, string name)
-    {
-        GameObject part = new GameObject(name);
-        part.transform.SetParent(parent, false);
-        return part;
     }
 }

@@ -13,7 +13,7 @@ public static class GolfPlayerHelper
         };
 
         player.equipped_items.ball_items.AddRange(
-            Manager<PlayerCustomizationDataManager>.Get().GetCustomizationHandlerForSlot(1).GetEquippedItems());
+            Manager<PlayerCustomizationDataManager>.Get().GetCustomizationHandlerForSlot(CustomizationSlotEnum.SPECIAL_SKIN).GetEquippedItems());
 
         for (int i = 0; i < clubTerrains.Length; i++)
         {

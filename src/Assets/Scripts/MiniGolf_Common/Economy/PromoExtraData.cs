@@ -7,16 +7,13 @@ public class PromoExtraData
 {
     public class Info
     {
+        // the bubble and tier promo blocking flags are read from the configuration but not used
         public Info(bool hasBubble, bool blocksTierPromo, bool isTimeframePromo, bool isPomPromo)
         {
-            HasBubble = hasBubble;
-            BlocksTierPromo = blocksTierPromo;
             IsTimeframePromo = isTimeframePromo;
             IsPomPromo = isPomPromo;
         }
 
-        public bool HasBubble { get; private set; }
-        public bool BlocksTierPromo { get; private set; }
         public bool IsTimeframePromo { get; private set; }
         public bool IsPomPromo { get; private set; }
     }

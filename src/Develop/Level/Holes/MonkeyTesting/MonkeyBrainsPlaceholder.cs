@@ -1,7 +1,6 @@
 // Stand-in for the bots' brain assets (ScriptableObjects the editor made): one brain for each bot level, with the asset's defaults.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -26,7 +25,7 @@ public static class MonkeyBrainsPlaceholder
         }
 
         MonkeyBrainList list = ScriptableObject.CreateInstance<MonkeyBrainList>();
-        typeof(Database<MonkeyBrain>).GetField("resources", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, brains);
+        UIPrefabsPlaceholder.Wire(list, "resources", brains);
         return list;
     }
 }

@@ -49,13 +49,6 @@ public class UIRoyaleScroller : MonoBehaviour
         }
     }
 
-    /// <summary>Shows the areas again (their content comes back a phase a frame).</summary>
-    public void ShowAreas()
-    {
-        StopAllCoroutines();
-        StartCoroutine(ShowAll(null));
-    }
-
     public void HideAreas()
     {
         StopAllCoroutines();

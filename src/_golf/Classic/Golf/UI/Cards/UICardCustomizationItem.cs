@@ -20,11 +20,6 @@ public class UICardCustomizationItem : UICardContentBase
     {
         base.Setup(item, uiCard);
         itemData = Manager<CharacterCustomizationManager>.Get().GetCustomizationItem(item.id);
-        if (customizationItem == null)
-        {
-            customizationItem = new GameObject("CustomizationItem").AddComponent<UICustomizationItem>();
-            customizationItem.transform.SetParent(transform, false);
-        }
         customizationItem.SetupForCard(this);
         customizationItem.Setup(itemData, this);
         if (item.IsDuplicate)
@@ -51,16 +46,16 @@ public class UICardCustomizationItem : UICardContentBase
     public void OnRelease()
     {
         PlayerCustomizationDataManager equipment = Manager<PlayerCustomizationDataManager>.Get();
-        if (!equipment.IsEquipped(CustomizationDataHolder.BALL_ITEMS_SLOT, itemData.ID))
+        if (!equipment.IsEquipped((int)CustomizationSlotEnum.SPECIAL_SKIN, itemData.ID))
         {
-            equipment.Equip(CustomizationDataHolder.BALL_ITEMS_SLOT, itemData.ID);
+            equipment.Equip((int)CustomizationSlotEnum.SPECIAL_SKIN, itemData.ID);
         }
         else
         {
             CustomizationItemData previous = WornOnEnter();
             if (previous != null && previous.ID != itemData.ID)
             {
-                equipment.Equip(CustomizationDataHolder.BALL_ITEMS_SLOT, previous.ID);
+                equipment.Equip((int)CustomizationSlotEnum.SPECIAL_SKIN, previous.ID);
             }
         }
         customizationItem.SetupStatus();
