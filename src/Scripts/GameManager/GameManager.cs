@@ -214,7 +214,6 @@ public class GameManager : MonoBehaviour
         MovePlayersToStartPositionInCurrentHole();
 
         UIManager ui = UIManager.Instance;
-        ui.Hide<UIMatchmaking>();
         ui.HideAll<UIPage>();
         ui.Hide<UIFooter>();
         ui.Show<UIIngame>().StartCountdown(COUNTDOWN_DURATION_MS);
@@ -352,7 +351,7 @@ public class GameManager : MonoBehaviour
     /// <summary>Quits at once (as from the results when a friend's room starts its next match).</summary>
     public void QuitGameInstantly(bool goToMenu)
     {
-        QuitGame(goToMenu, IsPlaying());
+        QuitGame(goToMenu);
     }
 
     /// <summary>The app goes to the background and back during a match: the others are told.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the GolfPlayer prefab (its art and editor wiring): the ball and the parts GolfPlayer looks up, built in code.
-using System.Reflection;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -85,19 +85,19 @@ public static class GolfPlayerPlaceholder
             AddLevel(parabolicGuideLine, new ClubStatParabolicGuideLineConfig { ParabolicCurveMultiplier = level });
         }
 
-        Wire(handler, "powerConfigList", power);
-        Wire(handler, "parabolicPowerConfigList", parabolicPower);
-        Wire(handler, "guideLineConfigList", guideLine);
-        Wire(handler, "accuracyConfigList", accuracy);
-        Wire(handler, "parabolicAccuracyConfigList", parabolicAccuracy);
-        Wire(handler, "parabolicGuideLineConfigList", parabolicGuideLine);
-        Wire(handler, "controlConfigList", ScriptableObject.CreateInstance<ClubStatControlConfigList>());
-        Wire(handler, "newControlConfigList", ScriptableObject.CreateInstance<NewClubStatControlConfigList>());
+        UIPrefabsPlaceholder.Wire(handler, "powerConfigList", power);
+        UIPrefabsPlaceholder.Wire(handler, "parabolicPowerConfigList", parabolicPower);
+        UIPrefabsPlaceholder.Wire(handler, "guideLineConfigList", guideLine);
+        UIPrefabsPlaceholder.Wire(handler, "accuracyConfigList", accuracy);
+        UIPrefabsPlaceholder.Wire(handler, "parabolicAccuracyConfigList", parabolicAccuracy);
+        UIPrefabsPlaceholder.Wire(handler, "parabolicGuideLineConfigList", parabolicGuideLine);
+        UIPrefabsPlaceholder.Wire(handler, "controlConfigList", ScriptableObject.CreateInstance<ClubStatControlConfigList>());
+        UIPrefabsPlaceholder.Wire(handler, "newControlConfigList", ScriptableObject.CreateInstance<NewClubStatControlConfigList>());
     }
 
     private static void AddLevel<T>(ClubStatConfigList<T> list, T config) where T : IClubStatConfig, new()
     {
-        ((System.Collections.Generic.List<T>)typeof(ClubStatConfigList<T>).GetField("configs", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list)).Add(config);
+        ((List<T>)UIPrefabsPlaceholder.Read(list, "configs")).Add(config);
     }
 
     private static GameObject Part(GameObject root, string name)
@@ -105,11 +105,5 @@ public static class GolfPlayerPlaceholder
         GameObject part = new GameObject(name);
         part.transform.SetParent(root.transform, false);
         return part;
-    }
-
-    /// <summary>Sets a serialized field as the editor wired it in the prefab.</summary>
-    private static void Wire(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 }

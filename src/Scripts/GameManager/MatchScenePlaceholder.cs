@@ -1,6 +1,5 @@
 // Stand-in for the game scene's match objects as the editor placed and wired them (the scene is not written).
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -13,14 +12,12 @@ public static class MatchScenePlaceholder
     public static void Build(Transform parent)
     {
         // the prefabs the scene's objects point at, out of the scene
-        GameObject prefabs = new GameObject("Prefabs");
-        prefabs.SetActive(false);
-        prefabs.transform.SetParent(parent, false);
+        Transform prefabs = UIPrefabsPlaceholder.PrefabsHolder(parent);
         DatabaseHandler databases = Add<DatabaseHandler>(parent, "DatabaseHandler");
-        Wire(databases, "golfPlayerPrefab", GolfPlayerPlaceholder.Build(prefabs.transform));
+        UIPrefabsPlaceholder.Wire(databases, "golfPlayerPrefab", GolfPlayerPlaceholder.Build(prefabs));
         UIDatabasesPlaceholder.Build(databases);
         // the bots' databases, blank until their bundles are loaded
-        List<ScriptableObject> list = (List<ScriptableObject>)typeof(DatabaseHandler).GetField("databases", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(databases);
+        List<ScriptableObject> list = (List<ScriptableObject>)UIPrefabsPlaceholder.Read(databases, "databases");
         list.Add(ScriptableObject.CreateInstance<MonkeyDatabaseByHoleList>());
         list.Add(MonkeyBrainsPlaceholder.Build());
 
@@ -83,11 +80,5 @@ public static class MatchScenePlaceholder
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);
         return go.AddComponent<T>();
-    }
-
-    /// <summary>Sets a serialized field as the editor wired it in the scene.</summary>
-    private static void Wire(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 }

@@ -16,11 +16,11 @@ public class GolfNetworkManager : NetworkManager
     const byte udpMovePacket = 0x49;
     const byte udpPingPacket = 0x0B;
 
-    // UDP packets that are not envelopes go by their first byte to the ReceiveUdp of these callback classes (each comes into the build with its area)
-    static readonly Dictionary<byte, string> udpPacketReceivers = new Dictionary<byte, string>
+    // UDP packets that are not envelopes go by their first byte to these receivers
+    static readonly Dictionary<byte, Action<byte[]>> udpReceivers = new Dictionary<byte, Action<byte[]>>
     {
-        { udpMovePacket, "OnMove" },
-        { udpPingPacket, "OnPang" }
+        { udpMovePacket, OnMove.ReceiveUdp },
+        { udpPingPacket, OnPang.ReceiveUdp }
     };
 
     public static GolfNetworkManager Instance { get; private set; }
@@ -35,7 +35,6 @@ public class GolfNetworkManager : NetworkManager
     }
 
     private readonly List<BaseCallbackHandler> callbackHandlers = new List<BaseCallbackHandler>();
-    private readonly Dictionary<byte, Action<byte[]>> udpReceivers = new Dictionary<byte, Action<byte[]>>();
     private readonly Envelope envelope = new Envelope();
     private readonly Stopwatch pingWatch = new Stopwatch();
 
@@ -47,7 +46,6 @@ public class GolfNetworkManager : NetworkManager
     private Coroutine pingPangRoutine;
     private int lastPingId;
     private float rawRtt;
-    private float maxRtt;
 
     public GolfNetworkManager()
     {
@@ -82,16 +80,6 @@ public class GolfNetworkManager : NetworkManager
             if (type.IsSubclassOf(typeof(BaseCallbackHandler)) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
             {
                 callbackHandlers.Add((BaseCallbackHandler)Activator.CreateInstance(type));
-            }
-        }
-
-        foreach (KeyValuePair<byte, string> receiver in udpPacketReceivers)
-        {
-            Type type = assembly.GetType(receiver.Value);
-            MethodInfo method = type != null ? type.GetMethod("ReceiveUdp", new Type[] { typeof(byte[]) }) : null;
-            if (method != null)
-            {
-                udpReceivers[receiver.Key] = (Action<byte[]>)Delegate.CreateDelegate(typeof(Action<byte[]>), method);
             }
         }
     }
@@ -237,13 +225,10 @@ public class GolfNetworkManager : NetworkManager
             return;
         }
 
-        if (udpPacketReceivers.ContainsKey(data[0]))
+        Action<byte[]> receiver;
+        if (udpReceivers.TryGetValue(data[0], out receiver))
         {
-            Action<byte[]> receiver;
-            if (udpReceivers.TryGetValue(data[0], out receiver))
-            {
-                receiver(data);
-            }
+            receiver(data);
             return;
         }
 
@@ -297,14 +282,12 @@ public class GolfNetworkManager : NetworkManager
         }
 
         rawRtt = (float)pingWatch.Elapsed.TotalMilliseconds;
-        maxRtt = Math.Max(maxRtt, rawRtt);
         UpdateRTT(ConnectionType.Tcp, (int)Math.Ceiling(rawRtt));
     }
 
-    // A match starts measuring its largest round trip anew
+    // Called by OnGameStarting; nothing reads the largest round trip here
     public void UpdateMAXRTT(golf.game_starting gameStarting)
     {
-        maxRtt = rawRtt;
     }
 
     public float GetRawRTT()

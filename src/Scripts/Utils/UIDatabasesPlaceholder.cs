@@ -1,7 +1,6 @@
 // Stand-in for the UI databases (ScriptableObject assets) the scene's DatabaseHandler held: blank art under the names the game asks for.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -31,7 +30,7 @@ public static class UIDatabasesPlaceholder
             Database<BoxDatabase, BoxData>(Enum.GetNames(typeof(BoxCategory)), name => ScriptableObject.CreateInstance<BoxData>()),
             Database<UIRewardDatabase, UIRewardData>(new[] { "RewardData" }, name => RewardData())
         };
-        Field(typeof(DatabaseHandler), "databases").SetValue(handler, databases);
+        UIPrefabsPlaceholder.Wire(handler, "databases", databases);
     }
 
     private static UIClubsCategoryData ClubsCategory(string rarity)
@@ -64,20 +63,7 @@ public static class UIDatabasesPlaceholder
             resources.Add(resource);
         }
         D database = ScriptableObject.CreateInstance<D>();
-        Field(typeof(D), "resources").SetValue(database, resources);
+        UIPrefabsPlaceholder.Wire(database, "resources", resources);
         return database;
-    }
-
-    private static FieldInfo Field(Type type, string name)
-    {
-        for (Type t = type; t != null; t = t.BaseType)
-        {
-            FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                return field;
-            }
-        }
-        return null;
     }
 }

@@ -1,7 +1,9 @@
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 /// <summary>
-/// Time texts for the UI, with the localized units ("$" stands for the number).
+/// Time texts for the UI, with the localized units ("$" stands for the number), and the code-built lists' rows and buttons.
 /// </summary>
 public static class UIUtils
 {
@@ -44,5 +46,34 @@ public static class UIUtils
     private static string Unit(string key, string value)
     {
         return LocalizationManager.Instance.GetLocaleString(key).Replace("$", value);
+    }
+
+    /// <summary>Empties a list: its children go inactive now and are destroyed at the end of the frame.</summary>
+    public static void ClearChildren(Transform parent)
+    {
+        for (int i = parent.childCount - 1; i >= 0; i--)
+        {
+            GameObject child = parent.GetChild(i).gameObject;
+            child.SetActive(false);
+            Object.Destroy(child);
+        }
+    }
+
+    /// <summary>A row of a list: an object with its text.</summary>
+    public static GameObject AddRow(Transform parent, string name, string text)
+    {
+        GameObject row = new GameObject(name);
+        row.transform.SetParent(parent, false);
+        row.AddComponent<Text>().text = text;
+        return row;
+    }
+
+    /// <summary>A labelled button under a row or a list.</summary>
+    public static void AddButton(Transform parent, string name, string label, UnityAction action)
+    {
+        GameObject buttonObject = new GameObject(name);
+        buttonObject.transform.SetParent(parent, false);
+        buttonObject.AddComponent<Button>().onClick.AddListener(action);
+        buttonObject.AddComponent<Text>().text = label;
     }
 }

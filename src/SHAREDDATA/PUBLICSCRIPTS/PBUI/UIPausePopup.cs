@@ -18,9 +18,9 @@ public class UIPausePopup : UIPopup
         UIManager.Instance.Hide(this);
     }
 
+    // QuitGame hides this popup
     public void Signal_OnQuitRelease()
     {
-        UIManager.Instance.Hide(this);
         GameManager.Instance.QuitGame(true);
     }
 }

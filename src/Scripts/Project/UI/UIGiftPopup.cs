@@ -29,12 +29,7 @@ public class UIGiftPopup : UIPopup
 
     private void FillFriends()
     {
-        for (int i = ListRoot.transform.childCount - 1; i >= 0; i--)
-        {
-            GameObject child = ListRoot.transform.GetChild(i).gameObject;
-            child.SetActive(false);
-            Destroy(child);
-        }
+        UIUtils.ClearChildren(ListRoot.transform);
         items.Clear();
 
         List<FriendData> friends = FriendsManager.Instance.AllFriends;

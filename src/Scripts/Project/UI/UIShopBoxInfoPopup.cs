@@ -38,14 +38,6 @@ public class UIShopBoxInfoPopup : UIPopup
     protected override void Awake()
     {
         base.Awake();
-        if (premiumCardsInfo == null)
-        {
-            premiumCardsInfo = NewCardsInfo("PremiumCardsInfo");
-        }
-        if (vipCardsInfo == null)
-        {
-            vipCardsInfo = NewCardsInfo("VipCardsInfo");
-        }
         btBuy.onClick.AddListener(Signal_OnBuyRelease);
         btClose.onClick.AddListener(Signal_OnCloseRelease);
     }
@@ -90,12 +82,5 @@ public class UIShopBoxInfoPopup : UIPopup
     public void Signal_OnCloseRelease()
     {
         UIManager.Instance.Hide<UIShopBoxInfoPopup>();
-    }
-
-    private UIBoxCardsInfoItem NewCardsInfo(string objectName)
-    {
-        GameObject go = new GameObject(objectName);
-        go.transform.SetParent(transform, false);
-        return go.AddComponent<UIBoxCardsInfoItem>();
     }
 }

@@ -28,16 +28,6 @@ public class UIShopPopup : UIPopup
     private bool showAddedFooter = true;
     private List<ScrollableAreaConfiguration> configurations;
 
-    protected override void Awake()
-    {
-        base.Awake();
-        if (scroller == null)
-        {
-            scroller = new GameObject("Scroller").AddComponent<UIRoyaleScroller>();
-            scroller.transform.SetParent(transform, false);
-        }
-    }
-
     protected override void InvokeShowStart()
     {
         base.InvokeShowStart();

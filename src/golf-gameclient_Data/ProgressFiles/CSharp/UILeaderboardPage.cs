@@ -30,12 +30,7 @@ public class UILeaderboardPage : UIPage
 
     private void Fill(leaderboard board)
     {
-        for (int i = ListRoot.transform.childCount - 1; i >= 0; i--)
-        {
-            GameObject child = ListRoot.transform.GetChild(i).gameObject;
-            child.SetActive(false);
-            Destroy(child);
-        }
+        UIUtils.ClearChildren(ListRoot.transform);
         if (board == null)
         {
             return;
@@ -43,15 +38,9 @@ public class UILeaderboardPage : UIPage
 
         foreach (leaderboard_entry entry in board.entries)
         {
-            GameObject row = new GameObject("Place_" + entry.position);
-            row.transform.SetParent(ListRoot.transform, false);
-            row.AddComponent<Text>().text = "#" + entry.position + " " + entry.display_name + " " + StringUtils.FormatGroupSeparator(entry.score) + Prize(entry.position);
-
+            GameObject row = UIUtils.AddRow(ListRoot.transform, "Place_" + entry.position, "#" + entry.position + " " + entry.display_name + " " + StringUtils.FormatGroupSeparator(entry.score) + Prize(entry.position));
             string userId = entry.user_id;
-            GameObject button = new GameObject("BtProfile_" + userId);
-            button.transform.SetParent(row.transform, false);
-            button.AddComponent<Button>().onClick.AddListener(() => ShowProfile(userId));
-            button.AddComponent<Text>().text = LocalizationManager.Instance.GetLocaleString("profile_title");
+            UIUtils.AddButton(row.transform, "BtProfile_" + userId, LocalizationManager.Instance.GetLocaleString("profile_title"), () => ShowProfile(userId));
         }
     }
 

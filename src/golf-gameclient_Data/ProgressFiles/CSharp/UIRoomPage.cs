@@ -125,9 +125,9 @@ public class UIRoomPage : UIPage, IChatPage
         bool isHost = challenges.PlayerIsHost();
         golf.room_status_changed.status_enum status = challenges.GetCurrentMatchStatus();
 
-        TierConfig tier;
-        ConfigurationManager.Instance.TiersConfigs.TiersConfigByID.TryGetValue(challenges.GetCurrentTierId(), out tier);
-        TfTier.text = localization.GetLocaleString("friends_challenge_tier") + ": " + (tier == null ? challenges.GetCurrentTierId().ToString() : localization.GetLocaleString(tier.DisplayName));
+        int tierId = challenges.GetCurrentTierId();
+        TierConfig tier = ConfigurationManager.Instance.TiersConfigs.GetTierConfig(tierId);
+        TfTier.text = localization.GetLocaleString("friends_challenge_tier") + ": " + (tier == null ? tierId.ToString() : localization.GetLocaleString(tier.DisplayName));
         TfStatus.text = localization.GetLocaleString("friends_challenge_status_" + status.ToString().ToLower());
 
         List<Seat> seats = hasRoom ? challenges.RoomSeats : new List<Seat>();
@@ -206,23 +206,7 @@ public class UIRoomPage : UIPage, IChatPage
 
     private void BuildChatButtons()
     {
-        for (int i = ChatRoot.transform.childCount - 1; i >= 0; i--)
-        {
-            GameObject child = ChatRoot.transform.GetChild(i).gameObject;
-            child.SetActive(false);
-            Destroy(child);
-        }
-
-        ChatManager.ChatCategories category = GetDefaultChatCategory();
-        List<string> phrases = Manager<ChatManager>.Instance.GetPhrasesList(category);
-        for (int i = 0; i < phrases.Count; i++)
-        {
-            ChatManager.ChatIDs chatId = (ChatManager.ChatIDs)System.Enum.Parse(typeof(ChatManager.ChatIDs), phrases[i]);
-            GameObject buttonObject = new GameObject("BtChat_" + phrases[i]);
-            buttonObject.transform.SetParent(ChatRoot.transform, false);
-            buttonObject.AddComponent<Button>().onClick.AddListener(() => SendChat(chatId, category));
-            buttonObject.AddComponent<Text>().text = LocalizationManager.Instance.GetLocaleString(phrases[i]);
-        }
+        UIGameChat.BuildChatButtons(ChatRoot.transform, this, GetDefaultChatCategory());
     }
 
     private void OnChatMessageReceived(ChatManager.ChatMessageInfo messageInfo)

@@ -82,7 +82,7 @@ public class UISocialPage : UIPage, GolfGifts.UiRefreshRequestListener
     private void Refresh()
     {
         refreshRequested = false;
-        ClearList();
+        UIUtils.ClearChildren(ListRoot.transform);
 
         if (SocialTab == SocialTabs.Friends)
         {
@@ -121,14 +121,14 @@ public class UISocialPage : UIPage, GolfGifts.UiRefreshRequestListener
                 ? LocalizationManager.Instance.GetLocaleString("friend_online")
                 : friendsManager.OnlineTimeRecords.BuildRecentlyOnlineText(userId);
 
-            GameObject row = AddRow("Friend_" + userId, friend.CoreDetails.DisplayName + (string.IsNullOrEmpty(status) ? string.Empty : " - " + status));
-            AddButton(row, "BtProfile_" + userId, LocalizationManager.Instance.GetLocaleString("profile_title"), () => ShowProfile(userId));
+            GameObject row = UIUtils.AddRow(ListRoot.transform, "Friend_" + userId, friend.CoreDetails.DisplayName + (string.IsNullOrEmpty(status) ? string.Empty : " - " + status));
+            UIUtils.AddButton(row.transform, "BtProfile_" + userId, LocalizationManager.Instance.GetLocaleString("profile_title"), () => ShowProfile(userId));
 
             bool canChallenge = friend.StatusDetails.IsOnline && friend.StatusDetails.IsChallengable
                 && friendsManager.Challenges.CanInteractWithFriend(userId);
             if (canChallenge)
             {
-                AddButton(row, "BtChallenge_" + userId, LocalizationManager.Instance.GetLocaleString("friends_challenge"), () => Challenge(userId));
+                UIUtils.AddButton(row.transform, "BtChallenge_" + userId, LocalizationManager.Instance.GetLocaleString("friends_challenge"), () => Challenge(userId));
             }
         }
     }
@@ -142,19 +142,19 @@ public class UISocialPage : UIPage, GolfGifts.UiRefreshRequestListener
         for (int i = 0; i < gifts.Count; i++)
         {
             string userId = gifts[i].CoreDetails.Id;
-            GameObject row = AddRow("Gift_" + userId, gifts[i].CoreDetails.DisplayName + " - " + LocalizationManager.Instance.GetLocaleString("gifting_gift_received"));
-            AddButton(row, "BtAccept_" + userId, LocalizationManager.Instance.GetLocaleString("gifting_accept"), () => GolfGifts.Instance.AcceptGift(userId));
+            GameObject row = UIUtils.AddRow(ListRoot.transform, "Gift_" + userId, gifts[i].CoreDetails.DisplayName + " - " + LocalizationManager.Instance.GetLocaleString("gifting_gift_received"));
+            UIUtils.AddButton(row.transform, "BtAccept_" + userId, LocalizationManager.Instance.GetLocaleString("gifting_accept"), () => GolfGifts.Instance.AcceptGift(userId));
             if (!gifts[i].IsFreeGift && GolfGifts.Instance.CanSendGiftToUser(userId))
             {
-                AddButton(row, "BtAcceptAndReturn_" + userId, LocalizationManager.Instance.GetLocaleString("gifting_accept_and_return"), () => GolfGifts.Instance.AcceptGiftAndReturn(userId));
+                UIUtils.AddButton(row.transform, "BtAcceptAndReturn_" + userId, LocalizationManager.Instance.GetLocaleString("gifting_accept_and_return"), () => GolfGifts.Instance.AcceptGiftAndReturn(userId));
             }
         }
 
         for (int i = 0; i < requests.Count; i++)
         {
             string userId = requests[i].CoreDetails.Id;
-            GameObject row = AddRow("Request_" + userId, requests[i].CoreDetails.DisplayName + " - " + LocalizationManager.Instance.GetLocaleString("gifting_request_received"));
-            AddButton(row, "BtSendRequested_" + userId, LocalizationManager.Instance.GetLocaleString("gifting_send"), () => GolfGifts.Instance.AcceptGiftRequest(userId));
+            GameObject row = UIUtils.AddRow(ListRoot.transform, "Request_" + userId, requests[i].CoreDetails.DisplayName + " - " + LocalizationManager.Instance.GetLocaleString("gifting_request_received"));
+            UIUtils.AddButton(row.transform, "BtSendRequested_" + userId, LocalizationManager.Instance.GetLocaleString("gifting_send"), () => GolfGifts.Instance.AcceptGiftRequest(userId));
         }
     }
 
@@ -188,31 +188,5 @@ public class UISocialPage : UIPage, GolfGifts.UiRefreshRequestListener
     {
         FriendsManager.Instance.Challenges.Challenge(userId);
         UIManager.Instance.Show<UIRoomPage>();
-    }
-
-    private void ClearList()
-    {
-        for (int i = ListRoot.transform.childCount - 1; i >= 0; i--)
-        {
-            GameObject child = ListRoot.transform.GetChild(i).gameObject;
-            child.SetActive(false);
-            Destroy(child);
-        }
-    }
-
-    private GameObject AddRow(string name, string text)
-    {
-        GameObject row = new GameObject(name);
-        row.transform.SetParent(ListRoot.transform, false);
-        row.AddComponent<Text>().text = text;
-        return row;
-    }
-
-    private static void AddButton(GameObject row, string name, string label, UnityEngine.Events.UnityAction action)
-    {
-        GameObject buttonObject = new GameObject(name);
-        buttonObject.transform.SetParent(row.transform, false);
-        buttonObject.AddComponent<Button>().onClick.AddListener(action);
-        buttonObject.AddComponent<Text>().text = label;
     }
 }

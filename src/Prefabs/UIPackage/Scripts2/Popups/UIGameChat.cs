@@ -34,31 +34,21 @@ public class UIGameChat : UISharedObject, IChatPage
         ChatRoot.SetActive(inMatch);
         if (inMatch)
         {
-            BuildChatButtons();
+            BuildChatButtons(ChatRoot.transform, this, GetDefaultChatCategory(), ChatManager.ChatCategories.emoticon);
         }
     }
 
-    private void BuildChatButtons()
+    /// <summary>The chat's buttons under root (emptied first): a button a phrase of each category, sending it through the page.</summary>
+    public static void BuildChatButtons(Transform root, IChatPage page, params ChatManager.ChatCategories[] categories)
     {
-        for (int i = ChatRoot.transform.childCount - 1; i >= 0; i--)
-        {
-            GameObject child = ChatRoot.transform.GetChild(i).gameObject;
-            child.SetActive(false);
-            Destroy(child);
-        }
-
-        ChatManager.ChatCategories[] categories = { GetDefaultChatCategory(), ChatManager.ChatCategories.emoticon };
+        UIUtils.ClearChildren(root);
         foreach (ChatManager.ChatCategories category in categories)
         {
             List<string> phrases = Manager<ChatManager>.Instance.GetPhrasesList(category);
             foreach (string phrase in phrases)
             {
                 ChatManager.ChatIDs chatId = (ChatManager.ChatIDs)System.Enum.Parse(typeof(ChatManager.ChatIDs), phrase);
-                ChatManager.ChatCategories chatCategory = category;
-                GameObject buttonObject = new GameObject("BtChat_" + phrase);
-                buttonObject.transform.SetParent(ChatRoot.transform, false);
-                buttonObject.AddComponent<Button>().onClick.AddListener(() => SendChat(chatId, chatCategory));
-                buttonObject.AddComponent<Text>().text = LocalizationManager.Instance.GetLocaleString(phrase);
+                UIUtils.AddButton(root, "BtChat_" + phrase, LocalizationManager.Instance.GetLocaleString(phrase), () => page.SendChat(chatId, category));
             }
         }
     }

@@ -11,11 +11,6 @@ public class UICardBallPower : UICardContentBase
     public override void Setup(BoxItem item, UICard uiCard)
     {
         base.Setup(item, uiCard);
-        if (ballPowerItem == null)
-        {
-            ballPowerItem = new GameObject("BallPowerItem").AddComponent<UIBallPowerItem>();
-            ballPowerItem.transform.SetParent(transform, false);
-        }
         ballPowerItem.Setup(Manager<BallPowerManager>.Get().GetBallPower(item.id).Id, this);
         if (item.IsDuplicate)
         {

@@ -33,17 +33,6 @@ public class UICardCurrency : UICardContentBase
         collected = true;
         card.Page.nonCollectedPrizes.Remove(card);
 
-        CurrenciesData currencies = PlayerData.Instance.CurrenciesData;
-        bool hard = boxItem.type == BoxItem.BoxItemType.hardCurr;
-        int previous = (int)(hard ? currencies.HardCurrency : currencies.SoftCurrency);
-        if (hard)
-        {
-            currencies.AddHardCurrency(boxItem.quantity);
-        }
-        else
-        {
-            currencies.AddSoftCurrency(boxItem.quantity);
-        }
-        UIManager.Instance.Show<UICurrencyFeedback>().AddCurrency(previous, boxItem.quantity, hard ? UICurrency.CurrencyTypes.Hard : UICurrency.CurrencyTypes.Soft, transform.position);
+        UICurrencyFeedback.CollectPrize(boxItem.quantity, boxItem.type == BoxItem.BoxItemType.hardCurr, transform.position);
     }
 }

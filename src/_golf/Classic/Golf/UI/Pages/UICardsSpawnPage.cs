@@ -120,17 +120,7 @@ public abstract class UICardsSpawnPage : UIPage
         {
             return null;
         }
-        UICard card;
-        if (cardPrefab != null)
-        {
-            card = Instantiate(cardPrefab, CardsRoot, false);
-        }
-        else
-        {
-            GameObject go = new GameObject("Card");
-            go.transform.SetParent(CardsRoot, false);
-            card = go.AddComponent<UICard>();
-        }
+        UICard card = Instantiate(cardPrefab, CardsRoot, false);
         index++;
         card.name = "Card" + index;
         card.gameObject.SetActive(true);

@@ -40,19 +40,6 @@ public class GolfVideoAds : Manager<GolfVideoAds>
         ProgressiveVideoAdsProgress = 0;
     }
 
-    /// <summary>The GDPR consent allowing, no ad network could play the video: the free items popup collects nothing.</summary>
-    public void ShowRewardedVideoAd(golf.video_ads_response.placement_id placement)
-    {
-        if (!GolfGDPR.Instance.RequestVideoAd())
-        {
-            return;
-        }
-
-        UIManager.Instance.Get<UIFeedbackMessage>().Setup(LocalizationManager.Instance.GetLocaleString("video_ads_not_available"));
-        UIManager.Instance.Show<UIFeedbackMessage>();
-        UIManager.Instance.Get<UIFreeCoinsPopup>().OnAdCannotBeTriggeredPopupShown();
-    }
-
     public void SetTargetedAdsConsentState(bool adConsentIsGiven)
     {
         Debug.Log("[VideoAds] targeted ads consent " + (adConsentIsGiven ? "given" : "refused"));
