@@ -1,7 +1,10 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 // Clubs and customization: a returning guest (saved token) whose cards and coins the server's store holds; the customize tab of the footer.
 public class ClubsTests
@@ -29,19 +32,31 @@ public class ClubsTests
         return card.GetComponentsInChildren<Button>(true).Single(b => b.name == "Signal_OnClubUpgradeRelease");
     }
 
+    // The server's configuration prices the first common upgrade at 120 where the shipped file says 100: the card and the upgrade follow the server's
     [Fact]
-    public void UpgradeRaisesTheLevelAndSpendsTheCoins()
+    public void UpgradeRaisesTheLevelAndSpendsTheCoinsTheSessionsConfigurationAsks()
     {
-        using (GameRun run = StartPlayer(1000, "\"500\":1,\"6000\":3", "500"))
+        string config = Path.GetTempFileName();
+        File.WriteAllText(config, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", "GameConfiguration.txt")).Replace("club_upgrade_common    | 100,", "club_upgrade_common    | 120,"));
+        Environment.SetEnvironmentVariable("GOLF_CONFIG_FILE", config);
+        try
         {
-            UIClubItem card = OpenClubCard(run, "club_grass_basic");
-            Assert.True(UpgradeButton(card).gameObject.activeInHierarchy);
+            using (GameRun run = StartPlayer(1000, "\"500\":1,\"6000\":3", "500"))
+            {
+                UIClubItem card = OpenClubCard(run, "club_grass_basic");
+                Assert.True(UpgradeButton(card).gameObject.activeInHierarchy);
+                Assert.Equal("120", Part<Text>(card, "TfUpgradeButtonCost").text);
 
-            UpgradeButton(card).Press();
-            Assert.True(run.Until(() => card.ClubObj.Level == 2 && !Manager<ClubsManager>.Instance.WaitingUpdateData));
-            Assert.Equal(900UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
-            Assert.Equal(900UL, run.Server.FindUser("1001").Coins);
-            Assert.Equal(2, run.Server.FindUser("1001").Product(500));
+                UpgradeButton(card).Press();
+                Assert.True(run.Until(() => card.ClubObj.Level == 2 && !Manager<ClubsManager>.Instance.WaitingUpdateData));
+                Assert.Equal(880UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
+                Assert.Equal(880UL, run.Server.FindUser("1001").Coins);
+                Assert.Equal(2, run.Server.FindUser("1001").Product(500));
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GOLF_CONFIG_FILE", null);
         }
     }
 
@@ -84,11 +99,13 @@ public class ClubsTests
         {
             ClubStatHandler stats = GameManager.Instance.ThePlayer.PlayerClubStatHandler;
             Assert.Equal(0, stats.IndexOf(ClubStatType.Power));
+            float basicSpeed = GameManager.Instance.ThePlayer.GetInitialVelocity(0.5f, Vector3.forward).magnitude;
             UIClubItem pro = OpenClubCard(run, "club_grass_pro");
 
             pro.GetComponentsInChildren<Button>().Single(b => b.name == "Signal_OnEquipRelease").Press();
             Assert.True(Manager<ClubsManager>.Instance.IsEquipped(501));
             Assert.Equal(1, stats.IndexOf(ClubStatType.Power));
+            Assert.True(GameManager.Instance.ThePlayer.GetInitialVelocity(0.5f, Vector3.forward).magnitude > basicSpeed);
             Assert.Equal(1f, stats.AccuracyConfig.Value);
             Assert.True(run.Until(() => run.Server.FindUser("1001").EquippedClubs.SequenceEqual(new[] { 501 })));
 

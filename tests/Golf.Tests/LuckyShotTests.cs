@@ -48,7 +48,7 @@ public class LuckyShotTests
     {
         using (GameRun run = new GameRun())
         {
-            GolfPlayer player = Shoot(run, 150f, false);
+            GolfPlayer player = Shoot(run, 100f, false);
             LuckyShotTarget target = player.CurrentHole.GetComponentInChildren<LuckyShotTarget>();
             int ring = target.IndexOf(target.GetTargetArea());
             Assert.InRange(ring, 1, 3);

@@ -151,7 +151,7 @@ public class MatchTests
             });
             Assert.True(run.Until(() => other.BallRigidbody.position.z > from.z + 0.2f));
 
-            Drag(run, Cup, 150f);
+            Drag(run, Cup, 125f);
             Assert.True(run.Until(() => me.IsInHole && me.CurrentRank == 1 && other.CurrentRank == 2));
             Assert.Equal("1", UIManager.Instance.Get<UIIngame>().playerScoreClassic.GetComponentsInChildren<Text>()[0].text);
             opponent.Close();
@@ -204,7 +204,7 @@ public class MatchTests
             {
                 Assert.True(run.Until(() => me.HoleCounter == hole && me.CanShoot() && Vector3.Distance(Manager<CameraManager>.Instance.CameraContainer.position, me.BallRigidbody.position) < 0.1f));
                 Assert.Same(StageManager.Instance.CurrentHoleById(hole), StageManager.Instance.CurrentHole);
-                Drag(run, Cup, 150f);
+                Drag(run, Cup, 125f);
                 Assert.True(run.Until(() => me.IsInHole));
                 // the opponent holes out in two shots: the player's one leads whichever hole-out reaches the server first
                 for (int shot = 0; shot < 2; shot++)
@@ -261,26 +261,22 @@ public class MatchTests
         }
     }
 
-    // The editor's learning automation: once the holes are in (before the bot's agent sets itself up), the bot learns or tests on the first hole
-    static void FindMatchWithBot(GameRun run, MonkeyMode mode, MonkeyDatabase database, Action<MonkeyAgent> setup = null)
+    // The editor's learning automation as the host runs it (GOLF_BOT_MODE, a fresh database of the run's records): once the holes are in, the bot learns or tests on the first hole; before sets up what it finds
+    static MonkeyDatabase FindMatchWithBot(GameRun run, MonkeyMode mode, Action<MonkeyAgent> before = null)
     {
         // the next hole comes soon after the bot holes out
         Environment.SetEnvironmentVariable("GOLF_SERVER_SUDDEN_DEATH_MS", "300");
+        Environment.SetEnvironmentVariable("GOLF_BOT_MODE", mode.ToString());
         Assert.True(run.Until(() => run.InMenu));
-        StageManager.Instance.AllHolesLoaded += success =>
+        if (before != null)
         {
-            GolfPlayer player = GameManager.Instance.GetPlayers().Single();
-            MonkeyAgent bot = player.GetComponent<MonkeyAgent>();
-            bot.Mode = mode;
-            bot.Database = database;
-            bot.SpawnPoint = StageManager.Instance.CurrentHole.GetSpawnPoint(player.StartPositionID);
-            bot.SnapPositionOnShoot = false;
-            if (setup != null)
-            {
-                setup(bot);
-            }
-        };
+            StageManager.Instance.AllHolesLoaded += success => before(GameManager.Instance.GetPlayers().Single().GetComponent<MonkeyAgent>());
+        }
+        BotMode.Database = ScriptableObject.CreateInstance<MonkeyDatabase>();
+        BotMode.Hook();
+        Environment.SetEnvironmentVariable("GOLF_BOT_MODE", null);
         FindMatch(run);
+        return BotMode.Database;
     }
 
     [Fact]
@@ -288,8 +284,7 @@ public class MatchTests
     {
         using (GameRun run = new GameRun())
         {
-            MonkeyDatabase database = ScriptableObject.CreateInstance<MonkeyDatabase>();
-            FindMatchWithBot(run, MonkeyMode.Learning, database);
+            MonkeyDatabase database = FindMatchWithBot(run, MonkeyMode.Learning);
 
             int spawnPoint = GameManager.Instance.GetPlayers().Single().StartPositionID + 1;
             int par = StageManager.Instance.CurrentHole.Par;
@@ -307,18 +302,16 @@ public class MatchTests
     {
         using (GameRun run = new GameRun())
         {
-            MonkeyDatabase database = ScriptableObject.CreateInstance<MonkeyDatabase>();
             List<MonkeyAgent> discarded = new List<MonkeyAgent>();
-            FindMatchWithBot(run, MonkeyMode.Testing, database, bot =>
+            MonkeyDatabase database = FindMatchWithBot(run, MonkeyMode.Testing, bot =>
             {
-                // a record of a hole in one, but from half a metre beside the tee
-                Vector3 tee = bot.SpawnPoint.transform.position + Vector3.right * 0.5f;
-                MonkeyRecord record = new MonkeyRecord { SpawnPointId = int.Parse(bot.SpawnPoint.name) };
+                // learned earlier in the run: a record of a hole in one, but from half a metre beside the tee
+                SpawnPoint spawnPoint = StageManager.Instance.CurrentHole.GetSpawnPoint(bot.GetComponent<GolfPlayer>().StartPositionID);
+                Vector3 tee = spawnPoint.transform.position + Vector3.right * 0.5f;
+                MonkeyRecord record = new MonkeyRecord { SpawnPointId = int.Parse(spawnPoint.name) };
                 record.Path.AddShot(new MonkeyShot { Position = tee, Direction = (StageManager.Instance.CurrentHole.GetHolePos() - tee).normalized, Force = 0.25f });
-                record.Path.Init();
-                database.AddRecord(record);
-                bot.Record = record;
-                bot.DiscardedFromTesting += agent => { discarded.Add(agent); database.RemoveRecord(agent.Record); };
+                BotMode.Database.AddRecord(record);
+                bot.DiscardedFromTesting += agent => { discarded.Add(agent); BotMode.Database.RemoveRecord(agent.Record); };
             });
 
             Assert.True(run.Until(() => discarded.Count == 1, 20f));

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using JalneLio.Store.Implementations;
 using UnityEngine;
@@ -103,6 +104,14 @@ public class ShopTests
             Assert.Equal(500UL, run.Server.FindUser("1001").Coins);
             Assert.Equal(cards + 1, club.Quantity);
             Assert.Equal("500", Part<Text>(UIManager.Instance.Get<UIHeader>(), "TfSoftCurrency").text);
+
+            // after the deal, the match fee that the server pushes reaches the header
+            Environment.SetEnvironmentVariable("GOLF_SERVER_MATCH_WAIT", "0.2");
+            Part<Button>(UIManager.Instance.Get<UIFooter>(), "BtHome").Press();
+            HandlerButton(UIManager.Instance.Get<UIMain>(), "OnPlayClickStandard").Press();
+            HandlerButton(UIManager.Instance.Get<UITiersPage>().GetComponentsInChildren<UITierItem>().First(t => t.BtnsEnabled), "Signal_OnBtTierRelease").Press();
+            Assert.True(run.Until(() => run.Server.FindUser("1001").Coins == 450));
+            Assert.True(run.Until(() => Part<Text>(UIManager.Instance.Get<UIHeader>(), "TfSoftCurrency").text == "450", 2f));
         }
     }
 

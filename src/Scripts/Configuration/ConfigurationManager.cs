@@ -25,6 +25,9 @@ public class ConfigurationManager : Manager<ConfigurationManager>
     public SocialConfigurationHandler SocialConfigHandler { get; private set; }
     public StageDownloadHelperConfigurationHandler StageDownloadHelperConfigs { get; private set; }
 
+    // The text the handlers were made from
+    private string configurationText;
+
     // The game ships its configuration, so the handlers hold the tables before the first session state, which the player's data, clubs and ball powers read on login.
     protected override void Awake()
     {
@@ -32,9 +35,19 @@ public class ConfigurationManager : Manager<ConfigurationManager>
         TextAsset shipped = Resources.Load<TextAsset>("GameConfiguration");
         if (shipped != null)
         {
-            ConfigurationParser.Parse(shipped.text);
+            ConfigurationParser.Parse(configurationText = shipped.text);
         }
         CreateHandlers();
+    }
+
+    // The session's configuration, read as the session state arrives, before the clubs, ball powers, timed boxes and free chest are set up from it; a text the handlers hold already is not read again.
+    public void Load(string latestConfiguration)
+    {
+        if (!string.IsNullOrEmpty(latestConfiguration) && latestConfiguration != configurationText)
+        {
+            ConfigurationParser.Parse(configurationText = latestConfiguration);
+            CreateHandlers();
+        }
     }
 
     public void OnSessionStateReceived(string latestConfiguration)
@@ -44,8 +57,7 @@ public class ConfigurationManager : Manager<ConfigurationManager>
             return;
         }
 
-        ConfigurationParser.Parse(latestConfiguration);
-        CreateHandlers();
+        Load(latestConfiguration);
         // the promotions' tables go to their managers, which the scene holds by the first session state
         new PromoExtraDataHandler();
         new PomConfigurationHandler();

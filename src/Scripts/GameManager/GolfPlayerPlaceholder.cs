@@ -58,11 +58,11 @@ public static class GolfPlayerPlaceholder
         return player;
     }
 
-    /// <summary>The club stats' tables as the prefab's assets held them: five levels each (a club's stat 1 to 5), the power's extra curve flat.</summary>
+    /// <summary>The club stats' tables as the prefab's assets held them: five levels each (a club's stat 1 to 5), the power's extra curve rising.</summary>
     private static void WireClubStats(ClubStatHandler handler)
     {
         ClubStatPowerConfigList power = ScriptableObject.CreateInstance<ClubStatPowerConfigList>();
-        power.GetConfigByIndex(0).AnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 0f));
+        power.GetConfigByIndex(0).AnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
         ClubStatParabolicPowerConfigList parabolicPower = ScriptableObject.CreateInstance<ClubStatParabolicPowerConfigList>();
         parabolicPower.GetConfigByIndex(0).AnimationCurve = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 10f));
         ClubStatGuideLineConfigList guideLine = ScriptableObject.CreateInstance<ClubStatGuideLineConfigList>();

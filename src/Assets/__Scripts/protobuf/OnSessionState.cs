@@ -52,6 +52,7 @@ public class OnSessionState : BaseCallbackHandler
         //store just in case
         LoginManager.Instance.UpdateToken(sessionStateData.authentication_token);
 
+        ConfigurationManager.Instance.Load(sessionStateData.latest_configuration);
         Manager<ClubsManager>.Get().initialize();
         Manager<BallPowerManager>.Get().initialize();
 

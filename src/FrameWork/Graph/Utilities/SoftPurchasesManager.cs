@@ -31,6 +31,7 @@ public class SoftPurchasesManager : Manager<SoftPurchasesManager>
 
         if(lastIsDeal)
         {
+            lastIsDeal = false;
             if( data.result != golf.purchase_product_result.result_enum.SUCCESS)
             {
                 ulong prevTotal = PlayerData.Instance.CurrenciesData.PrevHardCurrency;
