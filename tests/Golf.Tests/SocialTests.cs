@@ -120,6 +120,39 @@ public class SocialTests
     }
 
     [Fact]
+    public void ADeclinedInviteFreesTheSeatAndOnceAcceptedBothStartTheRoomsMatch()
+    {
+        using (GameRun run = FacebookRun.StartAlice("bob"))
+        using (RawPlayer bob = RawPlayer.Join(run, "token-bob"))
+        {
+            bob.Send(new golf.req { type = golf.req.type_enum.ROOM_CREATE_REQUEST, room_create_data = new golf.room_create() });
+            Assert.True(run.Until(() => bob.Received.Any(r => r.type == golf.req.type_enum.ROOM_GENERIC_RESPONSE)));
+            string room = bob.Received.Last().room_response_data.room_pid;
+            golf.req invite = new golf.req { type = golf.req.type_enum.ROOM_SEND_REQUEST_INVITE_USER, room_invite_request_data = new golf.room_invite_request { room_pid = room, friend_id = PlayerData.Instance.Id } };
+            bob.Send(invite);
+            Assert.True(run.Until(() => ShownToasts().Contains("bob challenges you!")));
+            Toast(NotificationType.FriendChallange).BtDecline.Press();
+            Assert.True(run.Until(() => bob.Received.Count(r => r.type == golf.req.type_enum.ROOM_STATUS_CHANGED) == 2));
+            Assert.Empty(bob.Received.Last(r => r.type == golf.req.type_enum.ROOM_STATUS_CHANGED).room_status_changed_data.invited_users);
+
+            bob.Send(invite);
+            Assert.True(run.Until(() => ShownToasts().Contains("bob challenges you!")));
+            Toast(NotificationType.FriendChallange).BtAccept.Press();
+            UIRoomPage page = UIManager.Instance.Get<UIRoomPage>();
+            Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIRoomPage>() && page.TfSeats[1].text == "alice - joined"));
+            bob.Send(new golf.req { type = golf.req.type_enum.ROOM_START_MATCH_REQUEST, room_start_match_request_data = new golf.room_start_match_request { room_pid = room } });
+            Assert.True(run.Until(() => page.BtAccept.gameObject.activeInHierarchy));
+            page.BtAccept.Press();
+            bob.Send(new golf.req { type = golf.req.type_enum.ROOM_START_MATCH_RESPONSE, room_start_match_response_data = new golf.room_start_match_response { accept = true } });
+            Assert.True(run.Until(() => bob.Received.Any(r => r.type == golf.req.type_enum.ROOM_STATUS_CHANGED && r.room_status_changed_data.room_status == golf.room_status_changed.status_enum.STARTED_MATCH_MAKING)));
+            bob.Send(new golf.req { type = golf.req.type_enum.REQUEST_MATCH, request_match_data = new golf.request_match { tier_id = 1, opponent_id = string.Empty } });
+            Assert.True(run.Until(() => bob.Received.Any(r => r.type == golf.req.type_enum.game_starting) && GameManager.Instance.IsStartedPlaying));
+            Assert.Equal(room, bob.Received.Last(r => r.type == golf.req.type_enum.game_starting).game_starting_data.game_metadata.room_pid);
+            Assert.True(GameManager.Instance.IsFriendMatch);
+        }
+    }
+
+    [Fact]
     public void ToastsShowOneAtATimeTheHighestPriorityFirst()
     {
         using (GameRun run = new GameRun())
