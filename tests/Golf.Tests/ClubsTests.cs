@@ -112,4 +112,30 @@ public class ClubsTests
             Assert.False(Manager<BallPowerManager>.Instance.GetBallPower(9000).IsEquipped);
         }
     }
+
+    [Fact]
+    public void AnOwnedItemEquippedFromItsTabReachesTheServerAndALockedOneStaysOff()
+    {
+        using (GameRun run = StartPlayer(1000, "\"500\":1,\"6000\":1,\"1\":1", "500"))
+        {
+            UIManager.Instance.Get<UIFooter>().GetComponentsInChildren<Button>().Single(b => b.name == "BtCustomize").Press();
+            UICustomizationTabsPage page = UIManager.Instance.Get<UICustomizationTabsPage>();
+            Assert.True(run.Until(() => page.isActiveAndEnabled));
+            GameRun.HandlerButton(page, "Signal_EffectsRelease").Press();
+            // the skins' section: the four ball skins of the configuration, each set up as the tab shows it
+            UICustomizationItem[] items = null;
+            Assert.True(run.Until(() => (items = page.GetComponentsInChildren<UICustomizationItem>().Where(i => i.name.StartsWith("item_")).ToArray()).Length == 4 && items.All(i => i.ItemData != null)));
+            UICustomizationItem owned = items.Single(i => i.name == "item_1");
+            UICustomizationItem locked = items.Single(i => i.name == "item_100");
+            Assert.True(locked.LockedObj.activeSelf);
+
+            GameRun.HandlerButton(owned, "Signal_OnRelease").Press();
+            Assert.True(owned.EquippedObj.activeSelf);
+            Assert.True(run.Until(() => run.Server.FindUser("1001").EquippedBallItems.SequenceEqual(new[] { 1 })));
+
+            GameRun.HandlerButton(locked, "Signal_OnRelease").Press();
+            Assert.False(Manager<PlayerCustomizationDataManager>.Get().IsEquipped(1, 100));
+            Assert.True(Manager<PlayerCustomizationDataManager>.Get().IsEquipped(1, 1));
+        }
+    }
 }

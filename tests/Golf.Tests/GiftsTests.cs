@@ -92,6 +92,54 @@ public class GiftsTests
         }
     }
 
+    [Fact]
+    public void AskingAFriendForAGiftReachesTheFriend()
+    {
+        using (GameRun run = FacebookRun.StartAlice("bob"))
+        using (RawPlayer bob = RawPlayer.Join(run, "token-bob"))
+        {
+            GameRun.HandlerButton(UIManager.Instance.Get<UIMain>(), "OnBtGiftingRelease").Press();
+            GameRun.HandlerButton(UIManager.Instance.Get<UISocialPage>(), "Signal_OnSendGiftsRelease").Press();
+            GameRun.HandlerButton(UIManager.Instance.Get<UIGiftPopup>(), "BtRequest").Press();
+
+            Assert.True(run.Until(() => bob.Received.Any(r => r.type == golf.req.type_enum.gift_action_request
+                && r.gift_action_request_data.type == golf.gift_action_type.send_gift_request && r.gift_action_request_data.other_party.user_id == PlayerData.Instance.Id)));
+            Assert.Single(run.Server.FindUser("2001").Gifts, g => g.IsRequest && g.FromUserId == PlayerData.Instance.Id);
+            Assert.True(run.Until(() => !GolfGifts.Instance.CanSendGiftRequestToUser("2001")));
+        }
+    }
+
+    [Fact]
+    public void AcceptAllTakesAGiftReturnsItAndAnswersARequest()
+    {
+        using (GameRun run = FacebookRun.StartAlice("bob", "carol"))
+        using (RawPlayer bob = RawPlayer.Join(run, "token-bob"))
+        using (RawPlayer carol = RawPlayer.Join(run, "token-carol"))
+        {
+            bob.Send(new golf.req
+            {
+                type = golf.req.type_enum.gift_action_request,
+                gift_action_request_data = new golf.gift_action { type = golf.gift_action_type.send_gift, object_id = "r1_alice", fb_request_id = "r1", other_party = new golf.gifting_exchange_party { user_id = "alice" } }
+            });
+            carol.Send(new golf.req
+            {
+                type = golf.req.type_enum.gift_action_request,
+                gift_action_request_data = new golf.gift_action { type = golf.gift_action_type.send_gift_request, object_id = "r2_alice", other_party = new golf.gifting_exchange_party { user_id = "alice" } }
+            });
+            GameRun.HandlerButton(UIManager.Instance.Get<UIMain>(), "OnBtGiftingRelease").Press();
+            UISocialPage inbox = UIManager.Instance.Get<UISocialPage>();
+            Assert.True(run.Until(() => inbox.ListRoot.transform.Find("Gift_2001") != null && inbox.ListRoot.transform.Find("Request_2002") != null));
+
+            GameRun.HandlerButton(inbox, "BtAcceptAll").Press();
+            Assert.True(run.Until(() => PlayerData.Instance.CurrenciesData.SoftCurrency == 1100UL && inbox.ListRoot.transform.childCount == 0));
+            Assert.Equal(1100UL, run.Server.FindUser(PlayerData.Instance.Id).Coins);
+            Assert.Empty(run.Server.FindUser(PlayerData.Instance.Id).Gifts);
+            // the server hands bob his gift returned and carol the one she asked for
+            System.Func<RawPlayer, bool> giftedOnce = p => p.Received.Count(r => r.type == golf.req.type_enum.gift_action_request && r.gift_action_request_data.type == golf.gift_action_type.send_gift) == 1;
+            Assert.True(run.Until(() => giftedOnce(bob) && giftedOnce(carol)));
+        }
+    }
+
     sealed class FlowEnd : GolfGifts.FlowEventsListener
     {
         readonly System.Action ended;
