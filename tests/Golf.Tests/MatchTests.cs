@@ -57,8 +57,8 @@ public class MatchTests
         }
     }
 
-    // From the main menu: classic, the first tier's play button (the matchmaking page asks for the match), until the countdown is over
-    static void FindMatch(GameRun run, Opponent opponent = null)
+    // From the main menu: classic, the first tier's play button (the matchmaking page asks for the match)
+    static void Queue(GameRun run)
     {
         Environment.SetEnvironmentVariable("GOLF_SERVER_MATCH_WAIT", "0.2");
         Environment.SetEnvironmentVariable("GOLF_SERVER_NEXT_HOLE_DELAY", "0.1");
@@ -67,6 +67,12 @@ public class MatchTests
         UITierItem tier = UIManager.Instance.Get<UITiersPage>().GetComponentsInChildren<UITierItem>().First(t => t.BtnsEnabled);
         HandlerButton(tier, "Signal_OnBtTierRelease").Press();
         Assert.True(UIManager.Instance.IsActiveInScene<UIMatchmaking>());
+    }
+
+    // Queued, until the countdown is over
+    static void FindMatch(GameRun run, Opponent opponent = null)
+    {
+        Queue(run);
         if (opponent != null)
         {
             opponent.Play(run);
@@ -258,6 +264,55 @@ public class MatchTests
             Assert.Equal(me.ID, opponent.Last(golf.req.type_enum.QUIT_GAME).quit_game_data.match_id);
             Assert.Equal(GameState.GameStateTypes.Menu, GameManager.Instance.CurrentGameState);
             opponent.Close();
+        }
+    }
+
+    [Fact]
+    public void CancellingTheMatchmakingLeavesTheQueueAndNoMatchStartsOnceTheWaitHasPassed()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Queue(run);
+            ulong coins = run.Server.FindUser(PlayerData.Instance.Id).Coins;
+
+            HandlerButton(UIManager.Instance.Get<UIMatchmaking>(), "Signal_OnCancelRelease").Press();
+            Assert.True(UIManager.Instance.IsActiveInScene<UIMain>());
+            // the server's match wait (0.2 s) passes: no match is held for the player, no fee is taken
+            Assert.False(run.Until(() => !run.InMenu || run.Server.FindUser(PlayerData.Instance.Id).Coins != coins, 1f));
+            Assert.True(UIManager.Instance.IsActiveInScene<UIMain>());
+        }
+    }
+
+    [Fact]
+    public void WhenTheSuddenDeathTimeIsUpThePlayerCannotShootAndGoesOnToTheNextHoleWithThePenalty()
+    {
+        // the opponent holes out first: the player has two seconds (the timer ends at one), the server's next hole comes after three
+        Environment.SetEnvironmentVariable("GOLF_SERVER_SUDDEN_DEATH_MS", "2000");
+        try
+        {
+            using (GameRun run = new GameRun())
+            {
+                Opponent opponent = new Opponent(run);
+                FindMatch(run, opponent);
+                GolfPlayer me = GameManager.Instance.ThePlayer;
+                int par = StageManager.Instance.CurrentHole.Par;
+
+                opponent.Send(new golf.req { type = golf.req.type_enum.hole_completed, hole_completed_data = new golf.hole_completed { match_id = opponent.Id, hole_id = (uint)StageManager.Instance.CurrentHole.Id } });
+                Assert.True(run.Until(() => UIManager.Instance.Get<UIIngame>().SuddenDeathGo.activeInHierarchy));
+                Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIFlyerSuddenDeath>()));
+                Assert.False(me.CanShoot());
+                Aim(Cup, 150f);
+                Assert.False(run.Until(() => me.ShotsCount > 0, 0.3f));
+
+                Assert.True(run.Until(() => me.HoleCounter == 1 && me.CanShoot() && Vector3.Distance(Manager<CameraManager>.Instance.CameraContainer.position, me.BallRigidbody.position) < 0.1f));
+                Assert.Equal(par + 3, me.TotalScore);
+                Drag(run, Cup, 150f);
+                opponent.Close();
+            }
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GOLF_SERVER_SUDDEN_DEATH_MS", null);
         }
     }
 
