@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using JalneLio.Store.Implementations;
 using UnityEngine;
@@ -6,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static GameRun;
 
-// The platform services as the game's start joins them: analytics, GDPR, local notifications, the player-of-the-match prize.
+// The platform services as the game's start joins them: analytics, GDPR, local notifications, the player-of-the-match prize, Google Play, Adjust, rate-it, A/B tests.
 public class ServicesTests
 {
     static bool Posted(string eventName, string user, string value)
@@ -104,6 +105,69 @@ public class ServicesTests
 
             Assert.True(run.Until(() => !GolfPom.Instance.ExistsActivePromo));
             Assert.True(Posted("prize_redeemed", PlayerData.Instance.Id, "promo_id=pom}"));
+        }
+    }
+
+    [Fact]
+    public void GooglePlaySignsInAndUnlocksTheServersAchievementsAndTheSessionsABGroupIsRead()
+    {
+        ConcurrentQueue<string> log = new ConcurrentQueue<string>();
+        Action<LogType, string> keep = (type, text) => log.Enqueue(text);
+        Debug.Logged += keep;
+        Environment.SetEnvironmentVariable("GOLF_GOOGLE_PLAY_USER", "player-1001");
+        try
+        {
+            // the server holds level 1 (the first of achievement 1) done; user 1001 is in the second group of luckyShotButtonHasBadge
+            using (GameRun run = GameRun.ReturningPlayer("token-1001", "{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":1000,\"Level\":1,\"Achievements\":[1]}"))
+            {
+                Assert.True(run.Until(() => run.InMenu && UIManager.Instance.IsActiveInScene<UIMain>()));
+                Assert.True(LorreLio.GolfSocialPlatformManager.Instance.IsLoggedIn);
+                Assert.Contains("[GooglePlay] achievement CgkIgolf_holes_1 unlocked", log);
+
+                Assert.Equal("nobadge", GolfABTests.Instance.GetGroupForAbTest("luckyShotButtonHasBadge"));
+                Assert.False(Part<Transform>(UIManager.Instance.Get<UIMain>().LuckyShotButton, "badge").gameObject.activeSelf);
+            }
+        }
+        finally
+        {
+            Debug.Logged -= keep;
+            Environment.SetEnvironmentVariable("GOLF_GOOGLE_PLAY_USER", null);
+        }
+    }
+
+    [Fact]
+    public void TheTutorialsAdjustEventIsSentOnceAndTheRateItAnswerIsKeptAcrossSessions()
+    {
+        ConcurrentQueue<string> log = new ConcurrentQueue<string>();
+        Action<LogType, string> keep = (type, text) => log.Enqueue(text);
+        Debug.Logged += keep;
+        try
+        {
+            // at the tutorial's last step (the timed box; none in the slots, the starter items held already), with the matches played that rate-it asks for
+            using (GameRun run = GameRun.ReturningPlayer("token-1001", "{\"Id\":\"1001\",\"DisplayName\":\"Guest 1001\",\"Token\":\"token-1001\",\"Realm\":\"FREETOPLAY\",\"Coins\":1000,\"Level\":1,\"Products\":{\"500\":1,\"6000\":1},\"EquippedClubs\":[500],\"GamesPlayed\":3,\"TutorialIndex\":1,\"TutorialCompleted\":[0]}"))
+            {
+                Assert.True(run.Until(() => run.InMenu && UIManager.Instance.IsActiveInScene<UIPrivacyPolicyPopup>()));
+                HandlerButton(UIManager.Instance.Get<UIPrivacyPolicyPopup>(), "OnBtAcceptRelease").Press();
+                Assert.True(run.Until(() => UIManager.Instance.IsActiveInScene<UIUserRatePopup>()));
+                HandlerButton(UIManager.Instance.Get<UIUserRatePopup>(), "OnBtNoRelease").Press();
+                Assert.True(run.Until(() => run.Server.FindUser("1001").TutorialIndex == 2));
+                Assert.Single(log, "[Adjust] event tutorial_completed");
+
+                // the server has the player at the last step again: only the kept key holds the event back
+                run.Server.FindUser("1001").TutorialIndex = 1;
+                string prefs = Environment.GetEnvironmentVariable("UNITY_PLAYERPREFS");
+                run.StopGame();
+                using (GameRun again = new GameRun(run, prefs))
+                {
+                    Assert.True(again.Until(() => again.InMenu && run.Server.FindUser("1001").TutorialIndex == 2));
+                    Assert.False(again.Until(() => UIManager.Instance.IsActiveInScene<UIUserRatePopup>(), 1f));
+                    Assert.Single(log, "[Adjust] event tutorial_completed");
+                }
+            }
+        }
+        finally
+        {
+            Debug.Logged -= keep;
         }
     }
 }

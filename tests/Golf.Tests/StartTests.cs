@@ -1,3 +1,4 @@
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -48,6 +49,25 @@ public class StartTests
             run.Server.Start(run.Port);
             Assert.True(run.Until(() => run.InMenu));
             Assert.False(UIManager.Instance.IsActiveInScene<UINetworkPopup>());
+        }
+    }
+
+    [Fact]
+    public void BackKeyInTheMainMenuAsksToQuitButThePrivacyPopupIgnoresIt()
+    {
+        using (GameRun run = new GameRun())
+        {
+            Assert.True(run.Until(() => run.InMenu && UIManager.Instance.IsActiveInScene<UIPrivacyPolicyPopup>()));
+            Input.PressKey(KeyCode.Escape);
+            Engine.Frame();
+            Assert.True(UIManager.Instance.IsActiveInScene<UIPrivacyPolicyPopup>());
+            Assert.DoesNotContain(GolfBackButton.Instance.GetComponentsInChildren<Text>(), t => t.text == "Do you want to quit?");
+
+            GameRun.HandlerButton(UIManager.Instance.Get<UIPrivacyPolicyPopup>(), "OnBtAcceptRelease").Press();
+            Assert.True(run.Until(() => !UIManager.Instance.IsActiveInScene<UIPrivacyPolicyPopup>() && UIManager.Instance.IsActiveInScene<UIMain>()));
+            Input.PressKey(KeyCode.Escape);
+            Engine.Frame();
+            Assert.Contains(GolfBackButton.Instance.GetComponentsInChildren<Text>(), t => t.text == "Do you want to quit?");
         }
     }
 }
