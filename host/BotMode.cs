@@ -16,8 +16,13 @@ public static class BotMode
     /// <summary>Called every frame: hooks the stage manager once it is there.</summary>
     public static void Hook()
     {
+        if (StageManager.Instance == null || StageManager.Instance == hooked)
+        {
+            return;
+        }
+        hooked = StageManager.Instance;
         string setting = Environment.GetEnvironmentVariable("GOLF_BOT_MODE");
-        if (string.IsNullOrEmpty(setting) || StageManager.Instance == null || StageManager.Instance == hooked)
+        if (string.IsNullOrEmpty(setting))
         {
             return;
         }
@@ -27,7 +32,6 @@ public static class BotMode
             Database = ScriptableObject.CreateInstance<MonkeyDatabase>();
         }
         MonkeyDatabase database = Database;
-        hooked = StageManager.Instance;
         hooked.AllHolesLoaded += success =>
         {
             foreach (GolfPlayer player in GameManager.Instance.GetPlayers())
