@@ -139,6 +139,23 @@ public class MatchTests
     }
 
     [Fact]
+    public void AFullPowerShotOffTheCourseLandsOutOfCourseAndTheBallComesBackToWhereItWasShotFrom()
+    {
+        using (GameRun run = new GameRun())
+        {
+            FindMatch(run);
+            GolfPlayer me = GameManager.Instance.ThePlayer;
+            Vector3 tee = me.BallRigidbody.position;
+
+            Drag(run, tee + Vector3.Cross(Vector3.up, Cup - tee), 300f);
+
+            Assert.True(run.Until(() => me.IsRespawning));
+            Assert.True(run.Until(() => !me.IsRespawning && me.CanShoot()));
+            Assert.True(Vector3.Distance(me.BallRigidbody.position, tee) < 0.1f);
+        }
+    }
+
+    [Fact]
     public void OpponentsShotIsReplayedAndHolingOutFirstPutsThePlayerAhead()
     {
         using (GameRun run = new GameRun())

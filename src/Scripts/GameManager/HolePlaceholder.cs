@@ -33,9 +33,10 @@ public static class HolePlaceholder
         ground.tag = "Grass";
         ground.AddComponent<BoxCollider>().size = new Vector3(10f, 1f, CupDistance + 10f);
 
+        // wide enough to catch a full-power shot of the strongest club: (1 + 1.4) x 34.2 m/s flies some 79 m past the ground's edge in its 4.5 m fall
         GameObject outOfCourse = Part(root, "OutOfCourse", new Vector3(0f, -5f, CupDistance * 0.5f));
         outOfCourse.layer = LayerMask.NameToLayer("Environment");
-        outOfCourse.AddComponent<BoxCollider>().size = new Vector3(60f, 1f, 60f);
+        outOfCourse.AddComponent<BoxCollider>().size = new Vector3(180f, 1f, 180f);
 
         GameObject trigger = Part(root, "HoleTrigger", cup);
         BoxCollider cupCollider = trigger.AddComponent<BoxCollider>();
