@@ -13,24 +13,15 @@ public static class UICustomizationItemPlaceholder
         root.SetActive(false);
         root.transform.SetParent(parent, false);
         UICustomizationItem item = root.AddComponent<UICustomizationItem>();
-        Under(item.EquippedObj, "tfEquipped", item.tfEquippedBg);
-        Under(item.IsNewGO, "tfNew", item.tfNewBg);
-        Under(item.LockedObj, "lockedTf", item.findMoreInChestTf.gameObject);
-        Under(item.DuplicateObj, null, item.TfDuplicate.gameObject);
+        UIPrefabsPlaceholder.Under(item, "EquippedObj", "tfEquipped", "tfEquippedBg");
+        UIPrefabsPlaceholder.Under(item, "IsNewGO", "tfNew", "tfNewBg");
+        UIPrefabsPlaceholder.Under(item, "LockedObj", "lockedTf", "findMoreInChestTf");
+        UIPrefabsPlaceholder.Under(item, "DuplicateObj", "TfDuplicate");
         foreach (GameObject mark in new[] { item.EquippedObj, item.IsNewGO, item.LockedObj, item.DuplicateObj })
         {
             mark.SetActive(false);
         }
         root.SetActive(true);
         return item;
-    }
-
-    private static void Under(GameObject holder, string label, GameObject other)
-    {
-        if (label != null)
-        {
-            ((Component)UIPrefabsPlaceholder.Read(holder.transform.parent.GetComponent<UICustomizationItem>(), label)).transform.SetParent(holder.transform, false);
-        }
-        other.transform.SetParent(holder.transform, false);
     }
 }

@@ -18,17 +18,8 @@ public static class UITiersPagePlaceholder
         UITierItem item = scroller.tierItemPrefab.AddComponent<UITierItem>();
 
         // the lock's and the download's texts show with them
-        Under(item, "lockedRoot", "tfLocked");
-        Under(item, "downloadingRoot", "downloadingProgress", "downloadingProgressStroke", "tfDownloadingProgress", "tfLoading");
-        Under(item, "downloadingErrorRoot", "tfDownloadingErrorBtnLabel");
-    }
-
-    private static void Under(UITierItem item, string holder, params string[] parts)
-    {
-        Transform parent = ((GameObject)UIPrefabsPlaceholder.Read(item, holder)).transform;
-        foreach (string part in parts)
-        {
-            ((Component)UIPrefabsPlaceholder.Read(item, part)).transform.SetParent(parent, false);
-        }
+        UIPrefabsPlaceholder.Under(item, "lockedRoot", "tfLocked");
+        UIPrefabsPlaceholder.Under(item, "downloadingRoot", "downloadingProgress", "downloadingProgressStroke", "tfDownloadingProgress", "tfLoading");
+        UIPrefabsPlaceholder.Under(item, "downloadingErrorRoot", "tfDownloadingErrorBtnLabel");
     }
 }

@@ -90,6 +90,17 @@ public static class UIPrefabsPlaceholder
         return part.GetComponent<T>() ?? part.AddComponent<T>();
     }
 
+    /// <summary>Puts the owner's wired parts (objects or components) under the object wired as the holder, so they show with it.</summary>
+    public static void Under(object owner, string holder, params string[] parts)
+    {
+        Transform parent = ((GameObject)Read(owner, holder)).transform;
+        foreach (string part in parts)
+        {
+            object wired = Read(owner, part);
+            (wired is GameObject ? ((GameObject)wired).transform : ((Component)wired).transform).SetParent(parent, false);
+        }
+    }
+
     /// <summary>An inactive holder for prefabs, out of the screen.</summary>
     public static Transform PrefabsHolder(Transform owner)
     {

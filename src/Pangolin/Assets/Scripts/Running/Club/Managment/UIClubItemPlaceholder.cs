@@ -35,9 +35,9 @@ public static class UIClubItemPlaceholder
         UIPrefabsPlaceholder.Wire(item, "UpgradeButton", t.Find("Signal_OnClubUpgradeRelease").gameObject.AddComponent<CanvasGroup>());
 
         // the labels of a state show with it
-        Under(item, "EquippedObj", "TfEquippedLabel", "TfEquippedBg");
-        Under(item, "IsNewGO", "TfNewLabel", "TfNewBg");
-        Under(item, "LockedObj", "TfLockedLabel", "TfUnlockLabel");
+        UIPrefabsPlaceholder.Under(item, "EquippedObj", "TfEquippedLabel", "TfEquippedBg");
+        UIPrefabsPlaceholder.Under(item, "IsNewGO", "TfNewLabel", "TfNewBg");
+        UIPrefabsPlaceholder.Under(item, "LockedObj", "TfLockedLabel", "TfUnlockLabel");
 
         Transform stats = UIPrefabsPlaceholder.Part(t, "Stats").transform;
         for (int i = 1; i <= 3; i++)
@@ -79,16 +79,6 @@ public static class UIClubItemPlaceholder
         UIPrefabsPlaceholder.Wire(stat, "stats_upgrade", upgrade);
         UIPrefabsPlaceholder.Wire(stat, "stats_label", label);
         return stat;
-    }
-
-    private static void Under(UIClubItem item, string holder, params string[] parts)
-    {
-        Transform parent = ((GameObject)UIPrefabsPlaceholder.Read(item, holder)).transform;
-        foreach (string part in parts)
-        {
-            object wired = UIPrefabsPlaceholder.Read(item, part);
-            (wired is GameObject ? ((GameObject)wired).transform : ((Component)wired).transform).SetParent(parent, false);
-        }
     }
 
     private static void Outline(Text text)
