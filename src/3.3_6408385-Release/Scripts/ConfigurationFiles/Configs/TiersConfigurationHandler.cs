@@ -57,7 +57,7 @@ public class TiersConfigurationHandler : ConfigHandler
         tierConfig.AmbienceSoundName = tierRow.GetString("ambienceSoundName");
         
         string ambienceVolume = tierRow.GetString("ambienceSoundVolume");
-        tierConfig.AmbienceSoundVolume = (ambienceVolume.Equals("none") || ambienceVolume.Equals(string.Empty)) ? 0.3f : float.Parse(ambienceVolume);
+        tierConfig.AmbienceSoundVolume = (ambienceVolume.Equals("none") || ambienceVolume.Equals(string.Empty)) ? 0.3f : float.Parse(ambienceVolume, System.Globalization.CultureInfo.InvariantCulture);
         
         tierConfig.PlayerLightEnabled = tierRow.GetString("playerLightEnabled").ToLower() == "yes";
         tierConfig.LevelLock = tierRow.GetInt("levelLock", 0);
