@@ -12,6 +12,7 @@ public partial class InputProvider : MonoBehaviour
 		if (Instance != null)
 		{
 			Destroy(gameObject);
+			return;
 		}
 
 		Instance = this;
