@@ -110,7 +110,7 @@ public static class StringExtensions
         string[] numbers = str.Split(separator);
         for(int i = 0; i < numbers.Length; i++)
         {
-            if (float.TryParse(numbers[i].Trim(), out num))
+            if (float.TryParse(numbers[i].Trim(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out num))
             {
                 resultList.Add(num);
             }
