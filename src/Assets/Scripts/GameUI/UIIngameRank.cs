@@ -53,7 +53,7 @@ public class UIIngameRank : MonoBehaviour {
 
         foreach (var item in RankItems.Values)
         {
-            Destroy(item);
+            Destroy(item.gameObject);
         }
         RankItems.Clear();
         players.Clear();
