@@ -25,8 +25,11 @@ public class VFXHandler : MonoBehaviour
         Pool<VFXSandTrail>.Register(() => Instantiate(vfxSandTrailPrefab), 0);
     }
 
-    private void Destroy()
+    private void OnDestroy()
     {
+        if (instance != this)
+            return;
+
         // Destroy Pools
         Pool<VFXSandImpact>.DeRegister(x => Destroy(x.gameObject));
         Pool<VFXSandTrail>.DeRegister(x => Destroy(x.gameObject));
