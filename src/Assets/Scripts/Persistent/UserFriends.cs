@@ -95,7 +95,7 @@ public class UserFriends
 			{
 				FriendData friend = allFriends[j];
 				
-				if (friend.CoreDetails.Id.Equals(userId) && friend.StatusDetails.IsOnline == false)
+				if (friend.CoreDetails.Id.Equals(userId))
 				{
 					if (onlineSubset.Contains(friend))
 						onlineSubset.Remove(friend);
