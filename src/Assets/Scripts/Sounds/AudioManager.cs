@@ -39,6 +39,7 @@ public class AudioManager : MonoBehaviour
 
 	bool m_bSourcesPaused;
 	bool m_bMusicDelayed;
+	bool m_bMusicWasPlaying;
 
 	public virtual void Initialize () {
 		if (AUDIO_SOURCES <= 0) {
@@ -110,7 +111,9 @@ public class AudioManager : MonoBehaviour
 	public void ReplaceSceneClips (AudioClip[] aNewClips) {
 		for (int i = 0; i < SceneAudioClips.Count; ++i) {
 			AudioClip pClip = SceneAudioClips [i];
-			m_kSoundsHash.Remove (pClip.name);
+			if (pClip != null) {
+				m_kSoundsHash.Remove (pClip.name);
+			}
 		}
 		SceneAudioClips.Clear ();
 
@@ -188,6 +191,7 @@ public class AudioManager : MonoBehaviour
 		PlayMusicInternal(strMusicName, fDelay, 0f, fOffset);
 
 		if (m_pMusic != null) {
+			m_bFadeMusic = false;
 			m_bFadeInMusic = true;
 			m_fFadeEndTime = fDuration;
 			m_fFadeInStartTime = Time.time;
@@ -487,6 +491,12 @@ public class AudioManager : MonoBehaviour
 		PlayerPrefs.SetInt("SoundsEnabled", 0);
 		PlayerPrefs.Save();
 
+		for (int i = 0; i < AUDIO_SOURCES; ++i) {
+			if (m_aSources[i] != null) {
+				m_aSources[i].mute = true;
+			}
+		}
+
 		Disable3DSounds();
 	}
 
@@ -494,6 +504,14 @@ public class AudioManager : MonoBehaviour
 		SoundsEnabled = true;
 		PlayerPrefs.SetInt ("SoundsEnabled", 1);
 		PlayerPrefs.Save();
+
+		if (!m_bSourcesPaused) {
+			for (int i = 0; i < AUDIO_SOURCES; ++i) {
+				if (m_aSources[i] != null) {
+					m_aSources[i].mute = false;
+				}
+			}
+		}
 
 		Enable3DSounds();
 	}
@@ -538,6 +556,7 @@ public class AudioManager : MonoBehaviour
 		// Mute music
 		m_pMusic.mute = true;
 		m_fLastMusicOffset = m_pMusic.time;
+		m_bMusicWasPlaying = m_pMusic.isPlaying;
 
 		AudioListener.volume = 0f;
 	}
@@ -580,8 +599,10 @@ public class AudioManager : MonoBehaviour
 		// Unmute music
 		if (MusicsEnabled) {
 			m_pMusic.mute = false;
-			m_pMusic.time = m_fLastMusicOffset;
-			m_pMusic.Play ();
+			if (m_bMusicWasPlaying) {
+				m_pMusic.time = m_fLastMusicOffset;
+				m_pMusic.Play ();
+			}
 		}
 
 		// Restore volume
