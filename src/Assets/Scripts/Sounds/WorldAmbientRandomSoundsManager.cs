@@ -79,7 +79,7 @@ public class WorldAmbientRandomSoundsManager : MonoBehaviour
                         {
                             play = toSed[Random.Range(0, toSed.Count)];
                         }
-                        while (play.name == prevAudioClip.name);
+                        while (play.name == prevAudioClip.name && toSed.Exists(c => c.name != prevAudioClip.name));
                     }
                     else
                     {
