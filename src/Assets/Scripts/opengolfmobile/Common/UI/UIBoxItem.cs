@@ -71,7 +71,7 @@ public class UIBoxItem : MonoBehaviour
 		if (timedBox == null)
 			return;
 		localTimedBox = timedBox;
-		LockedState.SetActive(currentState == TimedBox.TimedBoxState.collected);
+		LockedState.SetActive(localTimedBox.state == TimedBox.TimedBoxState.collected);
 		string locKey = localTimedBox.state == TimedBox.TimedBoxState.collected ? "menu_locked" : "timed_bag_open";
 		tfFooter.text = LocalizationManager.Instance.GetLocaleString(locKey).ToUpper();
 		tfPayToOpenButtonCostValue.text = localTimedBox.timedBoxConfig.MaxPriceToOpen().ToString();
