@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -120,6 +121,9 @@ public class MatchTests
             FindMatch(run, opponent);
             GolfPlayer me = GameManager.Instance.ThePlayer;
             Vector3 tee = me.BallRigidbody.position;
+            // a device that writes numbers with a decimal comma; the match messages keep the dot
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
 
             Drag(run, Cup, 90f);
 
@@ -134,6 +138,13 @@ public class MatchTests
             Assert.True(me.BallRigidbody.isKinematic);
             Assert.InRange(Vector3.Distance(me.BallRigidbody.position, tee), 0.3f, 4f);
             Assert.Equal(me.ID, opponent.Last(golf.req.type_enum.STOP_MOVING).stop_moving_data.match_id);
+            Vector3 stop = me.BallRigidbody.position;
+            Assert.Equal(string.Join("_", new[] { stop.x, stop.y, stop.z }.Select(v => v.ToString("F2", CultureInfo.InvariantCulture))), opponent.Last(golf.req.type_enum.STOP_MOVING).stop_moving_data.position);
+
+            GolfPlayer other = GameManager.Instance.GetPlayerById(opponent.Id);
+            opponent.Send(new golf.req { type = golf.req.type_enum.STOP_MOVING, stop_moving_data = new golf.stop_moving { match_id = opponent.Id, position = "1.50_0.00_2.25" } });
+            Assert.True(run.Until(() => other.BallRigidbody.position == new Vector3(1.5f, 0f, 2.25f)));
+            CultureInfo.CurrentCulture = culture;
             opponent.Close();
         }
     }

@@ -454,9 +454,9 @@ public class GolfPlayer : MonoBehaviour {
 
         if (IsPlayerOrBot() && ballRigidbody.useGravity && !isMagnetized) {
             string value = string.Empty;
-            value += ballRigidbody.transform.position.x.ToString("F2") + "_";
-            value += ballRigidbody.transform.position.y.ToString("F2") + "_";
-            value += ballRigidbody.transform.position.z.ToString("F2");
+            value += ballRigidbody.transform.position.x.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + "_";
+            value += ballRigidbody.transform.position.y.ToString("F2", System.Globalization.CultureInfo.InvariantCulture) + "_";
+            value += ballRigidbody.transform.position.z.ToString("F2", System.Globalization.CultureInfo.InvariantCulture);
             OnStopMoving.Send(ID.ToString() + string.Empty, value);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using PB = global::golf;
 
@@ -30,9 +31,9 @@ public class OnStopMoving : BaseCallbackHandler
     private void Receive(object sender, NetworkEventHandler.OnMessageReceivedEventArgs e)
     {
         PB.stop_moving stopMovingData = e.response.stop_moving_data;
-        float x = float.Parse(stopMovingData.position.Split('_')[0]);
-        float y = float.Parse(stopMovingData.position.Split('_')[1]);
-        float z = float.Parse(stopMovingData.position.Split('_')[2]);
+        float x = float.Parse(stopMovingData.position.Split('_')[0], CultureInfo.InvariantCulture);
+        float y = float.Parse(stopMovingData.position.Split('_')[1], CultureInfo.InvariantCulture);
+        float z = float.Parse(stopMovingData.position.Split('_')[2], CultureInfo.InvariantCulture);
 
         Vector3 position = new Vector3(x, y, z);
         uint playerId = stopMovingData.match_id;
