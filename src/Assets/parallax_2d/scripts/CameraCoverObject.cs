@@ -15,7 +15,6 @@ public class CameraCoverObject : MonoBehaviour
     public float MinAlpha = 0;
     public float MaxAlpha = 1;
     public float FadeSpeed = 1;
-    Color originalFadeColor;
     Coroutine[] fadeTransparencyCoroutine;
 
     bool hasCoverredSet = false;
@@ -94,7 +93,7 @@ public class CameraCoverObject : MonoBehaviour
 
     IEnumerator LerpTransparencyZero(MeshRenderer Rend)
     {
-        originalFadeColor = Rend.material.GetColor(LerpFieldName);
+        Color originalFadeColor = Rend.material.GetColor(LerpFieldName);
         float alpha = originalFadeColor.a;
         while (alpha > MinAlpha)
         {
@@ -107,7 +106,8 @@ public class CameraCoverObject : MonoBehaviour
 
     IEnumerator LerpTransparencyOne(MeshRenderer Rend, int index = 0)
     {
-        float alpha = Rend.material.GetColor(LerpFieldName).a;
+        Color originalFadeColor = Rend.material.GetColor(LerpFieldName);
+        float alpha = originalFadeColor.a;
         while (alpha < MaxAlpha)
         {
             Rend.material.SetColor(LerpFieldName, new Color(originalFadeColor.r, originalFadeColor.g, originalFadeColor.b, alpha));
