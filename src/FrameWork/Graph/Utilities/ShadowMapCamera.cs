@@ -64,7 +64,7 @@ public class ShadowMapCamera : MonoBehaviour {
 		var sun = dirLight.transform;
 		if(UseLigtPosition) {
 			transform.rotation = sun.rotation;
-			transform.position = receiverPosition.position + transform.forward*extraSpace;
+			transform.position = receiverPosition.position - transform.forward*extraSpace;
 		}
 		else {
 			transform.localEulerAngles = ProjecotrfixedRotation;
