@@ -338,11 +338,11 @@ public class UIClubItem : MonoBehaviour
                 if (TfUnlockLabel != null)
                     TfUnlockLabel.text = LocalizationManager.Instance.GetLocaleString("equipment_locked");
 
-                if (ClubObj.Terrain == TerrainType.Grass)
+                if (TfUnlockLabel != null && ClubObj.Terrain == TerrainType.Grass)
                     TfUnlockLabel.color = LockedGrassColor;
-                else if (ClubObj.Terrain == TerrainType.Sand)
+                else if (TfUnlockLabel != null && ClubObj.Terrain == TerrainType.Sand)
                     TfUnlockLabel.color = LockedSandColor;
-                else if (ClubObj.Terrain == TerrainType.Ice)
+                else if (TfUnlockLabel != null && ClubObj.Terrain == TerrainType.Ice)
                     TfUnlockLabel.color = LockedIceColor;
             
 
