@@ -566,6 +566,8 @@ public class UIUserProfilePopup : UIPopup
 
         ImgUserAvatar.sprite = PlayerData.Instance.DefaultAvatarSprite;
         ImgUserAvatar.gameObject.SetActive(true);
+        IsAvatarSet = true;
+        loadingIconAvatar.SetActive(false);
     }
 
     protected override void Awake()
