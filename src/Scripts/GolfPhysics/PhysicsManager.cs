@@ -18,7 +18,10 @@ public class PhysicsManager : MonoBehaviour
 	{
 		//Destroy if an older instance of PhysicsManager already exist
     	if (Instance != null)
+		{
 		    Destroy(gameObject);
+		    return;
+		}
 
         Instance = this;
 	}
