@@ -35,6 +35,7 @@ public  class UIUserDataHeader : MonoBehaviour
     public CanvasGroup                closeButtonCanvasGroup;
     public CanvasGroup                bgClickableCanvasGroup;
     private string                    avatarUrl                = ""; 
+    private CoreUserDetails           shownCoreDetails;
     private string                    sizeInfo                 = "32";
     private Vector3                   zoomedImageStartPosition;
     private bool                      animatingZoomed          = false;
@@ -84,6 +85,7 @@ public  class UIUserDataHeader : MonoBehaviour
     {
         ResetData();
         string loadCategory = SpriteCacheManager.TEMPORARY_CATEGORY;
+        shownCoreDetails = coreDetails;
         avatarUrl = UserAvatar.GetAvatarUrl(coreDetails.Id,UserAvatar.SizeTier.Small);
         if (coreDetails.DisplayName.StartsWith("Guest_"))
         {
@@ -105,12 +107,12 @@ public  class UIUserDataHeader : MonoBehaviour
         FlagRoot.SetActive(true);
         UserFlag.sprite = DatabaseHandler.GetDatabaseOfType<SpriteDatabase>().Get<Sprite>(activityDetails.CountryCode);
         TfLevel.text = activityDetails.Level.ToString();
-        int xpNeededForNextLevel = ConfigurationManager.Instance.XpProgressionConfigs.progressDictionary[PlayerData.Instance.ActivityDetails.Level].XpNeededForNextLevel;
+        int xpNeededForNextLevel = ConfigurationManager.Instance.XpProgressionConfigs.progressDictionary[activityDetails.Level].XpNeededForNextLevel;
         TfXpLabel.text = LocalizationManager.Instance.GetLocaleString("tier_xp") + ":";
         TfUserId.text = "<size="+sizeInfo+">" + LocalizationManager.Instance.GetLocaleString("profile_id") + ": " + coreDetails.DisplayNameRaw + "</size>";
         TfUserName.text =  coreDetails.DisplayName;
         TfXp.text = activityDetails.Xp.ToString() + " / " + xpNeededForNextLevel;
-        TfUserRank.text = PlayerData.Instance.BuildUserRank(PlayerData.Instance.ActivityDetails.Level);
+        TfUserRank.text = PlayerData.Instance.BuildUserRank(activityDetails.Level);
         float currentXpFill = (float)activityDetails.Xp / (float)xpNeededForNextLevel;
         ExpBar.transform.localScale = new Vector3(Mathf.Clamp01(currentXpFill),1,1);
     }
@@ -120,7 +122,7 @@ public  class UIUserDataHeader : MonoBehaviour
         {
             return;
         }
-        avatarUrl = UserAvatar.GetAvatarUrl(PlayerData.Instance.Id,UserAvatar.SizeTier.Large);
+        avatarUrl = UserAvatar.GetAvatarUrl(shownCoreDetails.Id,UserAvatar.SizeTier.Large);
         string loadCategory = SpriteCacheManager.TEMPORARY_CATEGORY;
         loadCategory = SpriteCacheManager.PERMANENT_CATEGORY;
         var avatarSprite = SpriteCacheManager.Instance.GetSpriteFromCache(avatarUrl, loadCategory, OnZoomedAvatarReceived, OnZoomedAvatarFailedReceived);
