@@ -4,10 +4,14 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 using Xunit;
 using GameServer = server::GameServer.Server;
+using ServerCertificate = server::GameServer.ServerCertificate;
 
 // The game's network layer against the stand-in server on a free loopback port (the run trusts its certificate through SSL_CERT_FILE, see golf.runsettings).
 public class NetTests : IDisposable
@@ -90,6 +94,43 @@ public class NetTests : IDisposable
 
         Assert.True(Wait(() => states.Count(s => s.authentication_token == guest.authentication_token) > 1));
         Assert.All(states.Where(s => s.authentication_token == guest.authentication_token), s => Assert.Equal(guest.user_id, s.user_id));
+    }
+
+    // A server that hangs up: before the TLS handshake the connection fails; after it, once connected, a clean close loses the connection
+    [Fact]
+    public void AServerThatHangsUpBeforeTheTlsHandshakeFailsTheConnectionAndAfterItLosesIt()
+    {
+        foreach (bool handshake in new[] { false, true })
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            ManualResetEventSlim hangUp = new ManualResetEventSlim(!handshake);
+            listener.Start();
+            listener.BeginAcceptTcpClient(accepted =>
+            {
+                using (TcpClient client = listener.EndAcceptTcpClient(accepted))
+                using (SslStream tls = new SslStream(client.GetStream()))
+                {
+                    if (handshake)
+                    {
+                        tls.AuthenticateAsServer(ServerCertificate.Get());
+                    }
+                    hangUp.Wait();
+                }
+            }, null);
+            NetworkManager net = new NetworkManager();
+            bool connected = false, failed = false, lost = false;
+            net.RegisterToEvent(NetworkManager.EventType.ConnectionSuccess, (s, e) => connected = true);
+            net.RegisterToEvent(NetworkManager.EventType.ConnectionFail, (s, e) => failed = true);
+            net.RegisterToEvent(NetworkManager.EventType.ConnectionLost, (s, e) => lost = true);
+            net.InitializeConnection(NetworkManager.ConnectionType.Tcp, ((IPEndPoint)listener.LocalEndpoint).Port, "localhost", true);
+
+            Assert.True(Wait(() => connected || failed));
+            Assert.Equal(handshake, connected);
+            hangUp.Set();
+            Assert.True(Wait(() => lost));
+            Assert.Equal(!handshake, failed);
+            listener.Stop();
+        }
     }
 
     static golf.req CreateSession(string token)

@@ -113,6 +113,14 @@ public class TcpConnection : Connection
         catch (Exception e)
         {
             LogInternal("--: Exception " + e.Message, "red");
+            lock (_clientTcpLock)
+            {
+                if (clientTcp != null)
+                {
+                    clientTcp.Close();
+                    clientTcp = null;
+                }
+            }
         }
 
         if (sendCallback)
@@ -271,6 +279,10 @@ public class TcpConnection : Connection
                             {
                                 executorScript.ScheduleTask(task);
                             }
+                        }
+                        else
+                        {
+                            break;
                         }
                     }
                     catch (ObjectDisposedException e)
