@@ -140,7 +140,8 @@ public class UdpConnection : Connection {
 	private void OnUdpData(IAsyncResult result) {
 		// get the received data
 		UdpClient udpListener = result.AsyncState as UdpClient;
-		byte[] byteArray; try { byteArray = udpListener.EndReceive(result, ref remoteEndPoint); } catch (Exception) { return; }
+		IPEndPoint sender = new IPEndPoint(IPAddress.Any, 0);
+		byte[] byteArray; try { byteArray = udpListener.EndReceive(result, ref sender); } catch (ObjectDisposedException) { return; } catch (Exception) { try { if (udpListener == clientUdp) { udpListener.BeginReceive(new AsyncCallback(OnUdpData), udpListener); } } catch (Exception) { } return; }
 
 		Task t = new Task(delegate { Receive(byteArray); });
 		if(t != null) {
