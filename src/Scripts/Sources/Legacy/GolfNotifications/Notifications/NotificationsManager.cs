@@ -97,9 +97,10 @@ namespace GolfNotification
 
         public void OnNotificationEnd(NotificationData data)
         {
-            if (CurrentNotification != null)
-                if (notificationGameObjectsByType.ContainsKey(CurrentNotification.Type))
-                    notificationGameObjectsByType[CurrentNotification.Type].gameObject.SetActive(false);
+            NotificationData endedNotification = CurrentNotification ?? data;
+            if (endedNotification != null)
+                if (notificationGameObjectsByType.ContainsKey(endedNotification.Type))
+                    notificationGameObjectsByType[endedNotification.Type].gameObject.SetActive(false);
 
 			if (UIManager.Instance.IsActiveInScene<UIShopPopup>() || UIManager.Instance.IsActiveInScene<UIShopPage>())
 			{
