@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using UnityEngine;
 
 public abstract class Database<T> : ScriptableObject, IDatabase where T : Object
@@ -26,7 +27,7 @@ public abstract class Database<T> : ScriptableObject, IDatabase where T : Object
 				throw new UnityException("NullReference found in " + base.name);
 			}
 		}
-		return new ReadOnlyCollection<K>(resources as IList<K>);
+		return new ReadOnlyCollection<K>(resources.OfType<K>().ToList());
 	}
 
 	public K Get<K>(string name) where K : Object
