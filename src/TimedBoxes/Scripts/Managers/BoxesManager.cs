@@ -409,6 +409,10 @@ public class BoxesManager : Manager<BoxesManager>   {
         {
             currentOpeningTimedBox = null;
         }
+        if ( currentTimedBoxReady == TimedBoxesSlots[tBox.slotId])
+        {
+            currentTimedBoxReady = null;
+        }
         TimedBoxesSlots[tBox.slotId] = null;
         currentSelectedTimedBox = null;
     }
