@@ -277,6 +277,7 @@ public class SpriteCacheManager : MonoBehaviour
 				}
 				if (toDestroySprite != null)
 				{
+					UnityEngine.Object.DestroyImmediate(toDestroySprite.texture, true);
 					UnityEngine.Object.DestroyImmediate(toDestroySprite, true);
 					toDestroySprite = null;
 				}
