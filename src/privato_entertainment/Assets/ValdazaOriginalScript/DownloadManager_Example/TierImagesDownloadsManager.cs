@@ -69,6 +69,7 @@ public class TierImagesDownloadsManager : AssetBundleDownloadsManager
 
 			if (item == null)
 			{
+				base.FinalizeLoading(packState);
 				return;
 			}
 
