@@ -45,7 +45,7 @@ public class OnSessionState : BaseCallbackHandler
 
         bool userChanged = !previousUserId.Equals(sessionStateData.user_id);
         bool isFirstLogin = string.IsNullOrEmpty(previousUserId);
-        bool isReconnect = !isFirstLogin && userChanged;
+        bool isSuccessiveLoginWithNewUser = !isFirstLogin && userChanged;
 
         previousUserId = sessionStateData.user_id;
 
@@ -70,8 +70,8 @@ public class OnSessionState : BaseCallbackHandler
         }
 
         Manager<LeaderboardsManager>.Instance.SessionStateReceived(sessionStateData);
-        FriendsManager.Instance.OnSessionStateReceived(isReconnect); // this before promotions !!!!!
-        GolfGifts.Instance.OnSessionStateReceived(sessionStateData, isReconnect);
+        FriendsManager.Instance.OnSessionStateReceived(isSuccessiveLoginWithNewUser); // this before promotions !!!!!
+        GolfGifts.Instance.OnSessionStateReceived(sessionStateData, isSuccessiveLoginWithNewUser);
         OnGetUserInfo.SendPlayerInfoRequest();
 
         FriendsRemoteNotifications.Analyze();
