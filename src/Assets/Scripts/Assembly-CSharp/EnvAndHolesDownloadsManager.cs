@@ -57,23 +57,23 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
 
     private void OnConfigurationFileProcessed()
     {
-        bool flag = Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork;
-        List<string> list = new List<string>();
+        bool onWifi = Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork;
+        List<string> bundleNames = new List<string>();
         foreach (KeyValuePair<int, EnvironmentConfig> current in ConfigurationManager.Instance.HolesConfigs.EnvConfigByID)
         {
             if (current.Value.DownloadRule == BundleDownloadRule.ExternalAutoDownloadAlways)
             {
-                list.AddRange(EnvAndHolesDownloadsManager.Get().GetBundleNames(current.Value.ID, null));
+                bundleNames.AddRange(EnvAndHolesDownloadsManager.Get().GetBundleNames(current.Value.ID, null));
             }
-            else if (current.Value.DownloadRule == BundleDownloadRule.ExternalAutoDownloadWifi && flag)
+            else if (current.Value.DownloadRule == BundleDownloadRule.ExternalAutoDownloadWifi && onWifi)
             {
-                list.AddRange(EnvAndHolesDownloadsManager.Get().GetBundleNames(current.Value.ID, null));
+                bundleNames.AddRange(EnvAndHolesDownloadsManager.Get().GetBundleNames(current.Value.ID, null));
             }
         }
-        if (list.Count > 0)
+        if (bundleNames.Count > 0)
         {
-            base.LoadRequest(list);
-            base.SetRequestsAsDownloadable(list, true);
+            base.LoadRequest(bundleNames);
+            base.SetRequestsAsDownloadable(bundleNames, true);
         }
     }
 
@@ -134,35 +134,34 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
         {
             return;
         }
-        string text = EnvAndHolesDownloadsManager.cachedCommaSeparatedEnvIDs;
-        Debug.Log("EnvAndHolesDownloadsManager::OnBundleChangedForEnvs " + text);
+        Debug.Log("EnvAndHolesDownloadsManager::OnBundleChangedForEnvs " + EnvAndHolesDownloadsManager.cachedCommaSeparatedEnvIDs);
         MonkeyDatabaseByHoleList databaseOfType = DatabaseHandler.GetDatabaseOfType<MonkeyDatabaseByHoleList>();
-        string[] array = text.Split(new char[]
+        string[] envIDs = EnvAndHolesDownloadsManager.cachedCommaSeparatedEnvIDs.Split(new char[]
         {
             ','
         });
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < envIDs.Length; i++)
         {
-            int num = -1;
-            int.TryParse(array[i], out num);
-            if (num >= 0)
+            int envId = -1;
+            int.TryParse(envIDs[i], out envId);
+            if (envId >= 0)
             {
-                EnvironmentConfig envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(num);
+                EnvironmentConfig envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(envId);
                 databaseOfType.UnloadForEnv(envConfig.SceneName);
-                List<string> bundleNames = EnvAndHolesDownloadsManager.instance.GetBundleNames(num, null);
+                List<string> bundleNames = EnvAndHolesDownloadsManager.instance.GetBundleNames(envId, null);
                 for (int j = 0; j < bundleNames.Count; j++)
                 {
                     Debug.Log("unloading bundle .. " + bundleNames[j]);
                     EnvAndHolesDownloadsManager.instance.SetRequestAsDownloadable(bundleNames[j], false);
                     EnvAndHolesDownloadsManager.instance.SetRequestLoadInRam(bundleNames[j], false, true);
                 }
-                List<string> bundleNames2 = MonkeyDatabasesDownloadManager.Instance.GetBundleNames(num, null);
-                for (int k = 0; k < bundleNames2.Count; k++)
+                List<string> monkeyBundleNames = MonkeyDatabasesDownloadManager.Instance.GetBundleNames(envId, null);
+                for (int k = 0; k < monkeyBundleNames.Count; k++)
                 {
-                    string text2 = bundleNames2[k];
-                    Debug.Log("unloading monkeyBundle .. " + text2);
-                    MonkeyDatabasesDownloadManager.Instance.SetRequestAsDownloadable(text2, false);
-                    MonkeyDatabasesDownloadManager.Instance.SetRequestLoadInRam(text2, false, false);
+                    string monkeyBundleName = monkeyBundleNames[k];
+                    Debug.Log("unloading monkeyBundle .. " + monkeyBundleName);
+                    MonkeyDatabasesDownloadManager.Instance.SetRequestAsDownloadable(monkeyBundleName, false);
+                    MonkeyDatabasesDownloadManager.Instance.SetRequestLoadInRam(monkeyBundleName, false, false);
                 }
             }
         }
@@ -337,13 +336,13 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
             {
                 return 1f;
             }
-            float num = 0f;
+            float progress = 0f;
             int count = bundleNames.Count;
             for (int i = 0; i < count; i++)
             {
-                num += base.GetPackageDownloadProgress(bundleNames[i]);
+                progress += base.GetPackageDownloadProgress(bundleNames[i]);
             }
-            return num / (float)count;
+            return progress / count;
         }
         return 1f;
     }
@@ -356,27 +355,26 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
 
     public float GetAssetBundlesLoadProgressWithMonkeys(int envId, List<int> holesList = null)
     {
-        float num = 0f;
-        float num2 = 0f;
-        float num3 = 0f;
-        EnvironmentConfig envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(envId);
-        bool flag = this.HasBundles(envId, holesList);
-        bool flag2 = MonkeyDatabasesDownloadManager.Get().HasBundles(envId, holesList);
-        if (flag && flag2)
+        float holesWeight = 0f;
+        float holesProgress = 0f;
+        float monkeysProgress = 0f;
+        bool hasHoleBundles = this.HasBundles(envId, holesList);
+        bool hasMonkeyBundles = MonkeyDatabasesDownloadManager.Get().HasBundles(envId, holesList);
+        if (hasHoleBundles && hasMonkeyBundles)
         {
-            num = 0.75f;
+            holesWeight = 0.75f;
         }
-        else if (flag2)
+        else if (hasMonkeyBundles)
         {
-            num = 0f;
+            holesWeight = 0f;
         }
         else
         {
-            num = 1f;
+            holesWeight = 1f;
         }
-        num2 = this.GetAssetBundlesLoadProgress(envId, holesList);
-        num3 = MonkeyDatabasesDownloadManager.Get().GetAssetBundlesLoadProgress(envId, holesList);
-        return num2 * num + num3 * (1f - num);
+        holesProgress = this.GetAssetBundlesLoadProgress(envId, holesList);
+        monkeysProgress = MonkeyDatabasesDownloadManager.Get().GetAssetBundlesLoadProgress(envId, holesList);
+        return holesProgress * holesWeight + monkeysProgress * (1f - holesWeight);
     }
 
     public bool AreAssetBundlesDownloading(int envId, List<int> holesList = null)
