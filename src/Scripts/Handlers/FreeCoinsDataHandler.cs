@@ -101,16 +101,16 @@ public class FreeCoinsDataHandler : MonoBehaviour
 
 	public float TimeToNextFreeCoinsBonus()
 	{
-		float num = -1f;
+		float remainingTime = -1f;
 		if (FreeCoinsBonusDataReceiveTime > 0f)
 		{
-			num = (float)FreeCoinsBonusData.interval_in_secs - ((float)FreeCoinsBonusData.secs_since_last + (PluginsUtils.GetNativeRealtimeSinceStartup() - FreeCoinsBonusDataReceiveTime));
-			if (num < 0f)
+			remainingTime = FreeCoinsBonusData.interval_in_secs - (FreeCoinsBonusData.secs_since_last + (PluginsUtils.GetNativeRealtimeSinceStartup() - FreeCoinsBonusDataReceiveTime));
+			if (remainingTime < 0f)
 			{
-				num = -1f;
+				remainingTime = -1f;
 			}
 		}
-		return num;
+		return remainingTime;
 	}
 
 	public bool IsFreeChestBonusReady(bool checkingInternetAvaiable = false)
@@ -133,26 +133,26 @@ public class FreeCoinsDataHandler : MonoBehaviour
 		{
 			return float.MaxValue;
 		}
-		float num = -1f;
+		float remainingTime = -1f;
 		if (FreeChestBonusDataReceiveTime > 0f)
 		{
-			num = (float)FreeChestBonusData.interval_in_secs - ((float)FreeChestBonusData.secs_since_last + (PluginsUtils.GetNativeRealtimeSinceStartup() - FreeChestBonusDataReceiveTime));
-			if (num < 0f)
+			remainingTime = FreeChestBonusData.interval_in_secs - (FreeChestBonusData.secs_since_last + (PluginsUtils.GetNativeRealtimeSinceStartup() - FreeChestBonusDataReceiveTime));
+			if (remainingTime < 0f)
 			{
-				num = -1f;
+				remainingTime = -1f;
 			}
 		}
-		return num;
+		return remainingTime;
 	}
 
 	public int FreeCoinsBonusAmount()
 	{
-		int num = 0;
+		int amount = 0;
 		if (FreeCoinsBonusDataReceiveTime > 0f)
 		{
-			num = FreeCoinsBonusData.delta_amount;
+			amount = FreeCoinsBonusData.delta_amount;
 		}
-		return Mathf.Max(num, ConfigurationManager.Instance.GeneralConfigs.GetIntValue("freeCoinsBonus", 500));
+		return Mathf.Max(amount, ConfigurationManager.Instance.GeneralConfigs.GetIntValue("freeCoinsBonus", 500));
 	}
 
 	private void Update()
@@ -165,12 +165,12 @@ public class FreeCoinsDataHandler : MonoBehaviour
 		{
 			ReadData();
 		}
-		bool flag = IsFreeCoinsBonusReady(true);
-		bool flag2 = IsFreeChestBonusReady(true);
-		if (freeCoinsBonusReady != flag || freeChestBonusReady != flag2)
+		bool coinsReady = IsFreeCoinsBonusReady(true);
+		bool chestReady = IsFreeChestBonusReady(true);
+		if (freeCoinsBonusReady != coinsReady || freeChestBonusReady != chestReady)
 		{
-			freeCoinsBonusReady = flag;
-			freeChestBonusReady = flag2;
+			freeCoinsBonusReady = coinsReady;
+			freeChestBonusReady = chestReady;
 			if (this.OnRewardReadyListeners != null)
 			{
 				this.OnRewardReadyListeners();
