@@ -32,21 +32,21 @@ public abstract class Database<T> : ScriptableObject, IDatabase where T : Object
 
 	public K Get<K>(string name) where K : Object
 	{
-		K val = null;
+		K match = null;
 		for (int i = 0; i < resources.Count; i++)
 		{
 			if (!(resources[i] == null) && resources[i].name.ToLower() == name.ToLower())
 			{
-				val = resources[i] as K;
+				match = resources[i] as K;
 				break;
 			}
 		}
-		if (val == null)
+		if (match == null)
 		{
 			Debug.LogError("Database resource not found ---> " + name);
 			return null;
 		}
-		return val;
+		return match;
 	}
 
 	public void CheckAllResources()

@@ -51,10 +51,10 @@ public class DatabaseHandler : MonoBehaviour
 	{
 		for (int i = 0; i < instance.databases.Count; i++)
 		{
-			T val;
-			if ((val = instance.databases[i] as T) != null)
+			T database;
+			if ((database = instance.databases[i] as T) != null)
 			{
-				return val;
+				return database;
 			}
 		}
 		throw new UnityException(typeof(T).ToString() + " not found");
