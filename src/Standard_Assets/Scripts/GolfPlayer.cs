@@ -564,7 +564,7 @@ public class GolfPlayer : MonoBehaviour {
         //removed collision on start hole
         SphereCollider col = GetComponentInChildren<SphereCollider>();
         col.enabled = false;
-        Vector3 comp = new Vector3(0, col.radius, 0);
+        Vector3 radiusOffset = new Vector3(0, col.radius, 0);
 
         Vector3 offsetUp = new Vector3(0f, 100f, 0f);
         RaycastHit hit;
@@ -572,12 +572,12 @@ public class GolfPlayer : MonoBehaviour {
         if (Physics.Raycast(ray, out hit, Mathf.Infinity, GodRayMask, QueryTriggerInteraction.Ignore))
         {
             
-            ballRigidbody.transform.position = hit.point + comp;
+            ballRigidbody.transform.position = hit.point + radiusOffset;
         }
         else
         {
             Debug.LogError("God Raycast FAILED!");
-            ballRigidbody.transform.position = spawnPos.transform.position + comp;
+            ballRigidbody.transform.position = spawnPos.transform.position + radiusOffset;
         }
 
         col.enabled = true;
@@ -850,8 +850,7 @@ public class GolfPlayer : MonoBehaviour {
         //cast to getthe point where the ball is
 		if (Physics.Raycast(ballRigidbody.position, Vector3.down, out shootRaycastHit, 0.5f)){ 
 			//get the final angle between the distance of the ground and our trajectory
-			float a = Vector3.Angle(Vector3.up, shootRaycastHit.normal);        
-			angle = a;
+			angle = Vector3.Angle(Vector3.up, shootRaycastHit.normal);
 			p1 = shootRaycastHit.point;
 		}
 
@@ -962,22 +961,20 @@ public class GolfPlayer : MonoBehaviour {
         isMagnetized = false;
         isInMovingArea = false;
 
-        Vector3 strVelocity = Vector3.zero;
+        Vector3 velocity = Vector3.zero;
 
         if (IsBot()) {
-            strVelocity = GetInitialVelocity(shotPower, shotDirection);
+            velocity = GetInitialVelocity(shotPower, shotDirection);
         } else if (IsPlayer()) {
-            float otherPlayerPower = Manager<InputsManager>.Instance.InputBall.CurrentShootPower;
+            float inputPower = Manager<InputsManager>.Instance.InputBall.CurrentShootPower;
             Vector3 newDir = ComputeDirectionBasedOnAccuracy(Manager<InputsManager>.Instance.InputBall.CurrentDirection);
-            strVelocity = GetInitialVelocity(otherPlayerPower, newDir);
+            velocity = GetInitialVelocity(inputPower, newDir);
         }
-
-        Vector3 strTorqueValue = Vector3.zero;
 
         ballRigidbody.isKinematic = false;
         ballRigidbody.useGravity = true;
-        ballRigidbody.velocity = strVelocity;
-        ballRigidbody.AddTorque(strTorqueValue, ForceMode.VelocityChange);
+        ballRigidbody.velocity = velocity;
+        ballRigidbody.AddTorque(Vector3.zero, ForceMode.VelocityChange);
         ResetTrails();
 
         lastSavedPos = BallRigidbody.transform.position;
@@ -989,7 +986,7 @@ public class GolfPlayer : MonoBehaviour {
             if (IsPlayer()) {
                 CameraPlanesManager.Instance.OnShotTaken();
             }
-            OnShotTaken.Send(ID, ballRigidbody.transform.position, strVelocity);
+            OnShotTaken.Send(ID, ballRigidbody.transform.position, velocity);
         }
     }
 
@@ -1056,16 +1053,16 @@ public class GolfPlayer : MonoBehaviour {
         AnimationCurve curve = PlayerClubStatHandler.PowerConfig.AnimationCurve;
 
         float res = curve.Evaluate(shotPower) * amp;
-        Vector3 strVelocity = direction * (shotPower + res) * PowMultiplier;
+        Vector3 velocity = direction * (shotPower + res) * PowMultiplier;
 
         if (IsOnSand) {
-            Vector3 axis = Vector3.Cross(strVelocity, Vector3.up);
+            Vector3 axis = Vector3.Cross(velocity, Vector3.up);
             Vector3 forward = Vector3.Cross(Vector3.up, axis);
-            strVelocity = Quaternion.AngleAxis(gameConstantsSO.ShootAngleOnSand, axis) * (forward);
-            strVelocity *= PlayerClubStatHandler.ParabolicPowerConfig.AnimationCurve.Evaluate(shotPower);
+            velocity = Quaternion.AngleAxis(gameConstantsSO.ShootAngleOnSand, axis) * (forward);
+            velocity *= PlayerClubStatHandler.ParabolicPowerConfig.AnimationCurve.Evaluate(shotPower);
         }
 
-        return strVelocity;
+        return velocity;
 
     }
 
@@ -1282,8 +1279,7 @@ public class GolfPlayer : MonoBehaviour {
             return 0;
         }
 
-        float dist = Vector3.Distance(BallRigidbody.transform.position, CurrentHole.GetHolePos());
-        return dist;
+        return Vector3.Distance(BallRigidbody.transform.position, CurrentHole.GetHolePos());
     }
 
     public void ComputeDistanceOnCurrentGraph() {
