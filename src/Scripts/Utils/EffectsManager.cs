@@ -60,31 +60,31 @@ public class EffectsManager : MonoBehaviour
         if (refEffect == null)
             return null;
 
-        GameObject obj = null;
+        GameObject effectObject = null;
         if (!refEffect.IsCached)
         {
-            obj = (GameObject)Instantiate(refEffect.EffectPrefab, kPos, Quaternion.identity);
-            obj.transform.localScale = Vector3.one * scaleCoeff;
-            Destroy(obj, refEffect.Lifetime);
+            effectObject = Instantiate(refEffect.EffectPrefab, kPos, Quaternion.identity);
+            effectObject.transform.localScale = Vector3.one * scaleCoeff;
+            Destroy(effectObject, refEffect.Lifetime);
         }
         else
         {
-            obj = GetFromCache(strEffectName, refEffect, kPos);
-            obj.transform.position = kPos;
-            obj.transform.localScale = Vector3.one * scaleCoeff;
+            effectObject = GetFromCache(strEffectName, refEffect, kPos);
+            effectObject.transform.position = kPos;
+            effectObject.transform.localScale = Vector3.one * scaleCoeff;
 
-            DeactivateAfter deactivateAfter = obj.GetComponent<DeactivateAfter>();
+            DeactivateAfter deactivateAfter = effectObject.GetComponent<DeactivateAfter>();
             if (deactivateAfter == null)            
-                obj.AddComponent<DeactivateAfter>().Init(refEffect.Lifetime);            
+                effectObject.AddComponent<DeactivateAfter>().Init(refEffect.Lifetime);            
             else            
                 deactivateAfter.Init(refEffect.Lifetime); 
         }
 
-        obj.SetActive(true);
-        obj.name = strEffectName + "_" + (m_UsedEffects += 1);
+        effectObject.SetActive(true);
+        effectObject.name = strEffectName + "_" + (m_UsedEffects += 1);
 
-        m_kAllObjects.Add(obj);
-        return obj;
+        m_kAllObjects.Add(effectObject);
+        return effectObject;
     }
 
     public void ClearEffects()
@@ -120,7 +120,7 @@ public class EffectsManager : MonoBehaviour
 
         if (cache == null)
         {
-            GameObject instantiated = (GameObject)Instantiate(pRef.EffectPrefab, kPos, Quaternion.identity);
+            GameObject instantiated = Instantiate(pRef.EffectPrefab, kPos, Quaternion.identity);
             instantiated.name = strEffectName;
 
             cache = new List<GameObject>();
@@ -146,7 +146,7 @@ public class EffectsManager : MonoBehaviour
         }
 
         {
-            GameObject instantiated = (GameObject)Instantiate(pRef.EffectPrefab, kPos, Quaternion.identity);
+            GameObject instantiated = Instantiate(pRef.EffectPrefab, kPos, Quaternion.identity);
             instantiated.name = strEffectName;
 
             cache.Add(instantiated);

@@ -9,8 +9,7 @@ public static class GaussianRandom
         float value = UnityEngine.Random.Range(3e-45f, 1.0f);
         float value2 = UnityEngine.Random.Range(3e-45f, 1.0f);
 
-        float val1 = (Mathf.Sqrt(-2.0f * Mathf.Log(value)) * Mathf.Cos(2.0f * Mathf.PI * value2));
-        return (val1);
+        return Mathf.Sqrt(-2.0f * Mathf.Log(value)) * Mathf.Cos(2.0f * Mathf.PI * value2);
     }
 
     public static float NextGaussian(float mean, float stddev)

@@ -147,12 +147,12 @@ public class LocalizationManager : MonoBehaviour
             Dictionary<string, string> values = new Dictionary<string, string>();
             if (strings.ContainsKey(node.attributes["id"]))
                 continue;
-            foreach (XMLNode val in node.children)
+            foreach (XMLNode entry in node.children)
             {
-                if (values.ContainsKey(val.tagName))
+                if (values.ContainsKey(entry.tagName))
                     continue;
 
-                values.Add(val.tagName, val.cdata);                
+                values.Add(entry.tagName, entry.cdata);                
             }
             strings.Add(node.attributes["id"], values);
         }

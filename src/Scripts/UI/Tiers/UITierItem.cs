@@ -355,11 +355,11 @@ public class UITierItem : MonoBehaviour, AssetBundleDownloadsManager.IListener
 
 		if (newHoleObj != null)
 		{
-			String hour = PlayerPrefs.GetString(headerTime + PlayerData.Instance.Id + tierConfig.ID, headerTime);
+			String savedTicks = PlayerPrefs.GetString(headerTime + PlayerData.Instance.Id + tierConfig.ID, headerTime);
 			
-			if (!hour.Equals(headerTime))
+			if (!savedTicks.Equals(headerTime))
 			{
-				var ticks = (DateTime.Now.Ticks - Int64.Parse(hour));
+				var ticks = (DateTime.Now.Ticks - Int64.Parse(savedTicks));
 				TimeSpan elapsedSpan = new TimeSpan(ticks);
 				 
 				if (elapsedSpan.TotalSeconds < ConfigurationManager.Instance.GeneralConfigs.GetIntValue("newHolesBadgeTime", 0))

@@ -152,9 +152,9 @@ public class UITiersScroller : MonoBehaviour
         //get the GO from the actual items
         if (i < count)
         {
-           TierConfig par = scrollerEntries[i];
+           TierConfig tier = scrollerEntries[i];
           
-          if (UITiersPage.ForceToTierId >= 0 && par.ID == UITiersPage.ForceToTierId)
+          if (UITiersPage.ForceToTierId >= 0 && tier.ID == UITiersPage.ForceToTierId)
           {
             forceToIndex = i;
           }
@@ -231,8 +231,8 @@ public class UITiersScroller : MonoBehaviour
 
   private void SaveLastScrollerIdx()
   {
-    var par = scrollerEntries[scrollerController.GetActualItemIdx()];
-    UITiersPage.ForceToTierId = par.ID;
+    var tier = scrollerEntries[scrollerController.GetActualItemIdx()];
+    UITiersPage.ForceToTierId = tier.ID;
 
     PlayerPrefs.SetInt(playerPrefID, scrollerController.GetActualItemIdx());
     PlayerPrefs.Save();

@@ -104,10 +104,10 @@ namespace GolfAnalyticsUtils.EventsData
 
 		public void OnRewardReady()
 		{
-			bool isChestBonusReady = FreeCoinsDataHandler.Instance.IsFreeCoinsBonusReady (false);
+			bool isFreeCoinsReady = FreeCoinsDataHandler.Instance.IsFreeCoinsBonusReady (false);
 			bool isFreeChestReady = FreeCoinsDataHandler.Instance.IsFreeChestBonusReady (false);
 
-			if (isChestBonusReady)
+			if (isFreeCoinsReady)
 				FreeCoins = ItemStatus.Proposed;
 			if (isFreeChestReady)
 				FreeChest = ItemStatus.Proposed;
