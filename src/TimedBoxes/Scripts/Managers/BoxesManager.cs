@@ -226,13 +226,13 @@ public class BoxesManager : Manager<BoxesManager>   {
     {
         int amount = 0;
         var boxConfigurationHandler = ConfigurationManager.Instance.BoxesConfigs;
-        foreach ( var value in boxes )
+        foreach ( var entry in boxes )
         {
-            if (value.Value > 0 &&
-                boxConfigurationHandler.GetBoxConfig(value.Key) != null &&
-                boxConfigurationHandler.GetBoxConfig(value.Key).Category == cat )
+            if (entry.Value > 0 &&
+                boxConfigurationHandler.GetBoxConfig(entry.Key) != null &&
+                boxConfigurationHandler.GetBoxConfig(entry.Key).Category == cat )
             {
-                amount += value.Value;
+                amount += entry.Value;
             }
         }
         return amount;
@@ -262,7 +262,7 @@ public class BoxesManager : Manager<BoxesManager>   {
 		{
             if ( LogsEnabled )
             {
-                string rrr = "[TBOX] EMPTY list";
+                string logMessage = "[TBOX] EMPTY list";
             }
             AreTimedBoxesEnabled = false;
             return;
@@ -272,7 +272,7 @@ public class BoxesManager : Manager<BoxesManager>   {
         {
             if ( LogsEnabled )
             {
-                string extraE = "[TBOX] " + timedBag.slot + " -> " + timedBag.status + " :: " + timedBag.category + " :: " + timedBag.expiration_time;
+                string logMessage = "[TBOX] " + timedBag.slot + " -> " + timedBag.status + " :: " + timedBag.category + " :: " + timedBag.expiration_time;
             }
 
             if ( timedBag.status != golf.user_timed_bag.status_enum.EMPTY )

@@ -358,11 +358,11 @@ public class ClubsManager : Manager<ClubsManager>, AssetBundleDownloadsManager.I
     public List<Club> GetClubsByCategory(CustomizationItemRarity cat)
     {
         List<Club> filteredClubs = new List<Club>();
-        foreach (Club owner in clubsDictionary.Values.ToList())
+        foreach (Club club in clubsDictionary.Values.ToList())
         {
-            if (owner.Config.Rarity == cat)
+            if (club.Config.Rarity == cat)
             {
-                filteredClubs.Add(owner);
+                filteredClubs.Add(club);
             }
         }
         return filteredClubs;

@@ -490,14 +490,12 @@ public class UIOpenBoxPage : UICardsSpawnPage
         }
 
         //setup available positions for equip tokens
-        Transform positions = CardsPositions;
-        positions = CardsPositions.Find(currrentSpawnSetup.ToString());
+        Transform positions = CardsPositions.Find(currrentSpawnSetup.ToString());
 
         m_kEquipTokenPositions = new Transform[positions.childCount];
         for (int i = 0; i < m_kEquipTokenPositions.Length; i++)
         {
-            Transform pos = positions.GetChild(i);
-            m_kEquipTokenPositions[i] = pos;
+            m_kEquipTokenPositions[i] = positions.GetChild(i);
         }
 
         List<BoxItem> items = new List<BoxItem>();

@@ -31,8 +31,8 @@ public class GolfGifts : GiftsManager
 
         internal void OnFlowBegin( Flow flow )
         {
-            List<FlowEventsListener> lists = new List<FlowEventsListener>( listeners ); //we copy it in a new list so that listener can remove themselves on Notify
-            foreach( FlowEventsListener item in lists )
+            List<FlowEventsListener> listenersCopy = new List<FlowEventsListener>( listeners ); //we copy it in a new list so that listener can remove themselves on Notify
+            foreach( FlowEventsListener item in listenersCopy )
             {
                 if( item != null )
                 {
@@ -43,8 +43,8 @@ public class GolfGifts : GiftsManager
 
         internal void OnFlowEnd( Flow flow, bool success )
         {
-            List<FlowEventsListener> lists = new List<FlowEventsListener>( listeners ); //we copy it in a new list so that listener can remove themselves on Notify
-            foreach( FlowEventsListener item in lists )
+            List<FlowEventsListener> listenersCopy = new List<FlowEventsListener>( listeners ); //we copy it in a new list so that listener can remove themselves on Notify
+            foreach( FlowEventsListener item in listenersCopy )
             {
                 if( item != null )
                 {
@@ -82,8 +82,8 @@ public class GolfGifts : GiftsManager
 
         internal void RequestUiRefresh()
         {
-            List<UiRefreshRequestListener> lists = new List<UiRefreshRequestListener>( listeners ); //we copy it in a new list so that listener can remove themselves on Notify
-            foreach( UiRefreshRequestListener item in lists )
+            List<UiRefreshRequestListener> listenersCopy = new List<UiRefreshRequestListener>( listeners ); //we copy it in a new list so that listener can remove themselves on Notify
+            foreach( UiRefreshRequestListener item in listenersCopy )
             {
                 if( item != null )
                 {
