@@ -44,61 +44,61 @@ public static class ProductIdsMapper
 
 	public static bool ProductIsCustomizationItem(int id)
 	{
-		return id >= 0 && id < 3000;
+		return id >= MIN_CUSTOMIZATION_ITEM_ID && id < MAX_CUSTOMIZATION_ITEM_ID;
 	}
 
 	public static bool ProductIsSoftCurrency(int id)
 	{
-		return id == 8000;
+		return id == SOFT_CURRENCY_ID;
 	}
 
 	public static bool ProductIsHardCurrency(int id)
 	{
-		return id == 8001;
+		return id == HARD_CURRENCY_ID;
 	}
 
 	public static bool ProductIsBag(int id)
 	{
-		return id >= 3000 && id < 3100;
+		return id >= MIN_BOX_ID && id < MAX_BOX_ID;
 	}
 
 	public static bool ProductIsTimedBag(int id)
 	{
-		return id >= 3100 && id < 4000;
+		return id >= MIN_TIMED_BOX_ID && id < MAX_TIMED_BOX_ID;
 	}
 
 	public static bool ProductIsClub(int id)
 	{
-		return id >= 500 && id < 1000;
+		return id >= MIN_CLUB_ID && id < MAX_CLUB_ID;
 	}
 
 	public static bool ProductIsClubQuantity(int id)
 	{
-		return id >= 6000 && id < 7000;
+		return id >= MIN_CLUBQUANTITY_ID && id < MAX_CLUBQUANTITY_ID;
 	}
 
 	public static bool ProductIsSkin(int id)
 	{
-		return id >= 0 && id <= 499;
+		return id >= MIN_SKIN_ID && id <= MAX_SKIN_ID;
 	}
 
 	public static bool ProductIsBallPower(int id)
 	{
-		return id >= 9000 && id < 10000;
+		return id >= MIN_BALLPERKS_ID && id < MAX_BALLPERKS_ID;
 	}
 
 	public static bool ProductIsLuckyShot(int id)
 	{
-		return id == 99990;
+		return id == GOLDEN_SHOT_ID;
 	}
 
 	public static bool ProductIsPromotion(int id)
 	{
-		return id >= 60000 && id < 62000;
+		return id >= PROMO_PACK_ID_MIN && id < PROMO_PACK_ID_MAX;
 	}
 
 	public static bool ProductIsPomItem(int id)
 	{
-		return id >= 40000 && id < 50000;
+		return id >= POM_PACK_ID_MIN && id < POM_PACK_ID_MAX;
 	}
 }
