@@ -74,15 +74,15 @@ public class FreeCoinsDataHandler : MonoBehaviour
 	{
 		for (int i = 0; i < data.Count; i++)
 		{
-			golf.free_bonus free_bonus = data[i];
-			if (free_bonus.type == golf.free_bonus.game_type_enum.coins)
+			golf.free_bonus bonus = data[i];
+			if (bonus.type == golf.free_bonus.game_type_enum.coins)
 			{
-				FreeCoinsBonusData = free_bonus;
+				FreeCoinsBonusData = bonus;
 				FreeCoinsBonusDataReceiveTime = PluginsUtils.GetNativeRealtimeSinceStartup();
 			}
-			else if (free_bonus.type == golf.free_bonus.game_type_enum.mystery_chest)
+			else if (bonus.type == golf.free_bonus.game_type_enum.mystery_chest)
 			{
-				FreeChestBonusData = free_bonus;
+				FreeChestBonusData = bonus;
 				FreeChestBonusDataReceiveTime = PluginsUtils.GetNativeRealtimeSinceStartup();
 			}
 		}

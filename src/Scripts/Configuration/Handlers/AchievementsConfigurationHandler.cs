@@ -23,11 +23,11 @@ public class AchievementsConfigurationHandler : ConfigHandler
             int[] levelIds                      = cRow.GetIntArray("levelIds", ',');
             int[] levelObj                      = cRow.GetIntArray("levelObjectives", ',');
             int[] prizes                        = cRow.GetIntArray("prizes", ',');
-            String[] rarity                     = cRow.GetStringArray("prizes", ',');
+            String[] prizeCurrencies            = cRow.GetStringArray("prizes", ',');
             Achievement.AchiReward[] rew        = new Achievement.AchiReward[prizes.Length];
             for (int i = 0; i < prizes.Length; i++)
             {
-                rew[i] = new Achievement.AchiReward(prizes[i], rarity[Math.Min(i, rarity.Length - 1)].Trim().ToLower().Equals("hard"));
+                rew[i] = new Achievement.AchiReward(prizes[i], prizeCurrencies[Math.Min(i, prizeCurrencies.Length - 1)].Trim().ToLower().Equals("hard"));
             }
             int order                           = cRow.GetInt("sortingOrder", 0);
             int minVersion                      = cRow.GetInt("minVersion", 0);

@@ -15,21 +15,21 @@ public class ClubConfigurationHandler : ConfigHandler
     {
         ParsePurchaseUpgradesList();
 
-        List<ConfigurationRow> doneLevelList;
+        List<ConfigurationRow> rows;
 
         ClubConfigs = new List<ClubConfig>();
         ClubConfigsById = new Dictionary<int, ClubConfig>();
         ClubConfigsByTerrainType = new Dictionary<TerrainType, ClubConfig>();
 
-        int versionById = ConfigurationManager.Instance.GetClientVersionId(GolfNetworkManager.CLIENT_VERSION);
+        int clientVersionId = ConfigurationManager.Instance.GetClientVersionId(GolfNetworkManager.CLIENT_VERSION);
 
-        doneLevelList = ConfigurationParser.GetList("club", false);
-        foreach (ConfigurationRow row in doneLevelList)
+        rows = ConfigurationParser.GetList("club", false);
+        foreach (ConfigurationRow row in rows)
         {
             int minVersion = row.GetInt("minClientVersion", 0);
             int maxVersion = row.GetInt("maxClientVersion", 0);
 
-            if ((maxVersion > 0 && versionById > maxVersion) || versionById < minVersion)
+            if ((maxVersion > 0 && clientVersionId > maxVersion) || clientVersionId < minVersion)
             {
                 continue;
             }
@@ -48,9 +48,9 @@ public class ClubConfigurationHandler : ConfigHandler
             }
         }
 
-        doneLevelList = ConfigurationParser.GetList("clubUpgradeRewards", false);
+        rows = ConfigurationParser.GetList("clubUpgradeRewards", false);
         gemsUpgradeMapByRarity = new Dictionary<CustomizationItemRarity, Dictionary<int, int>>();
-        foreach (ConfigurationRow row in doneLevelList)
+        foreach (ConfigurationRow row in rows)
         {
             CustomizationItemRarity rarity = row.GetEnum<CustomizationItemRarity>("Rarity");
             if (!gemsUpgradeMapByRarity.ContainsKey(rarity))

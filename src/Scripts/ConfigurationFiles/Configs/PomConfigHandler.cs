@@ -32,8 +32,8 @@ public class PomConfigurationHandler : ConfigHandler
             }
         }
 
-        List<ConfigurationRow> configRows2 = ConfigurationParser.GetList("pomProductsList");
-        foreach (ConfigurationRow row in configRows2)
+        List<ConfigurationRow> productRows = ConfigurationParser.GetList("pomProductsList");
+        foreach (ConfigurationRow row in productRows)
         {
             string promoId = row.GetString("promoId");
             int productId = row.GetInt("productId", 0);

@@ -4,7 +4,7 @@ using golf;
 
 public class StageDownloadHelperConfigurationHandler : ConfigHandler
 {
-    private Dictionary<int, int> holesToDownloadPerLevel = new Dictionary<int, int>();
+    private Dictionary<int, int> maxDifficultyToDownloadPerLevel = new Dictionary<int, int>();
     private int maxLevel = -1;
     private int minLevel = 99;
 
@@ -38,7 +38,7 @@ public class StageDownloadHelperConfigurationHandler : ConfigHandler
                 maxLevel = playerLevel;
             }
 
-            holesToDownloadPerLevel.Add(playerLevel, difficulty);
+            maxDifficultyToDownloadPerLevel.Add(playerLevel, difficulty);
 
             // Fill in the missing levels with the same hole difficulty as the next level found
             // this is useful for testing purposes when you are using a player with a level that
@@ -49,9 +49,9 @@ public class StageDownloadHelperConfigurationHandler : ConfigHandler
                 for (int i = 1; i <= levelsToFill; ++i)
                 {
                     int fillInLevel = playerLevel - i;
-                    if (!holesToDownloadPerLevel.ContainsKey(fillInLevel))
+                    if (!maxDifficultyToDownloadPerLevel.ContainsKey(fillInLevel))
                     {
-                        holesToDownloadPerLevel.Add(playerLevel - i, difficulty);
+                        maxDifficultyToDownloadPerLevel.Add(playerLevel - i, difficulty);
                     }
                 }
             }
@@ -102,7 +102,7 @@ public class StageDownloadHelperConfigurationHandler : ConfigHandler
         
         try
         {
-            int hardestHoleDifficultyToDownload = holesToDownloadPerLevel[playerLevel];
+            int hardestHoleDifficultyToDownload = maxDifficultyToDownloadPerLevel[playerLevel];
             
             List<HoleConfig> holeConfigs = ConfigurationManager.Instance.HolesConfigs.GetHoleConfigs();
             foreach (HoleConfig holeConfig in holeConfigs)

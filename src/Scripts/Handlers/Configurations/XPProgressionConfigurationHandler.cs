@@ -31,7 +31,7 @@ public class XPProgressionConfigurationHandler : ConfigHandler
 	{
 		level = Mathf.Clamp(level, 0, progressDictionary.Count - 1);
 		int rankingId = progressDictionary[level].RankingId;
-		string text = "rank_" + ((rankingId >= 10) ? string.Empty : "0") + rankingId + "_tag";
-		return LocalizationManager.Instance.GetLocaleString(text);
+		string rankTag = "rank_" + ((rankingId >= 10) ? string.Empty : "0") + rankingId + "_tag";
+		return LocalizationManager.Instance.GetLocaleString(rankTag);
 	}
 }
