@@ -352,7 +352,7 @@ public class MonkeyAgent : FSM
 		var spawnRadOffset = new Vector3(0f, 100f, 0f);
 		RaycastHit hitInfo;
 		Ray ray = new Ray(SpawnPoint.transform.position + spawnRadOffset, Vector3.down);
-		if (Physics.Raycast(ray, out hitInfo, Mathf.Infinity, (int)player.GodRayMask, QueryTriggerInteraction.Ignore))
+		if (Physics.Raycast(ray, out hitInfo, Mathf.Infinity, player.GodRayMask, QueryTriggerInteraction.Ignore))
 		{
 			player.BallRigidbody.transform.position = hitInfo.point + radOffset;
 		}
@@ -580,7 +580,7 @@ public class MonkeyAgent : FSM
 		if (distanceToHole < RaycastMaxDistance)
 		{
 			RaycastHit hitInfo;
-			bool raycastHitSomething = Physics.Raycast(ray, out hitInfo, RaycastMaxDistance, (int)LayerMask, queryTriggerInteraction);
+			bool raycastHitSomething = Physics.Raycast(ray, out hitInfo, RaycastMaxDistance, LayerMask, queryTriggerInteraction);
 			bool holeWins = (distanceToHole < hitInfo.distance);
 			var retVal = raycastHitSomething ? holeWins : true;
 
@@ -645,7 +645,7 @@ public class MonkeyAgent : FSM
 			RaycastHit hitInfo;
 
 			float distanceNormalized;
-			if (Physics.Raycast(rays[i], out hitInfo, monkeyBrain.RaycastMaxDistance, (int)monkeyBrain.LayerMask, monkeyBrain.QueryTriggerInteraction))
+			if (Physics.Raycast(rays[i], out hitInfo, monkeyBrain.RaycastMaxDistance, monkeyBrain.LayerMask, monkeyBrain.QueryTriggerInteraction))
 			{
 				distanceNormalized = Mathf.InverseLerp(0f, monkeyBrain.RaycastMaxDistance, Vector3.Distance(rays[i].origin, hitInfo.point));
 			}
@@ -810,11 +810,11 @@ public class MonkeyAgent : FSM
 			{
 				var d = owner.pathResults.Direction;
 				Ray r = new Ray(owner.player.BallRigidbody.transform.position, d);
-				RaycastHit[] rtList = Physics.RaycastAll(r);
+				RaycastHit[] hits = Physics.RaycastAll(r);
 				MovingElementTrigger curr = null;
-				for (int i = 0; i < rtList.Length; i++)
+				for (int i = 0; i < hits.Length; i++)
 				{
-					curr = rtList[i].collider.GetComponent<MovingElementTrigger>();
+					curr = hits[i].collider.GetComponent<MovingElementTrigger>();
 					if (curr != null)
 					{
 						owner.savedTriggerId = curr.Id;
@@ -829,8 +829,8 @@ public class MonkeyAgent : FSM
 					{
 						curr = owner.movingElementTriggers[i];
 						var trigger = curr.GetComponent<Collider>();
-						var collisions = trigger.bounds.Contains(owner.player.BallRigidbody.transform.position);
-						if (collisions)
+						var containsBall = trigger.bounds.Contains(owner.player.BallRigidbody.transform.position);
+						if (containsBall)
 						{
 							owner.savedTriggerId = curr.Id;
 							owner.movingObstacleDataArray = curr.GetMovingCubeDataArray();
@@ -1023,12 +1023,12 @@ public class MonkeyAgent : FSM
 			time -= Time.deltaTime;
 			if (time <= 0f)
 			{
-				var pathExit = owner.Record.Path.OriginalShotsCount;
-				if (owner.shotIndex >= pathExit)
+				var recordedShotsCount = owner.Record.Path.OriginalShotsCount;
+				if (owner.shotIndex >= recordedShotsCount)
 				{
 					if (owner.Mode == MonkeyMode.Testing)
 					{
-						var additionalShotCount = owner.shotIndex - pathExit;
+						var additionalShotCount = owner.shotIndex - recordedShotsCount;
 						float maxTotalDistanceError = owner.Brain.MaxTotalDistanceError;
 						if (owner.hole.HasSandForMonkeys)
 						{
@@ -1051,16 +1051,16 @@ public class MonkeyAgent : FSM
 
 					if (owner.hole.RepeatLastShotForMonkeys)
                     {
-						owner.shotIndex = pathExit - 1;
+						owner.shotIndex = recordedShotsCount - 1;
 						isRepeatingLastShot = true;
 						return;
                     }
 
-					var hp = owner.GetPlanarDistanceFromHoleVector();
-					var dir = hp.normalized;
-					var pw = GameConstants.Instance.GameConstantsSOForMonkeys.EvaluatePowerByDistance(0,
-					  hp.magnitude);
-					pw = Mathf.Clamp(pw, owner.Brain.MinForce, owner.Brain.MaxForce);
+					var vectorToHole = owner.GetPlanarDistanceFromHoleVector();
+					var dir = vectorToHole.normalized;
+					var force = GameConstants.Instance.GameConstantsSOForMonkeys.EvaluatePowerByDistance(0,
+					  vectorToHole.magnitude);
+					force = Mathf.Clamp(force, owner.Brain.MinForce, owner.Brain.MaxForce);
 
 					if (owner.Mode == MonkeyMode.Testing)
 					{
@@ -1068,11 +1068,11 @@ public class MonkeyAgent : FSM
 						{
 							Position = owner.player.BallRigidbody.transform.position,
 							Direction = dir,
-							Force = pw,
+							Force = force,
 							MovingElementTriggerData = null
 						});
 					}
-					owner.player.OnShoot(pw, dir);
+					owner.player.OnShoot(force, dir);
 
 					owner.shotIndex += 1;
 				}
@@ -1153,7 +1153,7 @@ public class MonkeyAgent : FSM
 			int deltaShootsFromPar = (maxShootsForParMalus - recordShotsCount);
 			int shotsRange = maxShootsForParMalus - minShootsForParBonus + 1;
 			float timeRange = (timeMax - timeMin);
-			float baseRangedTime = timeRange / (float)shotsRange;
+			float baseRangedTime = timeRange / shotsRange;
 			float shootTimeMin = timeMin + deltaShootsFromPar * baseRangedTime;
 			float shootTimeMax = timeMin + (deltaShootsFromPar + 1) * baseRangedTime;
 			float shootTimeRetVal = Random.Range(shootTimeMin, shootTimeMax);
