@@ -56,9 +56,9 @@ public class StageManager : MonoBehaviour
 
         // the bots' databases of these holes load with them
         MonkeyDatabasesDownloadManager bots = MonkeyDatabasesDownloadManager.Get();
-        List<int> holes = new List<int>(holeIds);
-        bots.StartDownloadAssetBundles(environmentId, holes);
-        botBundles = bots.GetBundleNames(environmentId, holes);
+        List<int> holeIdList = new List<int>(holeIds);
+        bots.StartDownloadAssetBundles(environmentId, holeIdList);
+        botBundles = bots.GetBundleNames(environmentId, holeIdList);
     }
 
     /// <summary>Unloads the stage, then loads the environment's scene and the holes in the given order; AllHolesLoaded tells how it went.</summary>

@@ -105,12 +105,12 @@ public class UIIngameRank : MonoBehaviour {
         }
     }
 
-    public void OnPlayerQuit(GolfPlayer playerId)
+    public void OnPlayerQuit(GolfPlayer player)
     {
-        UIIngameRankItem iItem = RankItems[playerId.ID];
+        UIIngameRankItem iItem = RankItems[player.ID];
         iItem.GetComponent<RectTransform>().SetParent(LeaderboardContainers[players.Count - 1], false);
 
-        players.Remove(playerId);
+        players.Remove(player);
 
         iItem.SetAsQuitted();
 

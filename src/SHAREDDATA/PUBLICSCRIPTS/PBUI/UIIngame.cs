@@ -121,18 +121,16 @@ public class UIIngame : UIPage
                     if (SuddenDeathTextGo.activeSelf) SuddenDeathTextGo.SetActive(false);
                     if (!SuddenDeathTimerGo.activeSelf) SuddenDeathTimerGo.SetActive(true);
 
-                    Single s = suddenDeathTimer;
-                    Int32  e = Mathf.FloorToInt(s);
+                    Int32 secondsLeft = Mathf.FloorToInt(suddenDeathTimer);
 
-                    if (e > 0 && suddenDeathCursor != e)
+                    if (secondsLeft > 0 && suddenDeathCursor != secondsLeft)
                     {
-                        SuddenDeathTimerText.text = Mathf.FloorToInt(s)
-                                                         .ToString("#");
+                        SuddenDeathTimerText.text = secondsLeft.ToString("#");
 
                         SuddenDeathAnim.Rewind();
                         SuddenDeathAnim.Play();
 
-                        suddenDeathCursor = e;
+                        suddenDeathCursor = secondsLeft;
 
                         if (!GameManager.Instance.ThePlayer.IsInHole && suddenDeathCursor < 4)
                         {
@@ -464,8 +462,7 @@ public class UIIngame : UIPage
         ClubInfoUsingText.text = LocalizationManager.Instance.GetLocaleString("item_equipped");
         var equipped                                            = Manager<ClubsManager>.Instance.GetEquippedClubForTerrainType(terrain);
 
-        String            name = LocalizationManager.Instance.GetLocaleString(equipped.Config.Tag + "_name");
-        ClubInfoNameText.text = name;
+        ClubInfoNameText.text = LocalizationManager.Instance.GetLocaleString(equipped.Config.Tag + "_name");
         var image             = equipped.GetClubIconForUi();
         
         if (image != null)
@@ -490,9 +487,9 @@ public class UIIngame : UIPage
         }
     }
 
-    public void OnPlayerQuit(GolfPlayer playerId)
+    public void OnPlayerQuit(GolfPlayer player)
     {
-        IngameRank.OnPlayerQuit(playerId);
+        IngameRank.OnPlayerQuit(player);
     }
 
     public void OnPlayerHole()

@@ -387,10 +387,10 @@ public class UIUserProfilePopup : UIPopup
                 case TerrainType.Grass:
                     clubs[0].name.text = LocalizationManager.Instance.GetLocaleString(c.Config.Tag + "_name");
                     clubs[0].level.text = levelLabel + userData.equipped_items_level[jj];
-                    Sprite iconcero = c.GetClubIconForUi();
-                    if (iconcero != null)
+                    Sprite grassIcon = c.GetClubIconForUi();
+                    if (grassIcon != null)
                     {
-                        clubs[0].icon.sprite = iconcero;
+                        clubs[0].icon.sprite = grassIcon;
                         clubs[0].icon.color = Color.white;
                     }
                     else
@@ -413,10 +413,10 @@ public class UIUserProfilePopup : UIPopup
                     {
                         clubs[1].name.text = LocalizationManager.Instance.GetLocaleString(c.Config.Tag + "_name");
                         clubs[1].level.text = levelLabel + userData.equipped_items_level[jj];
-                        Sprite icon1 = c.GetClubIconForUi();
-                        if (icon1 != null)
+                        Sprite sandIcon = c.GetClubIconForUi();
+                        if (sandIcon != null)
                         {
-                            clubs[1].icon.sprite = icon1;
+                            clubs[1].icon.sprite = sandIcon;
                             clubs[1].icon.color = Color.white;
                         }
                         else
@@ -446,10 +446,10 @@ public class UIUserProfilePopup : UIPopup
                     {
                         clubs[2].name.text = LocalizationManager.Instance.GetLocaleString(c.Config.Tag + "_name");
                         clubs[2].level.text = levelLabel + userData.equipped_items_level[jj];
-                        Sprite icon2 = c.GetClubIconForUi();
-                        if (icon2 != null)
+                        Sprite iceIcon = c.GetClubIconForUi();
+                        if (iceIcon != null)
                         {
-                            clubs[2].icon.sprite = icon2;
+                            clubs[2].icon.sprite = iceIcon;
                             clubs[2].icon.color = Color.white;
                         }
                         else
@@ -586,7 +586,7 @@ public class UIUserProfilePopup : UIPopup
         if(!IsSet)
         {
             loadingRotZ += TimeManager.Instance.MasterSource.DeltaTime * 150 % 360;
-            for(int i = 0; i < 3; i++)
+            for(int i = 0; i < clubTypes.Length; i++)
             {
                 clubs[i].loading.transform.eulerAngles = new Vector3(0, 0, -loadingRotZ);
             }           
@@ -670,7 +670,7 @@ public class UIUserProfilePopup : UIPopup
         TfBallLabel.text = default_value;
         loadingIconBall.SetActive(true);
 
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < clubTypes.Length; i++)
         {
             clubs[i].level.text = default_value;
             clubs[i].name.text = default_value;
