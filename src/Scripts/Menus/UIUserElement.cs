@@ -72,10 +72,9 @@ public class UIUserElement : MonoBehaviour {
         UIManager.Instance.Show<UIUserProfilePage>();
     }
 
-    public IEnumerator ExpFilling(int rank, int _xpBeforeReward, Text tfExp, Text tfLevelUp, Animation levelUpTextAnim)
+    public IEnumerator ExpFilling(int rank, int xpBeforeReward, Text tfExp, Text tfLevelUp, Animation levelUpTextAnim)
     {
         configManager = ConfigurationManager.Instance;
-        int xpBeforeReward = _xpBeforeReward;
         int tier = GameManager.Instance.CurrentSelectedTierId;
         int XPAmountWonInPosition = configManager.TiersConfigs.TiersConfigByID[tier].RewardXpWin[rank];
         int xpNeededForNextLevel = configManager.XpProgressionConfigs.progressDictionary[PlayerData.Instance.ActivityDetails.Level].XpNeededForNextLevel;
@@ -102,7 +101,7 @@ public class UIUserElement : MonoBehaviour {
                 t -= TimeManager.deltaTime;
                 float nextXpFill = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, currentFill, (float)XPAmountWonInPosition / xpNeededForNextLevel, duration);
                 ExpFill.fillAmount = nextXpFill;
-                float subXP = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, (float)xpBeforeReward, -xpBeforeReward, duration);
+                float subXP = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, xpBeforeReward, -xpBeforeReward, duration);
                 tfExp.text = Mathf.Clamp((int)subXP, 0, xpBeforeReward).ToString();
                 XpFxRectTransform.anchoredPosition = CirclePosition(60f,nextXpFill,270);
                 yield return null;
@@ -122,7 +121,7 @@ public class UIUserElement : MonoBehaviour {
                 t -= TimeManager.deltaTime;
                 float nextAmountToSum = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, currentFill, (float)xpToLevelUp / xpNeededForNextLevel, duration);
                 ExpFill.fillAmount = nextAmountToSum;
-                float subXP = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, (float)xpToLevelUp, -xpToLevelUp, duration);
+                float subXP = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, xpToLevelUp, -xpToLevelUp, duration);
                 tfExp.text = Mathf.Clamp((int)subXP, 0, xpToLevelUp).ToString();
                 yield return null;
 
@@ -147,7 +146,7 @@ public class UIUserElement : MonoBehaviour {
                 t -= TimeManager.deltaTime;
                 float nextAmountToSum = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, currentFill, (float)xpToAddAfterLevelUp / xpNeededForNextLevel, duration);
                 ExpFill.fillAmount = nextAmountToSum;
-                float subXP = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, (float)xpToAddAfterLevelUp, -xpToAddAfterLevelUp, duration);
+                float subXP = DALTETEC.Math.DALTETECEasing.EaseInCubic(duration - t, xpToAddAfterLevelUp, -xpToAddAfterLevelUp, duration);
                 tfExp.text = Mathf.Clamp((int)subXP, 0, xpToAddAfterLevelUp).ToString();
                 yield return null;
 

@@ -76,7 +76,7 @@ public class NetworkManager
 	{
 		UdpConnection udpConnection = new UdpConnection();
 		IPEndPoint host = GetIPEndPointFromHostName(ipAddress, port, false);
-		string IpAddress = host.Address.ToString();
+		string resolvedAddress = host.Address.ToString();
 		
 		if(currentConnections.ContainsKey(type)) 
 		{
@@ -93,11 +93,11 @@ public class NetworkManager
 
 		if(listen)
 		{
-			udpConnection.ConnectAndListen(IpAddress, port);
+			udpConnection.ConnectAndListen(resolvedAddress, port);
 		}
 		else
 		{
-			udpConnection.ConnectOnly(IpAddress, port);
+			udpConnection.ConnectOnly(resolvedAddress, port);
 		}
 	}
 

@@ -15,13 +15,13 @@ public class Envelope {
 		var length = packedData.Position;
 		packedData.Seek (0, SeekOrigin.Begin);
 		var uncompressedPacket = new byte[length];
-		var check = packedData.Read (uncompressedPacket, 0, (int)length);
+		var bytesRead = packedData.Read (uncompressedPacket, 0, (int)length);
 		if(uncompressedPacket.Length > kPacketCompressTreshold) {
 			byte[] packet = ZlibStream.CompressBuffer(uncompressedPacket);
 			return new golf.envelope() {
 				compression_type = golf.envelope.compression_type_enum.zlib,
 				compressed_data = packet,
-				uncompressed_size = check
+				uncompressed_size = bytesRead
 			};
 		}
 		return new golf.envelope() {
@@ -47,9 +47,9 @@ public class Envelope {
 	{
 		BinaryFormatter bf = new BinaryFormatter();
 		MemoryStream ms = new MemoryStream();
-		byte[] Array;
+		byte[] bytes;
 		bf.Serialize(ms, TestObject);
-		Array = ms.ToArray();
-		return Array.Length;
+		bytes = ms.ToArray();
+		return bytes.Length;
 	}
 }
