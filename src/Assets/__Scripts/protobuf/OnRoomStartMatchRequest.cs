@@ -31,9 +31,6 @@ public class OnRoomStartMatchRequest : BaseCallbackHandler
         PB.room_start_match_request startMatchData = e.response.room_start_match_request_data;
         string roomPi = startMatchData.room_pid;
         string starterPlayerId = startMatchData.user_id;
-        PB.golf_player customization = startMatchData.player_customization;
-        UInt64 sessionId = startMatchData.session_id;
-        int opponentClientVersion = startMatchData.client_version;
 
         FriendsManager.Instance.OnRoomStartMatchReceived(roomPi, starterPlayerId);
     }

@@ -138,13 +138,13 @@ public class OnSessionState : BaseCallbackHandler
 
         for (int i = 0; i < sessionStateData.new_holes_info_data.Count; i++)
         {
-            int tempValue = PlayerPrefs.GetInt(PlayerData.Instance.Id + sessionStateData.new_holes_info_data[i].tier_id, -1);
+            int savedNewHolesIndex = PlayerPrefs.GetInt(PlayerData.Instance.Id + sessionStateData.new_holes_info_data[i].tier_id, -1);
 
-            if (tempValue == -1)
+            if (savedNewHolesIndex == -1)
             {
                 PlayerPrefs.SetInt(PlayerData.Instance.Id + sessionStateData.new_holes_info_data[i].tier_id, sessionStateData.new_holes_info_data[i].index);
             }
-            else if (tempValue < sessionStateData.new_holes_info_data[i].index)
+            else if (savedNewHolesIndex < sessionStateData.new_holes_info_data[i].index)
             {
                 PlayerPrefs.SetInt(PlayerData.Instance.Id + sessionStateData.new_holes_info_data[i].tier_id, sessionStateData.new_holes_info_data[i].index);
                 PlayerPrefs.SetString(UITierItem.headerTime + PlayerData.Instance.Id + sessionStateData.new_holes_info_data[i].tier_id, DateTime.Now.Ticks.ToString());
