@@ -402,8 +402,8 @@ public class UIClubItem : MonoBehaviour
         var count = ElementsToHideForCard.Count;
         for (int i = 0; i < count; i++)
         {
-            GameObject t = ElementsToHideForCard[i];
-            if (t != null) t.SetActive(false);
+            GameObject element = ElementsToHideForCard[i];
+            if (element != null) element.SetActive(false);
         }
 
         transform.localPosition = Vector3.zero;
@@ -559,8 +559,7 @@ public class UIClubItem : MonoBehaviour
                     CurrencyIcon.GetComponent<RectTransform>().anchoredPosition = new Vector2(0f, -25f);
                 }
 
-                var ubea = UpgradeBtnEnterAnim.GetComponent<CanvasGroup>();
-                ubea.alpha = 0f;
+                UpgradeBtnEnterAnim.GetComponent<CanvasGroup>().alpha = 0f;
                 if (showAnim) GameAudioManager.Instance.PlaySound("menu_stats_upgrade_ready");
                 hasUpdated = true;
             }
@@ -572,12 +571,12 @@ public class UIClubItem : MonoBehaviour
                 if (canUpgrade) stat1Info.GetComponent<Animation>().Play();
                 for (var i = 0; i < 5; i++)
                 {
-                    var q = stat1Info.GetChild(i).GetComponent<Image>();
-                    q.color = statsPinFillColor;
-                    var c = i >= ClubObj.SkillPower && i < ClubObj.NextUpgradePower(0) && canUpgrade;
-                    if (c != q.enabled)
+                    var pin = stat1Info.GetChild(i).GetComponent<Image>();
+                    pin.color = statsPinFillColor;
+                    var showPin = i >= ClubObj.SkillPower && i < ClubObj.NextUpgradePower(0) && canUpgrade;
+                    if (showPin != pin.enabled)
                     {
-                        q.enabled = c;
+                        pin.enabled = showPin;
                     }
                 }
 
@@ -586,12 +585,12 @@ public class UIClubItem : MonoBehaviour
                 if (canUpgrade) stat2Info.GetComponent<Animation>().Play();
                 for (var i = 0; i < 5; i++)
                 {
-                    var q = stat2Info.GetChild(i).GetComponent<Image>();
-                    q.color = statsPinFillColor;
-                    var c = i >= ClubObj.SkillAccuracy && i < ClubObj.NextUpgradeAccuracy(0) && canUpgrade;
-                    if (c != q.enabled)
+                    var pin = stat2Info.GetChild(i).GetComponent<Image>();
+                    pin.color = statsPinFillColor;
+                    var showPin = i >= ClubObj.SkillAccuracy && i < ClubObj.NextUpgradeAccuracy(0) && canUpgrade;
+                    if (showPin != pin.enabled)
                     {
-                        q.enabled = c;
+                        pin.enabled = showPin;
                     }
                 }
 
@@ -600,25 +599,24 @@ public class UIClubItem : MonoBehaviour
                 if (canUpgrade) stat3Info.GetComponent<Animation>().Play();
                 for (var i = 0; i < 5; i++)
                 {
-                    var q = stat3Info.GetChild(i).GetComponent<Image>();
-                    q.color = statsPinFillColor;
-                    var c = i >= ClubObj.SkillGuideline && i < ClubObj.NextUpgradeGuideline(0) && canUpgrade;
-                    if (c != q.enabled)
+                    var pin = stat3Info.GetChild(i).GetComponent<Image>();
+                    pin.color = statsPinFillColor;
+                    var showPin = i >= ClubObj.SkillGuideline && i < ClubObj.NextUpgradeGuideline(0) && canUpgrade;
+                    if (showPin != pin.enabled)
                     {
-                        q.enabled = c;
+                        pin.enabled = showPin;
                     }
                 }
             }
 
-            var m = BarLightFX.transform.parent.GetComponent<RectMask2D>();
-            m.enabled = false;
+            BarLightFX.transform.parent.GetComponent<RectMask2D>().enabled = false;
             ToggleCanvasGroup(BarLightFX, false, true);
             ToggleCanvasGroup(UpgradeButton, canUpgrade, true);
             if (ExpBarBg.gameObject.activeSelf == canUpgrade)
                 ExpBarBg.gameObject.SetActive(!canUpgrade);
             ToggleCanvasGroup(UpgradeGO, canUpgrade);
-            var t = UpgradeButton.GetComponent<OnTapEvent>();
-            if (t != null) t.enabled = canUpgrade;
+            var tap = UpgradeButton.GetComponent<OnTapEvent>();
+            if (tap != null) tap.enabled = canUpgrade;
 
             if (showAnim)
             {
@@ -739,18 +737,18 @@ public class UIClubItem : MonoBehaviour
         UIManager.Instance.Show<UIShopPage>();
     }
 
-    private IEnumerator AddExp(Club obj, int amount, int statQType = -1)
+    private IEnumerator AddExp(Club club, int amount, int statQType = -1)
     {
         if (amount == 0) yield break;
 
-        if (obj.Level != obj.Config.MaxLevel)
+        if (club.Level != club.Config.MaxLevel)
         {
             addingExp = true;
             float addingTime = 0.42f;
             float t = addingTime;
 
-            int q = statQType == 0 ? currentQ : obj.getQuantity(statQType == -1);
-            int tq = obj.getQuantityForTheNextLevel(0);
+            int q = statQType == 0 ? currentQ : club.getQuantity(statQType == -1);
+            int tq = club.getQuantityForTheNextLevel(0);
 
             TfExp.color = Color.white;
             if (TfLevel != null)
@@ -863,8 +861,8 @@ public class UIClubItem : MonoBehaviour
     private IEnumerator UpgradingClub(UnityAction showFeedbackFunc = null)
     {
         upgradingClub = true;
-        var group = UpgradeButton.GetComponent<CanvasGroup>();
-        var group2 = UpgradeGO.GetComponent<CanvasGroup>();
+        var buttonGroup = UpgradeButton.GetComponent<CanvasGroup>();
+        var upgradeGroup = UpgradeGO.GetComponent<CanvasGroup>();
 
         if (UpgradeFX != null)
         {
@@ -879,19 +877,19 @@ public class UIClubItem : MonoBehaviour
             while (p > 0f)
             {
                 p -= TimeManager.deltaTime;
-                group.alpha = (p) * 5f;
-                group2.alpha = (p) * 5f;
+                buttonGroup.alpha = (p) * 5f;
+                upgradeGroup.alpha = (p) * 5f;
                 yield return null;
             }
 
             UpgradeBtnEnterAnim["upgrade_show"].speed = 1f;
         }
 
-        group.alpha = 1f;
-        group2.alpha = 1f;
-        group.interactable = false;
+        buttonGroup.alpha = 1f;
+        upgradeGroup.alpha = 1f;
+        buttonGroup.interactable = false;
 
-        var tap = group.GetComponent<OnTapEvent>();
+        var tap = buttonGroup.GetComponent<OnTapEvent>();
         if (tap != null) tap.enabled = false;
 
         TfExp.color = Color.white;
@@ -1037,15 +1035,15 @@ public class UIClubItem : MonoBehaviour
 
     private static void ToggleAllChildrenAnim(Transform trans, bool active)
     {
-        var a = trans.GetComponent<Animation>();
-        if (a != null)
+        var anim = trans.GetComponent<Animation>();
+        if (anim != null)
         {
-            if (a.enabled != active)
+            if (anim.enabled != active)
             {
-                a.Rewind();
+                anim.Rewind();
             }
 
-            a.enabled = active;
+            anim.enabled = active;
         }
 
         for (var i = 0; i < trans.childCount; i++)
