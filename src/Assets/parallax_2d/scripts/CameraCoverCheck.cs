@@ -70,9 +70,9 @@ public class CameraCoverCheck : MonoBehaviour
         }
 
         float distance = Vector3.Distance(target.position, transform.position);
-        Vector3 distanceVec3 = mainCamera.WorldToScreenPoint(target.position);
+        Vector3 targetScreenPoint = mainCamera.WorldToScreenPoint(target.position);
 
-        Ray ray = mainCamera.ScreenPointToRay(distanceVec3);
+        Ray ray = mainCamera.ScreenPointToRay(targetScreenPoint);
 
         foreach (CameraCoverObject coveringObj in objectToSetTransparent)
         {

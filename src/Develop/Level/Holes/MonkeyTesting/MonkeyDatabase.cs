@@ -125,12 +125,12 @@ public class MonkeyDatabase : ScriptableObject
 	/// <summary>
 	/// Changes the status of all records.
 	/// </summary>
-	/// <param name="testingStatusA">Testing status a.</param>
-	/// <param name="testingStatusB">Testing status b.</param>
-	public void ChangeStatus(MonkeyRecordStatus testingStatusA, MonkeyRecordStatus testingStatusB)
+	/// <param name="fromStatus">Status of the records to change.</param>
+	/// <param name="toStatus">Their new status.</param>
+	public void ChangeStatus(MonkeyRecordStatus fromStatus, MonkeyRecordStatus toStatus)
 	{
-		records.Where(x => x.Status == testingStatusA).ToList()
-			.ForEach(x => x.Status = testingStatusB);
+		records.Where(x => x.Status == fromStatus).ToList()
+			.ForEach(x => x.Status = toStatus);
 		SetupRecords();
 	}
 	/// <summary>
@@ -182,7 +182,7 @@ public class MonkeyDatabase : ScriptableObject
 	public MonkeyRecord GetRandomRecord(int spawnPointId, int par, MonkeyBrain.Calibration[] calibrations)
 	{
 		var recs = records.Where(x => x.SpawnPointId == (spawnPointId + 1));
-		var randomPick = (IEnumerable<MonkeyRecord>)null;
+		IEnumerable<MonkeyRecord> randomPick = null;
 		if(recs != null && recs.Count() > 0)
 		{
 			var canMoveOn = false; var breaker = 50; 

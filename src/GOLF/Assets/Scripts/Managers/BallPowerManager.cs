@@ -26,14 +26,14 @@ public class BallPowerManager : Manager<BallPowerManager>
         return data;
     }
 
-    public void UpdateBallPowerQuantity(int id, int quantity)
+    public void UpdateBallPowerQuantity(int id, int delta)
     {
         BallPowerData data = GetBallPower(id);
         if (data == null)
         {
             return;
         }
-        data.Quantity = Mathf.Max(0, data.Quantity + quantity);
+        data.Quantity = Mathf.Max(0, data.Quantity + delta);
         if (data.Quantity == 0)
         {
             data.IsEquipped = false;

@@ -13,11 +13,11 @@ public class UICardItem : MonoBehaviour
 	[SerializeField]
 	private List<GameObject> particleSystems;
 
-	public void SetAllParticles(bool val)
+	public void SetAllParticles(bool active)
 	{
-		foreach (GameObject systems in particleSystems)
+		foreach (GameObject particles in particleSystems)
 		{
-			systems.SetActive(val);
+			particles.SetActive(active);
 		}
 	}
 

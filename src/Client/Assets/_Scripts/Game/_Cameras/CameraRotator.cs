@@ -130,11 +130,9 @@ public class CameraRotator : MonoBehaviour
             return;
         }
 
-        float newVal = value;
+        float direction = -Mathf.Sign(value);
 
-        float direction = -Mathf.Sign(newVal);
-
-        float offset = Mathf.Abs(newVal) - 26;
+        float offset = Mathf.Abs(value) - 26;
 
         offset *= (RotationSpeedWhileAiming * 0.001f);
 
@@ -163,9 +161,8 @@ public class CameraRotator : MonoBehaviour
 
     public void LookAtPositionInstant(Vector3 playerPosition, Vector3 position)
     {
-        Vector3 targetPositionOnXZ = position;
         Vector3 playerPositicionOnXZ = new Vector3(playerPosition.x, 0, playerPosition.z);
-        Vector3 directionToHole = targetPositionOnXZ - playerPositicionOnXZ;
+        Vector3 directionToHole = position - playerPositicionOnXZ;
         Quaternion targetRotation = Quaternion.LookRotation(directionToHole);
 
         transform.rotation = Quaternion.Lerp(transform.rotation, targetRotation, 1);

@@ -214,8 +214,8 @@ public class FriendsManager : MonoBehaviour, TimeOutListener
     {
         List<FriendData> onlineFriends = UserFriends.OnlineFriends;
 
-        int randomFriend = UnityEngine.Random.Range(0, onlineFriends.Count);
-        return onlineFriends[randomFriend];
+        int randomIndex = UnityEngine.Random.Range(0, onlineFriends.Count);
+        return onlineFriends[randomIndex];
     }
 
     #endregion
