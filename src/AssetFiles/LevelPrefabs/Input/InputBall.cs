@@ -45,8 +45,8 @@ public class InputBall : MonoBehaviour, IInputReceiver
     {
         IsDragging = false;
         canShoot = false;
-        float adjustedXposOfAnchor = 0;
-        if (shotCursorArrow) shotCursorArrow.OnShoot(adjustedXposOfAnchor);
+        float hideDelay = 0;
+        if (shotCursorArrow) shotCursorArrow.OnShoot(hideDelay);
     }
 
     private void Awake()
@@ -145,11 +145,11 @@ public class InputBall : MonoBehaviour, IInputReceiver
     private Vector3 CircleClamp(Vector2 pos, Vector2 center, float rad)
     {
         Vector2 v = pos - center;
-        float sqrMag = v.magnitude;
+        float length = v.magnitude;
 
-        if (rad < sqrMag)
+        if (rad < length)
         {
-            Vector2 vn = v / sqrMag;
+            Vector2 vn = v / length;
             pos = center + vn * rad;
         }
 
@@ -177,10 +177,10 @@ public class InputBall : MonoBehaviour, IInputReceiver
         }
 
         Vector2 mousePos = Input.mousePosition;
-        Vector2 cbl = Manager<CameraManager>.Instance.MainCamera.WorldToScreenPoint(targetBallObj.transform.position);
-        float v1 = Vector2.Distance(cbl, mousePos);
+        Vector2 ballScreenPos = Manager<CameraManager>.Instance.MainCamera.WorldToScreenPoint(targetBallObj.transform.position);
+        float touchDistance = Vector2.Distance(ballScreenPos, mousePos);
 
-        if (v1 < currentTouchBallAreaRadius)
+        if (touchDistance < currentTouchBallAreaRadius)
         {
             if (thePlayer.SpeedCheckForStopForSergio())    //Check necessary for microcorrections
                 thePlayer.StopMoving(false, false);
@@ -191,7 +191,7 @@ public class InputBall : MonoBehaviour, IInputReceiver
             return;
         }
 
-        if (v1 < currentTouchBallAreaRadius || IsDragging)
+        if (touchDistance < currentTouchBallAreaRadius || IsDragging)
         {
             if (!thePlayer.IsMoving() && !thePlayer.IsInHole && !thePlayer.IsMagnetized &&
                 !thePlayer.IsInMovingArea)
@@ -212,16 +212,16 @@ public class InputBall : MonoBehaviour, IInputReceiver
             return;
         }
         Vector2 mousePos = Input.mousePosition;
-        Vector2 cbl = Manager<CameraManager>.Instance.MainCamera.WorldToScreenPoint(targetBallObj.transform.position);
-        float v1 = Vector2.Distance(cbl, mousePos);
+        Vector2 ballScreenPos = Manager<CameraManager>.Instance.MainCamera.WorldToScreenPoint(targetBallObj.transform.position);
+        float touchDistance = Vector2.Distance(ballScreenPos, mousePos);
 
         if (IsDragging)
         {
-            exponentialShootPower = Mathf.InverseLerp(0, currentMaxTouchDistance, v1);
+            exponentialShootPower = Mathf.InverseLerp(0, currentMaxTouchDistance, touchDistance);
             shootPowerNormalized = exponentialShootPower * exponentialShootPower;
 
             //move shot cursor
-            shotCursorArrow.UpdateSling(Input.mousePosition, cbl, v1, currentMaxTouchDistance, shootPowerNormalized);
+            shotCursorArrow.UpdateSling(Input.mousePosition, ballScreenPos, touchDistance, currentMaxTouchDistance, shootPowerNormalized);
 
             //update shot direction
             ballGroundPlane = new Plane(Vector3.up, Manager<CameraManager>.Instance.GameCamera.TargetPlayer.transform.position);

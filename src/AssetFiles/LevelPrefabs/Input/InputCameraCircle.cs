@@ -133,8 +133,8 @@ public class InputCameraCircle : MonoBehaviour, IInputReceiver
             touchSwipeSpeed = (position - lastTouchPosition).magnitude * oodpi * 100 / Time.deltaTime;
 
             float delta = lastTouchAngle - touchAngle;
-            float v = currflikeringTresholdAngle * touchSwipeSpeed / 100;
-            if (delta > v || delta < -v)
+            float threshold = currflikeringTresholdAngle * touchSwipeSpeed / 100;
+            if (delta > threshold || delta < -threshold)
             {
                 delta = Mathf.Clamp(delta, -1, 1);
                 Manager<CameraManager>.Instance.UpdateCameraRotationAngle(delta, Mathf.Sign(delta), touchSwipeSpeed);

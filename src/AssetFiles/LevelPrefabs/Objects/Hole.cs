@@ -35,7 +35,7 @@ public class Hole : MonoBehaviour
     {
         if (StageManager.Instance && this.FlagPlaceholder != null)
         {
-            GameObject g = GameObject.Instantiate(StageManager.Instance.FlagPrefab) as GameObject;
+            GameObject g = GameObject.Instantiate(StageManager.Instance.FlagPrefab);
             g.transform.SetParent(this.FlagPlaceholder, false);
             g.transform.localScale = Vector3.one;
             g.transform.localPosition = Vector3.zero;

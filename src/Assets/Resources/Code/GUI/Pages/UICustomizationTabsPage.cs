@@ -227,12 +227,12 @@ public class UICustomizationTabsPage : UIPage
 	public void CreateScroller()
 	{
 		
-		var firstTime = false;
+		var clubsFirstTime = false;
 		
 		if (!scrollableConfigurationsByTab.ContainsKey(CustomizationTabs.Clubs))
 		{
 			scrollableConfigurationsByTab.Add(CustomizationTabs.Clubs, null);
-			firstTime = true;
+			clubsFirstTime = true;
 		}
 		scrollableConfigurationsByTab[CustomizationTabs.Clubs] = new List<ScrollableAreaConfiguration>();
 		
@@ -250,7 +250,7 @@ public class UICustomizationTabsPage : UIPage
 
 		if (openingTab == CustomizationTabs.Clubs)
 		{
-			if (firstTime)
+			if (clubsFirstTime)
 			{
 				GetByTab(CustomizationTabs.Clubs).royaleScrollerRef.Configure(
 					scrollableConfigurationsByTab[CustomizationTabs.Clubs], null);
@@ -263,11 +263,11 @@ public class UICustomizationTabsPage : UIPage
 			GetByTab(CustomizationTabs.Clubs).royaleScrollerRef.MyScrollerContent.anchoredPosition = Vector2.zero;
 		}
 		
-		var firstTime2 = false;
+		var effectsFirstTime = false;
 		
 		if (!scrollableConfigurationsByTab.ContainsKey(CustomizationTabs.Effects))
 		{
-			firstTime2 = true;
+			effectsFirstTime = true;
 			scrollableConfigurationsByTab.Add(CustomizationTabs.Effects, null);
 		}
 		scrollableConfigurationsByTab[CustomizationTabs.Effects] = new List<ScrollableAreaConfiguration>();
@@ -296,7 +296,7 @@ public class UICustomizationTabsPage : UIPage
 		
 		if (openingTab == CustomizationTabs.Effects)
 		{
-			if (firstTime2)
+			if (effectsFirstTime)
 			{
 				GetByTab(CustomizationTabs.Effects).royaleScrollerRef.Configure(scrollableConfigurationsByTab[CustomizationTabs.Effects], null);
 			}
@@ -539,11 +539,11 @@ public class UICustomizationTabsPage : UIPage
 	IEnumerator FakeEnterSectionAnimation(float animOffset = 0f)
 	{
 		var time = 0f;
-		var finalWidth = initialTabSectionSize.y + animOffset;
+		var startHeight = initialTabSectionSize.y + animOffset;
 
 		
 		
-		TabsSelectorTransform.sizeDelta = new Vector2(initialTabSectionSize.x,finalWidth);
+		TabsSelectorTransform.sizeDelta = new Vector2(initialTabSectionSize.x,startHeight);
 		
 		this.layoutGroupClubs.enabled = false;
 		this.layoutGroupClubs.enabled = true;
@@ -553,9 +553,9 @@ public class UICustomizationTabsPage : UIPage
 		
 		while (time <= EnterAnimationTime)
 		{
-			var currentWidth = DALTETECEasing.EaseOutCubic(time, finalWidth, -animOffset, EnterAnimationTime);
+			var currentHeight = DALTETECEasing.EaseOutCubic(time, startHeight, -animOffset, EnterAnimationTime);
 		
-			TabsSelectorTransform.sizeDelta = new Vector2(initialTabSectionSize.x, currentWidth);
+			TabsSelectorTransform.sizeDelta = new Vector2(initialTabSectionSize.x, currentHeight);
 			time+= Time.deltaTime;
 			yield return null;
 		}
