@@ -79,12 +79,12 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
 
     public List<string> GetBundleNames(int envId, List<int> holesList = null)
     {
-        List<string> list = new List<string>();
+        List<string> bundleNames = new List<string>();
         EnvironmentConfig envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(envId);
         if (envConfig != null && envConfig.DownloadRule != BundleDownloadRule.None)
         {
-            string str = envConfig.SceneName.ToLowerInvariant();
-            list.Add(str + "/" + str);
+            string sceneFolder = envConfig.SceneName.ToLowerInvariant();
+            bundleNames.Add(sceneFolder + "/" + sceneFolder);
             List<HoleConfig> holeConfigsByEnvId = ConfigurationManager.Instance.HolesConfigs.GetHoleConfigsByEnvId(envId);
             if (holeConfigsByEnvId != null)
             {
@@ -95,26 +95,26 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
                         HoleConfig current = enumerator.Current;
                         if (holesList == null || holesList.Contains(current.ID))
                         {
-                            list.Add(str + "/" + current.HolePrefabName.ToLowerInvariant());
+                            bundleNames.Add(sceneFolder + "/" + current.HolePrefabName.ToLowerInvariant());
                         }
                     }
                 }
             }
         }
-        return list;
+        return bundleNames;
     }
 
     public List<string> GetSharedBundleNames(int envId)
     {
-        List<string> list = new List<string>();
+        List<string> sharedBundleNames = new List<string>();
         EnvironmentConfig envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(envId);
         if (envConfig != null && envConfig.DownloadRule != BundleDownloadRule.None)
         {
-            list.Add("shared");
-            string str = envConfig.SceneName.ToLowerInvariant();
-            list.Add(str + "/" + str + "_shared");
+            sharedBundleNames.Add("shared");
+            string sceneFolder = envConfig.SceneName.ToLowerInvariant();
+            sharedBundleNames.Add(sceneFolder + "/" + sceneFolder + "_shared");
         }
-        return list;
+        return sharedBundleNames;
     }
 
     public static void OnBundlesChangedForEnvs(string commaSeparatedEnvIDs)
@@ -135,7 +135,7 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
             return;
         }
         Debug.Log("EnvAndHolesDownloadsManager::OnBundleChangedForEnvs " + EnvAndHolesDownloadsManager.cachedCommaSeparatedEnvIDs);
-        MonkeyDatabaseByHoleList databaseOfType = DatabaseHandler.GetDatabaseOfType<MonkeyDatabaseByHoleList>();
+        MonkeyDatabaseByHoleList monkeyDatabase = DatabaseHandler.GetDatabaseOfType<MonkeyDatabaseByHoleList>();
         string[] envIDs = EnvAndHolesDownloadsManager.cachedCommaSeparatedEnvIDs.Split(new char[]
         {
             ','
@@ -147,7 +147,7 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
             if (envId >= 0)
             {
                 EnvironmentConfig envConfig = ConfigurationManager.Instance.HolesConfigs.GetEnvConfig(envId);
-                databaseOfType.UnloadForEnv(envConfig.SceneName);
+                monkeyDatabase.UnloadForEnv(envConfig.SceneName);
                 List<string> bundleNames = EnvAndHolesDownloadsManager.instance.GetBundleNames(envId, null);
                 for (int j = 0; j < bundleNames.Count; j++)
                 {
@@ -198,9 +198,9 @@ public class EnvAndHolesDownloadsManager : AssetBundleDownloadsManager
 
     public void PrioritizeLuckyShotHole(int envID, int holeID)
     {
-        List<int> list = new List<int>();
-        list.Add(holeID);
-        List<string> bundleNames = this.GetBundleNames(envID, list);
+        List<int> holeIds = new List<int>();
+        holeIds.Add(holeID);
+        List<string> bundleNames = this.GetBundleNames(envID, holeIds);
         if (bundleNames.Count > 0)
         {
             base.SetRequestsPriority(null, bundleNames, false);

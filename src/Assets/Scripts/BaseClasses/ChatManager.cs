@@ -254,12 +254,12 @@ public class ChatManager : Manager<ChatManager>
     private bool IsChatValid(int messageId, int messageCategory)
     {
         ChatIDs chatId = (ChatIDs) messageId;
-        ChatCategories categoryList = (ChatCategories) messageCategory;
+        ChatCategories category = (ChatCategories) messageCategory;
         if (!System.Enum.IsDefined(typeof(ChatIDs), chatId))
         {
             return false;
         }
-        if (!System.Enum.IsDefined(typeof(ChatCategories), categoryList))
+        if (!System.Enum.IsDefined(typeof(ChatCategories), category))
         {
             return false;
         }

@@ -56,9 +56,9 @@ public class UICustomizationItem : MonoBehaviour
         ItemData = (CustomizationItemData)itemData;
         this.cardCustomizationItem = cardCustomizationItem;
 
-        var UICustomizationConfig = DatabaseHandler.GetDatabaseOfType<UICustomizationsDatabase>().Get<UICustomizationData>(ItemData.Rarity.ToString());
+        var rarityColors = DatabaseHandler.GetDatabaseOfType<UICustomizationsDatabase>().Get<UICustomizationData>(ItemData.Rarity.ToString());
 
-        tfName.color = UICustomizationConfig.TitleTextColor;
+        tfName.color = rarityColors.TitleTextColor;
         tfName.text = LocalizationManager.Instance.GetLocaleString(ItemData.Tag);
 
         Sprite ico = ItemData.Model ? ItemData.Model.EquipIcon : ItemData.OtherModel ? ItemData.OtherModel.EquipIcon : null;
@@ -85,8 +85,8 @@ public class UICustomizationItem : MonoBehaviour
             LockedObj.SetActive(false);
 
 
-        LeftImage.color = UICustomizationConfig.LeftCornerColor;
-        TopImage.color = UICustomizationConfig.TopCornerColor;
+        LeftImage.color = rarityColors.LeftCornerColor;
+        TopImage.color = rarityColors.TopCornerColor;
 
         if (ItemData.Rarity == CustomizationItemRarity.premium)
         {
@@ -96,7 +96,7 @@ public class UICustomizationItem : MonoBehaviour
             if (!PremiumGO.activeSelf)
                 PremiumGO.SetActive(true);
 
-            PremiumBG.color = UICustomizationConfig.LeftCornerColor;
+            PremiumBG.color = rarityColors.LeftCornerColor;
         }
         else if (ItemData.Rarity == CustomizationItemRarity.vip)
         {
@@ -106,7 +106,7 @@ public class UICustomizationItem : MonoBehaviour
             if (PremiumGO.activeSelf)
                 PremiumGO.SetActive(false);
 
-            VipBG.color = UICustomizationConfig.LeftCornerColor;
+            VipBG.color = rarityColors.LeftCornerColor;
         }
         else
         {

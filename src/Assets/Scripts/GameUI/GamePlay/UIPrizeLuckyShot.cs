@@ -63,36 +63,36 @@ public class UIPrizeLuckyShot : MonoBehaviour {
         PrizeIcon.SetActive(true);
         CheckIcon.SetActive(false);
 
-        string b;
+        string iconName;
 
         switch (category)
         {
             case BoxCategory.common:
-                b = "sp_BoxCommon";
+                iconName = "sp_BoxCommon";
                 message += LocalizationManager.Instance.GetLocaleString("chest_premium");
                 break;
             case BoxCategory.timedCommon:
-                b = "sp_BoxTimedCommon";
+                iconName = "sp_BoxTimedCommon";
                 message += LocalizationManager.Instance.GetLocaleString("timed_bag_timedcommon");
                 break;
             case BoxCategory.premium:
-                b = "sp_BoxPremium";
+                iconName = "sp_BoxPremium";
                 message += LocalizationManager.Instance.GetLocaleString("chest_champion");
                 break;
             case BoxCategory.timedPremium:
-                b = "sp_BoxTimedPremium";
+                iconName = "sp_BoxTimedPremium";
                 message += LocalizationManager.Instance.GetLocaleString("timed_bag_timedpremium");
                 break;
             case BoxCategory.vip:
-                b = "sp_BoxVip";
+                iconName = "sp_BoxVip";
                 message += LocalizationManager.Instance.GetLocaleString("chest_vip");
                 break;
             case BoxCategory.timedVip:
-                b = "sp_BoxTimedVip";
+                iconName = "sp_BoxTimedVip";
                 message += LocalizationManager.Instance.GetLocaleString("timed_bag_timedvip");
                 break;
             default:
-                b = "sp_Close";
+                iconName = "sp_Close";
                 message += LocalizationManager.Instance.GetLocaleString("error");
                 break;
         }
@@ -100,7 +100,7 @@ public class UIPrizeLuckyShot : MonoBehaviour {
         SetPrizeLabel(message);
         SetColor(AreaIndex, true);
 
-        Sprite ico = DatabaseHandler.GetDatabaseOfType<SpriteDatabase>().Get<Sprite>(b);
+        Sprite ico = DatabaseHandler.GetDatabaseOfType<SpriteDatabase>().Get<Sprite>(iconName);
 
         PrizeIcon.GetComponent<Image>().sprite = ico;
 
