@@ -16,14 +16,14 @@ public class UIIngameRank : MonoBehaviour {
     public Image arrowImage;
 
     private bool promptOn = true;
-    private bool ToggleLeaderboard;
+    private bool isLeaderboardOpen;
     private bool isInitialized;
 
     public bool IsLeaderboardOpen
     {
         get
         {
-            return ToggleLeaderboard;
+            return isLeaderboardOpen;
         }
     }
 
@@ -33,18 +33,18 @@ public class UIIngameRank : MonoBehaviour {
     {
         UpdateShowTapPrompt();
 
-        ToggleLeaderboard = !ToggleLeaderboard;
+        isLeaderboardOpen = !isLeaderboardOpen;
 
-        TapObject.SetActive(!ToggleLeaderboard);
-        LeaderboardContainer.SetActive(ToggleLeaderboard);
-        arrowImage.transform.localScale = new Vector3(ToggleLeaderboard ? 1 : -1, -1, 1);
+        TapObject.SetActive(!isLeaderboardOpen);
+        LeaderboardContainer.SetActive(isLeaderboardOpen);
+        arrowImage.transform.localScale = new Vector3(isLeaderboardOpen ? 1 : -1, -1, 1);
     }
 
     public void InitializeLeaderboard()
     {
         LeaderboardContainer.SetActive(false);
-        ToggleLeaderboard = false;
-        TapObject.SetActive(!ToggleLeaderboard);
+        isLeaderboardOpen = false;
+        TapObject.SetActive(!isLeaderboardOpen);
 
         for (int i = 0; i < LeaderboardContainers.Count; i++)
         {
@@ -107,12 +107,12 @@ public class UIIngameRank : MonoBehaviour {
 
     public void OnPlayerQuit(GolfPlayer player)
     {
-        UIIngameRankItem iItem = RankItems[player.ID];
-        iItem.GetComponent<RectTransform>().SetParent(LeaderboardContainers[players.Count - 1], false);
+        UIIngameRankItem rankItem = RankItems[player.ID];
+        rankItem.GetComponent<RectTransform>().SetParent(LeaderboardContainers[players.Count - 1], false);
 
         players.Remove(player);
 
-        iItem.SetAsQuitted();
+        rankItem.SetAsQuitted();
 
         UpdateLeaderboard();
     }

@@ -111,7 +111,7 @@ public class BallCollision : MonoBehaviour
         else
         {
             Vector3 dir = (lastCollisionStayPoint - playerRigidbody.transform.position).normalized;
-            var canMakeVfx = true;
+            var isAirborne = true;
             if (Physics.Raycast(playerRigidbody.transform.position, dir, out hit, 0.11f, player.GodRayMask, QueryTriggerInteraction.Ignore))
             {
                 var slopeAngle = Vector3.Angle(Vector3.up, hit.normal);
@@ -119,11 +119,11 @@ public class BallCollision : MonoBehaviour
                 SlopeAngle = slopeAngle;
                 WasOnGround = IsOnGround;
                 IsOnGround = true;
-                canMakeVfx =false;
+                isAirborne =false;
             }
 
             
-            if (canMakeVfx)
+            if (isAirborne)
             {
                 WasOnGround = IsOnGround;
                 IsOnGround = false;
@@ -334,22 +334,22 @@ public class BallCollision : MonoBehaviour
             }
 
             Ray ray = new Ray(player.BallRigidbody.transform.position + player.BallRadius * Vector3.up, Vector3.down);
-            RaycastHit[] rayHit = Physics.RaycastAll(ray, 0.2f, player.GodRayMask, QueryTriggerInteraction.Collide);
+            RaycastHit[] hits = Physics.RaycastAll(ray, 0.2f, player.GodRayMask, QueryTriggerInteraction.Collide);
 
             bool isOnSand = false;
             bool groundHit = false;
-            RaycastHit rayH;
+            RaycastHit hit;
 
-            for (int i = 0; i < rayHit.Length; i++)
+            for (int i = 0; i < hits.Length; i++)
             {
-                rayH = rayHit[i];
+                hit = hits[i];
 
-                if (rayH.collider.isTrigger && GameUtils.GetTag(rayH.collider) == "Sand")
+                if (hit.collider.isTrigger && GameUtils.GetTag(hit.collider) == "Sand")
                 {
                     isOnSand = true;
                 }
 
-                if (rayH.collider.gameObject.layer == LayerMask.NameToLayer("Ground"))
+                if (hit.collider.gameObject.layer == LayerMask.NameToLayer("Ground"))
                 {
                     groundHit = true;
                 }

@@ -91,10 +91,10 @@ public class ShotTrajectoryPreview : MonoBehaviour
                 var bias = Mathf.Sign(Random.Range(-1f, 1f));
                 
                 var rotY = Random.Range(minAngle, maxAngle);
-                var fluctuatedDirection = bias * rotY;
-                Debug.Log($"<color=yellow>{fluctuatedDirection}</color>");
+                var fluctuationAngle = bias * rotY;
+                Debug.Log($"<color=yellow>{fluctuationAngle}</color>");
              
-                var pos = Quaternion.Euler(0f, fluctuatedDirection, 0f) * direction;
+                var pos = Quaternion.Euler(0f, fluctuationAngle, 0f) * direction;
                 var lineWidthLerp = Mathf.Lerp(minLineWidth, maxLineWidth, range);
                 
                 lineRenderer.endWidth = lineWidthLerp;
@@ -180,8 +180,8 @@ public class ShotTrajectoryPreview : MonoBehaviour
                         // Check head point position per step
                         if (Physics.Raycast(rayCast, out hit, rayCastOnSlopingMaxDistance, layerMask, QueryTriggerInteraction.Ignore))
                         {
-                            var normalTransform = hit.normal;
-                            if (normalTransform.y < detectSlopeThreshold)
+                            var slopeNormal = hit.normal;
+                            if (slopeNormal.y < detectSlopeThreshold)
                             {
                                 for (; j < positions.Length; j++)
                                 {

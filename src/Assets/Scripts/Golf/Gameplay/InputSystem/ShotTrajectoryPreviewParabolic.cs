@@ -79,7 +79,7 @@ public class ShotTrajectoryPreviewParabolic : MonoBehaviour
             // Sin
             var sin = Mathf.Sin(angle);
             
-            var v = golfPlayer.PlayerClubStatHandler.ParabolicGuideLineConfig.ParabolicCurveMultiplier;
+            var curveMultiplier = golfPlayer.PlayerClubStatHandler.ParabolicGuideLineConfig.ParabolicCurveMultiplier;
 
             // Maximum possible time in the air based on the shot power
             var maxTime = ((initialVelocity * initialVelocity) * Mathf.Sin(2f * angle)) / gravity;
@@ -89,8 +89,8 @@ public class ShotTrajectoryPreviewParabolic : MonoBehaviour
                 // t is max time in the air, distributed by number of points
                 var t = (float)i / (points.Length - 1);
 
-                // t *= v
-                var z1 = maxTime * t * v;
+                // t *= curveMultiplier
+                var z1 = maxTime * t * curveMultiplier;
 
                 // gravity * z1^2
                 var z2 = gravity * z1 * z1;
@@ -107,10 +107,10 @@ public class ShotTrajectoryPreviewParabolic : MonoBehaviour
 
                 if (i > 0)
                 {
-                    var position = points[i] - points[i - 1];
-                    var ray = new Ray(points[i], position);
+                    var segment = points[i] - points[i - 1];
+                    var ray = new Ray(points[i], segment);
                     
-                    var checkWithRaycast = Physics.Raycast(ray, out var hit, position.magnitude, layerMask, QueryTriggerInteraction.Ignore);
+                    var checkWithRaycast = Physics.Raycast(ray, out var hit, segment.magnitude, layerMask, QueryTriggerInteraction.Ignore);
                     var checkWithOverlapSphere = Physics.OverlapSphere(points[i], 0.1f, layerMask, QueryTriggerInteraction.Ignore).Length > 0;
                     
                     if (checkWithRaycast || checkWithOverlapSphere)
