@@ -630,13 +630,13 @@ public class LuckyShotManager : MonoBehaviour, AssetBundleDownloadsManager.IList
 		//Animations and particles by OnPlayer_Stopped() and OnPlayer_InHole()
 		yield return waitSecondsForParticlesAnim;
 
-		golf.user_info_update.type_enum prize = data.prize.type;
+		golf.user_info_update.type_enum prizeType = data.prize.type;
 		int amount = data.prize.delta_amount;
 
 		UILuckyShotPrizePopup uiCurrencyPopup = null;
 		UIBoxPrizePopup uiBoxPopup = null;
 
-		switch (prize)
+		switch (prizeType)
 		{
 			case golf.user_info_update.type_enum.COINS:
 				UIHeader uiHeader = UIManager.Instance.Show<UIHeader>();

@@ -319,8 +319,8 @@ public class PlayerData : MonoBehaviour
 		Dictionary<int, XpProgressionConfig> progress = ConfigurationManager.Instance.XpProgressionConfigs.progressDictionary;
 		level = Mathf.Clamp(level, 0, progress.Count - 1);
 		int rankID = progress[level].RankingId;
-		string RANK_LOCALIZATION_KEY = "rank_" + rankID.ToString("00") + "_tag";
-		return LocalizationManager.Instance.GetLocaleString(RANK_LOCALIZATION_KEY);		
+		string rankKey = "rank_" + rankID.ToString("00") + "_tag";
+		return LocalizationManager.Instance.GetLocaleString(rankKey);		
 	}
 	
 	public tier_info GetTierInfo(int tierIndex)

@@ -21,7 +21,7 @@ public class AudioManager : MonoBehaviour
 	AudioClip m_pNextMusicClip;
 
 	Stack<AudioSource> m_aAmbients;
-	List<AudioSource> m_kDelayedSoundsList;
+	List<AudioSource> m_kFadingSoundsList;
 	List<AudioSource> m_k3DSoundsList = null;
 	bool m_bFadeMusic;
 	bool m_bFadeInMusic;
@@ -66,7 +66,7 @@ public class AudioManager : MonoBehaviour
 		}
 
 		m_aAmbients = new Stack<AudioSource> ();
-		m_kDelayedSoundsList = new List<AudioSource> ();
+		m_kFadingSoundsList = new List<AudioSource> ();
 		m_aSources = new AudioSource[AUDIO_SOURCES];
 		for (int i = 0; i < AUDIO_SOURCES; ++i) {
 			m_aSources [i] = gameObject.AddComponent<AudioSource> ();
@@ -324,7 +324,7 @@ public class AudioManager : MonoBehaviour
 	public virtual void PlaySoundWithFade (string strSoundName, float fFadeTime) {
 		AudioSource source = PlaySoundInternal(strSoundName, 1f, false, false, 0f);
 		if (source != null) {
-			m_kDelayedSoundsList.Add (source);
+			m_kFadingSoundsList.Add (source);
 		}
 	}
 
@@ -366,20 +366,20 @@ public class AudioManager : MonoBehaviour
 
 	public virtual void PlaySoundRangeMinMax (string strSoundName, int iRangeMin, int iRangeMax, float fVolume) {
 		int rndNum = UnityEngine.Random.Range (iRangeMin, iRangeMax + 1);
-		var trueString  = string.Empty + rndNum; // "3"
+		var numberSuffix  = string.Empty + rndNum; // "3"
 		if (rndNum <= 9) {
-			trueString = "0" + rndNum; // "03"
+			numberSuffix = "0" + rndNum; // "03"
 		}
-		PlaySoundInternal (strSoundName + trueString, fVolume, false, false, 0f);
+		PlaySoundInternal (strSoundName + numberSuffix, fVolume, false, false, 0f);
 	}
 
 	public virtual void PlaySoundRangeMinMax (string strSoundName, int iRangeMin, int iRangeMax) {
 		int rndNum = UnityEngine.Random.Range (iRangeMin, iRangeMax + 1);
-		var trueString  = string.Empty + rndNum; // "3" 
+		var numberSuffix  = string.Empty + rndNum; // "3" 
 		if (rndNum <= 9) {
-			trueString = "0" + rndNum; // "03"
+			numberSuffix = "0" + rndNum; // "03"
 		}
-		PlaySoundInternal (strSoundName + trueString, 1f, false, false, 0f);
+		PlaySoundInternal (strSoundName + numberSuffix, 1f, false, false, 0f);
 	}
 
 	public virtual void PlaySoundRangeMinMax (string strSoundName, int iRange) {
@@ -651,15 +651,15 @@ public class AudioManager : MonoBehaviour
 			}
 		}
 
-		if (SoundsEnabled && m_kDelayedSoundsList != null) {
-			int count = m_kDelayedSoundsList.Count;
+		if (SoundsEnabled && m_kFadingSoundsList != null) {
+			int count = m_kFadingSoundsList.Count;
 			if (count > 0) {
 				for (int i = 0; i < count; i++) {
-					AudioSource s = m_kDelayedSoundsList[i];
+					AudioSource s = m_kFadingSoundsList[i];
 					s.volume -= 0.005f;
 					if (s.volume <= 0f) {
 						s.Stop();
-						m_kDelayedSoundsList.RemoveAt(i);
+						m_kFadingSoundsList.RemoveAt(i);
 						count--;
 					}
 				}

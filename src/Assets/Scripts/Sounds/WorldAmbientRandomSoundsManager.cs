@@ -68,27 +68,27 @@ public class WorldAmbientRandomSoundsManager : MonoBehaviour
             {
                 if (randomSoundPerEnvironment[i].strHash != currentEnvHash) continue;
 
-                List<AudioClip> toSed = randomSoundPerEnvironment[i].clips;
+                List<AudioClip> envClips = randomSoundPerEnvironment[i].clips;
 
-                if (toSed != null && toSed.Count > 0)
+                if (envClips != null && envClips.Count > 0)
                 {
-                    AudioClip play;
-                    if (toSed.Count > 1 && prevAudioClip != null)
+                    AudioClip clip;
+                    if (envClips.Count > 1 && prevAudioClip != null)
                     {
                         do
                         {
-                            play = toSed[Random.Range(0, toSed.Count)];
+                            clip = envClips[Random.Range(0, envClips.Count)];
                         }
-                        while (play.name == prevAudioClip.name && toSed.Exists(c => c.name != prevAudioClip.name));
+                        while (clip.name == prevAudioClip.name && envClips.Exists(c => c.name != prevAudioClip.name));
                     }
                     else
                     {
-                        play = toSed[Random.Range(0, toSed.Count)];
+                        clip = envClips[Random.Range(0, envClips.Count)];
                     }
 
-                    prevAudioClip = play;
+                    prevAudioClip = clip;
                     if (AudioRequestsManager.Instance != null)
-                        isEnvHashSet = AudioRequestsManager.Instance.RequestAmbientSound(play.name, 1.1f);
+                        isEnvHashSet = AudioRequestsManager.Instance.RequestAmbientSound(clip.name, 1.1f);
                 }
                 return;
             }

@@ -15,8 +15,8 @@ public class BillboardObject : MonoBehaviour
 		if(cam == null)
 			return;
 
-		Vector3 forwardVector = this.transform.position + cam.rotation * -Vector3.back;
+		Vector3 lookTarget = this.transform.position + cam.rotation * -Vector3.back;
 		Vector3 upVector		 = cam.rotation * Vector3.up;
-		this.transform.LookAt(forwardVector, upVector);
+		this.transform.LookAt(lookTarget, upVector);
 	}
 }

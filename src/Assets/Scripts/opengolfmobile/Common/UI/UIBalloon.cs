@@ -41,16 +41,14 @@ public class UIBalloon : UIPopup
 		this.autocloses = autocloses;
 		this.position = position;
 
-		Vector3[] v = new Vector3[4];
-		container.GetLocalCorners(v);
+		Vector3[] corners = new Vector3[4];
+		container.GetLocalCorners(corners);
 
-		float w  = v[2].x - v[0].x;
-		float h = v[2].y - v[0].y;
+		float w  = corners[2].x - corners[0].x;
+		float h = corners[2].y - corners[0].y;
 
 		if(container!=null){
-			Vector2 delta = contentPanel.sizeDelta;
-			delta = new Vector2(w,h);
-			contentPanel.sizeDelta=delta;
+			contentPanel.sizeDelta=new Vector2(w,h);
 		}
     }
 
