@@ -491,11 +491,7 @@ public class AudioManager : MonoBehaviour
 		PlayerPrefs.SetInt("SoundsEnabled", 0);
 		PlayerPrefs.Save();
 
-		for (int i = 0; i < AUDIO_SOURCES; ++i) {
-			if (m_aSources[i] != null) {
-				m_aSources[i].mute = true;
-			}
-		}
+		MuteSources(true);
 
 		Disable3DSounds();
 	}
@@ -506,11 +502,7 @@ public class AudioManager : MonoBehaviour
 		PlayerPrefs.Save();
 
 		if (!m_bSourcesPaused) {
-			for (int i = 0; i < AUDIO_SOURCES; ++i) {
-				if (m_aSources[i] != null) {
-					m_aSources[i].mute = false;
-				}
-			}
+			MuteSources(false);
 		}
 
 		Enable3DSounds();
@@ -536,6 +528,14 @@ public class AudioManager : MonoBehaviour
 
 	#region INSIDE PAUSE/RESUME
 
+	void MuteSources (bool mute) {
+		for (int i = 0; i < AUDIO_SOURCES; ++i) {
+			if (m_aSources[i] != null) {
+				m_aSources[i].mute = mute;
+			}
+		}
+	}
+
 	void PauseSources () {
 		if (m_bSourcesPaused) {
 			return;
@@ -547,11 +547,7 @@ public class AudioManager : MonoBehaviour
 		m_bSourcesPaused = true;
 
 		// Mute sources
-		for (int i = 0; i < AUDIO_SOURCES; ++i) {
-			if (m_aSources[i] != null) {
-				m_aSources[i].mute = true;
-			}
-		}
+		MuteSources(true);
 
 		// Mute music
 		m_pMusic.mute = true;
@@ -589,11 +585,7 @@ public class AudioManager : MonoBehaviour
 
 		// Unmute sounds
 		if (SoundsEnabled) {
-			for (int i = 0; i < AUDIO_SOURCES; ++i) {
-				if (m_aSources[i] != null) {
-					m_aSources[i].mute = false;
-				}
-			}
+			MuteSources(false);
 		}
 
 		// Unmute music
