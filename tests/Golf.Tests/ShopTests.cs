@@ -101,7 +101,8 @@ public class ShopTests
             BuyDealCard(run, shop, 0);
             Assert.True(run.Until(() => Manager<DealsManager>.Instance.GetThisDealCard(0).GetRemaining() == 2));
             Assert.Equal(500UL, PlayerData.Instance.CurrenciesData.SoftCurrency);
-            Assert.Equal(500UL, run.Server.FindUser("1001").Coins);
+            // the deal shows as bought at once (DealsManager.SimulateDealSuccesful); the server takes the coins when the request reaches it
+            Assert.True(run.Until(() => run.Server.FindUser("1001").Coins == 500UL));
             Assert.Equal(cards + 1, club.Quantity);
             Assert.Equal("500", Part<Text>(UIManager.Instance.Get<UIHeader>(), "TfSoftCurrency").text);
 
