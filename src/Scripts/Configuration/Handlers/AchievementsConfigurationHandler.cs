@@ -23,7 +23,7 @@ public class AchievementsConfigurationHandler : ConfigHandler
             int[] levelIds                      = cRow.GetIntArray("levelIds", ',');
             int[] levelObj                      = cRow.GetIntArray("levelObjectives", ',');
             int[] prizes                        = cRow.GetIntArray("prizes", ',');
-            String[] prizeCurrencies            = cRow.GetStringArray("prizes", ',');
+            String[] prizeCurrencies            = cRow.GetStringArray("prizeCurrencies", ',');
             Achievement.AchiReward[] rew        = new Achievement.AchiReward[prizes.Length];
             for (int i = 0; i < prizes.Length; i++)
             {

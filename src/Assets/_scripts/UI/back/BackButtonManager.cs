@@ -22,7 +22,7 @@ public abstract class BackButtonManager : MonoBehaviour
 
     private void Update()
     {
-        if (!Input.GetKeyDown(KeyCode.Escape) || InputAreDisabled())
+        if (!Input.GetKeyDown(KeyCode.Escape) || (InputAreDisabled() && quitConfirm == null))
         {
             return;
         }
@@ -48,6 +48,7 @@ public abstract class BackButtonManager : MonoBehaviour
         quitConfirm = new GameObject("QuitConfirm");
         quitConfirm.transform.SetParent(transform, false);
         quitConfirm.AddComponent<Canvas>().sortingOrder = 1000;
+        quitConfirm.AddComponent<GraphicRaycaster>();
         AddText(quitConfirm, "Message", GetQuitConfirmText());
         AddButton("Yes", GetQuitYesText()).onClick.AddListener(OnQuitConfirmed);
         AddButton("No", GetQuitNoText()).onClick.AddListener(CloseQuitConfirm);

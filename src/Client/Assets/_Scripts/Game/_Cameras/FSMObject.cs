@@ -46,7 +46,7 @@ public struct FSMObject<TOwner, TState> where TOwner : class
 
         if (owner == null)
         {
-            owner = enter.Target as TOwner;
+            owner = (enter ?? exec ?? exit)?.Target as TOwner;
         }
 
         states[key] = new StateFunctions { Enter = enter, Exec = exec, Exit = exit };
